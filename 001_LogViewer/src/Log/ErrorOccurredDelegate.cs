@@ -1,0 +1,7 @@
+namespace LogViewer.Log
+{
+    /// <summary>
+    /// エラーハンドラ
+    /// </summary>
+    public delegate void ErrorOccurredEventHandler();
+}

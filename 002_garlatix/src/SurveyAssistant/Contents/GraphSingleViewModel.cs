@@ -1,0 +1,19 @@
+using garlatix.SurveyAssistant.Controls;
+using garlatix.SurveyAssistant.Data;
+using garlatix.SurveyAssistant.Data.Settings;
+
+namespace garlatix.SurveyAssistant.Contents
+{
+    /// <summary>
+    /// Graph画面ビューモデルクラス
+    /// </summary>
+    public class GraphSingleViewModel : SingleMachineViewModel
+    {
+        /// <summary>
+        /// graph画面のビューモデル
+        /// </summary>
+        public GraphSingleViewModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Windows;
+
+namespace garlatix.SurveyAssistant.Data {
+    /// <summary>
+    /// Device placement on a floor map, stored as XML attributes; the live Device is not
+    /// serialized, only its address, name and type.
+    /// </summary>
+    public class DevicePoint {
+        private Device _device;
+
+        [System.Xml.Serialization.XmlIgnore]
+        public Device Device {
+            get { return _device; }
+            set {
+                _device = value;
+                // Setting null keeps the stored address, name and type, so a deserialized point
+                // keeps them without a Device.
+                if (value != null) {
+                    DeviceAddress = _device.EthernetAddress;
+                    DeviceName = _device.HostName;
+                    DeviceType = _device.MachineName;
+                }
+            }
+        }
+
+        [System.Xml.Serialization.XmlAttribute("addr")]
+        public string DeviceAddress { get; set; }
+
+        [System.Xml.Serialization.XmlAttribute("name")]
+        public string DeviceName { get; set; }
+
+        [System.Xml.Serialization.XmlAttribute("type")]
+        public string DeviceType { get; set; }
+
+        [System.Xml.Serialization.XmlAttribute("scale")]
+        public double Scale { get; set; }
+
+        [System.Xml.Serialization.XmlIgnore]
+        public Point Point { get; set; }
+
+        [System.Xml.Serialization.XmlAttribute("point")]
+        public string PointString {
+            // Number formatting and parsing follow the current culture, so a culture whose decimal
+            // separator is a comma yields an extra split part on reading.
+            get {
+                return Point.X + "," + Point.Y;
+            }
+            set {
+                // Expects "x,y"; fewer than two parts throws.
+                var temp = value.Split(',');
+                Point = new Point { X = double.Parse(temp[0]), Y = double.Parse(temp[1]) };
+            }
+        }
+
+        public DevicePoint() { }
+        public DevicePoint(Device device) : this(device, new Point()) { }
+        public DevicePoint(Device device, System.Windows.Point point) {
+            Point = point;
+            // Device is set after Point, and copying its identity fields does not depend on Point.
+            Device = device;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Windows.Data;
+
+namespace garlatix.SurveyAssistant
+{
+    public class IntervalMinuteIsEnabledConverter : IValueConverter
+    {
+        /// <summary>
+        /// Hour 24 disables the minute box, because 24 hours is the largest interval and any added
+        /// minutes would go past it.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            int i = (int)value;
+            if (i == 24)
+                return false;
+            return true;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter,
+            System.Globalization.CultureInfo culture)
+        {
+            // this won't be called
+            throw new NotSupportedException();
+        }
+    }
+}

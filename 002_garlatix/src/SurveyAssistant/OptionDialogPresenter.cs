@@ -1,0 +1,226 @@
+using System;
+using System.Windows;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Linq;
+
+namespace garlatix.SurveyAssistant
+{
+	/// <summary>
+	/// Presenter for the option dialog: loads current settings into an editable copy, validates it,
+	/// writes it back to AmcSettings and raises SettingChanged after each successful save.
+	/// </summary>
+	public class OptionDialogPresenter
+	{
+		private OptionDialogModel _viewModel;
+		private OptionDialog _view;
+
+		private Data.AmcSettings.SettingData.DisplaySettingData _viewSet;
+		private Data.AmcSettings.SettingData.DisplaySettingData _baseViewSet;
+		
+
+		public event EventHandler SettingChanged;
+
+		private OptionDialogPresenter() : this(null) { }
+
+		public OptionDialogPresenter( Window owner )
+		{
+			// ダイアログ本体
+			_viewModel = new OptionDialogModel();
+			_viewModel.SetViewData( new Data.AmcSettings.SettingData.DisplaySettingData( true ) );	// 初期値で設定
+			_view = new OptionDialog( _viewModel );
+			_view.Owner = owner;
+			_viewModel.DialogOKCommand = new RelayCommand( o => DialogOK() );
+			// Apply stays enabled unless both copies exist and the edited settings equal the last
+			// loaded or saved snapshot.
+			_viewModel.DialogApplyCommand = new RelayCommand( o => DialogApply(), o => 
+				(_viewSet != null && _baseViewSet != null && _viewSet.Equals( _baseViewSet ) ) ? false : true
+				);
+			_viewModel.DialogCancelCommand = new RelayCommand( o => DialogCancel() );
+
+			// しきい値
+			int threshold = -100;
+			List<OptionDialogModel.ThresholdListItem> thresholds = new List<OptionDialogModel.ThresholdListItem>();
+			while( threshold < 0 )
+			{
+				OptionDialogModel.ThresholdListItem item = new OptionDialogModel.ThresholdListItem( threshold );
+				thresholds.Add( item );
+				threshold += 5;
+			}
+			_viewModel.ThresholdList = thresholds;
+		}
+
+		// 入力チェック
+		private bool CheckEntries()
+		{
+			// チャネル干渉
+			if( _viewModel.UseOverlapped )
+			{
+				// Counts are read from the edited settings, while the empty-text checks use the
+				// raw view model strings, so both must pass.
+				int warnNum = _viewSet.WarnChNum;
+				int aleartNum = _viewSet.AlertChNum;
+				if( warnNum <= 1 || string.IsNullOrEmpty( _viewModel.WarnChNum ) || aleartNum <= 1 || string.IsNullOrEmpty( _viewModel.AlertChNum ) )
+				{
+					MessageBox.Show( _view, Properties.Resources.OptionDialog_InvalidCount, Properties.Resources.Application_Name, MessageBoxButton.OK, MessageBoxImage.Warning );
+					if( warnNum <= 1 || string.IsNullOrEmpty( _viewModel.WarnChNum ) ) _view.WarnCh.Focus();
+					// When both counts are invalid, focus ends on the alert box because it is set
+					// last.
+					if( aleartNum <= 1 || string.IsNullOrEmpty( _viewModel.AlertChNum ) ) _view.AlertCh.Focus();
+					return false;
+				}
+				else if( warnNum > aleartNum )
+				{
+					MessageBox.Show( _view, Properties.Resources.OptionDialog_InvalidThresholds, Properties.Resources.Application_Name, MessageBoxButton.OK, MessageBoxImage.Warning );
+					_view.WarnCh.Focus();
+					return false;
+				}
+			}
+
+			// 使用可能周波数
+			if( _viewModel.UseSpecificChannel )
+			{
+				// チェック
+				string[] chList = _viewSet.SafeChList.Split( ',' );
+				// Grouping by the raw text detects duplicates, so "1,01" counts as two distinct
+				// entries even though both parse to 1.
+				IEnumerable<IGrouping<string, string>> chGroups = chList.GroupBy( ch => ch );
+				bool checkCh = chList.All( ch =>
+				{
+					int tmp = 0 ;
+					if( !int.TryParse( ch, out tmp ) ) return false;
+					else if( tmp < 1 || tmp > 14 ) return false;	// チャネル番号は1～14
+					return true;
+				} );
+				// The pattern alone would admit a leading minus or decimals such as "-1" or "1.5";
+				// the integer range check in checkCh rejects those.
+				if( !Regex.IsMatch( _viewSet.SafeChList, "^-?([0-9]+[\\.]?[0-9]*,)*([0-9]+[\\.]?[0-9]*)$" ) ||	// 指定の形式
+					chList.Length != chGroups.Count() || !checkCh )		// チャネル番号の重複がない・チャネル番号は1～14
+				{
+					MessageBox.Show( _view, Properties.Resources.OptionDialog_InvalidChList, Properties.Resources.Application_Name, MessageBoxButton.OK, MessageBoxImage.Warning );
+					_view.ChList.Focus();
+					return false;
+				}
+			}
+
+			return true;
+		}
+
+		public void ShowDialog()
+		{
+			// ダイアログ表示
+			// ビューの情報取得
+			GetOptions();
+			// The dialog is not shown when no settings could be loaded.
+			if( _viewSet == null ) return;
+			_view.ShowDialog();
+		}
+
+		public void DialogClose()
+		{
+			_view.Close();
+			_view = null;
+		}
+
+		// ビューの設定
+		private void GetOptions()
+		{
+			// データの取得
+			_viewSet = new Data.AmcSettings.SettingData.DisplaySettingData()
+			{
+				IsPaintedInside = Data.AmcSettings.IsGraphPaintedInside,
+				ShowApSetting = Data.AmcSettings.ShowNetworkInfo,
+				UseDeviceInterference = Data.AmcSettings.UseDeviceInterference,
+
+				UseSpecificCh = Data.AmcSettings.UseSpecificChannel,
+				SafeChList = Data.AmcSettings.SafeChannelList,
+			};
+			_viewSet.UseInterference = Data.AmcSettings.UseInterference;
+			_viewSet.UseOverlapped = Data.AmcSettings.UseOverlapped;
+			_viewSet.WarnChNum = Data.AmcSettings.WarnChNum;
+			_viewSet.AlertChNum = Data.AmcSettings.AlertChNum;
+
+			// 異常検知
+			_viewSet.UseAdjacent_24 = Data.AmcSettings.UseAdjacent_24;
+			_viewSet.UseAdjacent_5 = Data.AmcSettings.UseAdjacent_5;
+			_viewSet.CheckExCh = Data.AmcSettings.CheckExtendedCh;
+			_viewSet.UseThreshold = Data.AmcSettings.UseThreshold;
+			_viewSet.ThresholdValue = Data.AmcSettings.ThresholdValue;
+
+			// コピーの保存
+			_baseViewSet = (Data.AmcSettings.SettingData.DisplaySettingData)_viewSet.Clone();
+
+			// ビューに表示
+			_viewModel.SetViewData( _viewSet );
+		}
+
+		/// <summary>
+		/// Returns false without writing anything when validation fails; on success the snapshot is
+		/// refreshed so Apply disables again until the next edit.
+		/// </summary>
+		private bool SaveOptions()
+		{
+			if( CheckEntries() == false ) return false;
+			// 設定の保存
+			Data.AmcSettings.IsGraphPaintedInside = _viewSet.IsPaintedInside;
+			Data.AmcSettings.ShowNetworkInfo = _viewSet.ShowApSetting;
+			Data.AmcSettings.UseDeviceInterference = _viewSet.UseDeviceInterference;
+
+			Data.AmcSettings.UseSpecificChannel = _viewSet.UseSpecificCh;
+			Data.AmcSettings.SafeChannelList = _viewSet.SafeChList;
+
+			Data.AmcSettings.UseInterference = _viewSet.UseInterference;
+			Data.AmcSettings.UseOverlapped = _viewSet.UseOverlapped;
+			Data.AmcSettings.WarnChNum = _viewSet.WarnChNum;
+			Data.AmcSettings.AlertChNum = _viewSet.AlertChNum;
+
+			Data.AmcSettings.UseAdjacent_24 = _viewSet.UseAdjacent_24;
+			Data.AmcSettings.UseAdjacent_5 = _viewSet.UseAdjacent_5;
+			Data.AmcSettings.CheckExtendedCh = _viewSet.CheckExCh;
+			Data.AmcSettings.ThresholdValue = _viewSet.ThresholdValue;
+			Data.AmcSettings.UseThreshold = _viewSet.UseThreshold;
+			Data.AmcSettings.Save();
+
+			// ビューの設定のコピー作成
+			_baseViewSet = (Data.AmcSettings.SettingData.DisplaySettingData)_viewSet.Clone();
+
+			// 設定変更イベントを発行
+			if( SettingChanged != null )
+			{
+				EventArgs e = new EventArgs();
+				SettingChanged( this, e );
+			}
+
+			return true;
+		}
+
+		private void DialogOK()
+		{
+			// OK処理
+			// 保存
+			if( SaveOptions() == true )
+			{
+				_view.Hide();
+			}
+		}
+
+		private void DialogApply()
+		{
+			// 適用処理
+			// 保存
+			SaveOptions();
+		}
+
+		/// <summary>
+		/// Reloading from AmcSettings discards unsaved edits so the next ShowDialog starts from
+		/// stored values.
+		/// </summary>
+		private void DialogCancel()
+		{
+			// Cancel処理
+			// データの再取得
+			GetOptions();
+			_view.Hide();
+		}
+	}
+}
