@@ -11,6 +11,12 @@ namespace LogViewer
         /// </summary>
         None    = 0,
 
+        /// <summary>
+        /// Marks an entry that holds no event, such as the list view's placeholder row. It lies
+        /// outside the byte range a log file can give.
+        /// </summary>
+        NotExists = -1,
+
         /// <summary> ノードのIPアドレス設定を完了 </summary>
         IPSet_Success       = 1,
 

@@ -13,27 +13,6 @@ using System.Windows.Forms;
 
 namespace LogViewer
 {
-    /// <summary>
-    /// Outcome of loading a log. Only Complete counts as success: callers show an error for every
-    /// other value, and Reload_Display also removes the entry from the history tree.
-    /// </summary>
-    enum Result
-    {
-        None,
-        Error,
-        /// <summary>
-        /// Returned when neither the system log service nor the file gives any entries, even if the
-        /// date itself is listed.
-        /// </summary>
-        FileNotExists, // 日付情報はあるが、ファイルデータなし
-        /// <summary>
-        /// Returned when the file exists but Check_FileHeader rejects its header. No entries are
-        /// loaded and the current view is kept.
-        /// </summary>
-        InvalidFile,   // ロード可能だが、ファイルデータではない
-        Complete
-    }
-
     public partial class MainForm : Form
     {
         private string _filePath;
@@ -133,7 +112,8 @@ namespace LogViewer
             }
 
             // ウィンドウ表示状態
-            this._windowSettings = RegistryManager.Load_WindowSettings();
+            // Nothing is saved before the first close, so the defaults are used then.
+            this._windowSettings = RegistryManager.Load_WindowSettings() ?? new WindowSettings();
             this.Size = _windowSettings.MainWindowSize;
             // A saved width below the panel's minimum is ignored so the SplitContainer keeps its
             // designer default.

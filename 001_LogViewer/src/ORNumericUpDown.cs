@@ -14,9 +14,9 @@ namespace LogViewer
 
 		protected override void OnKeyPress(System.Windows.Forms.KeyPressEventArgs e)
 		{
-			// Once the text has two or more characters, every key at or above '0' is swallowed.
+			// Once the text has two or more characters, a further digit is swallowed.
 			// Control keys such as Backspace are below '0' and still get through.
-			if( ( ( e.KeyChar >= '0' ) || ( e.KeyChar >= '9' ) ) && ( Text.Length >= 2 ) )
+			if( ( ( e.KeyChar >= '0' ) && ( e.KeyChar <= '9' ) ) && ( Text.Length >= 2 ) )
 			{
 				e.Handled = true;
 			}

@@ -40,8 +40,9 @@ namespace LogViewer
 		/// </summary>
 		private void UpdateCue()
 		{
-			// A null cue sends nothing, so an existing banner stays as it is.
-			if (this.IsHandleCreated && cue != null)
+			// A null cue sends nothing, so an existing banner stays as it is. Only Windows has the
+			// user32 cue banner; elsewhere (Mono) the box simply shows no cue.
+			if (this.IsHandleCreated && cue != null && Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
 				// A wParam of 1 keeps the cue visible while the box has focus, until text is
 				// entered.

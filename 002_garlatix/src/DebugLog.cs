@@ -8,8 +8,7 @@ namespace garlatix {
 	/// file output or tracing.
 	/// </summary>
 	public class DebugLog {
-		private const string OutputPath	= @"garlatix\AMC Manager\Plugin";
-		private const string FileName	= @"SurveyAssistant.txt";
+		private static readonly string OutputPath	= Path.Combine( "garlatix", "AMC Manager", "Plugin" );
 
 		/// <summary>
 		/// Flags, so File and Debugger can be combined. A "-D" argument containing both LOG and OUT
@@ -33,6 +32,21 @@ namespace garlatix {
 			doTrace = false;
 		}
 
+		/// <summary>
+		/// Reads a "-D" argument: LOG in it selects File, OUT selects Debugger, case-insensitively.
+		/// </summary>
+		public static DebugMode CheckArgument( string arg ) {
+			var mode = DebugMode.None;
+			var trimmed = arg.Substring( 2 ).ToUpper();
+			if (trimmed.Contains( "LOG" )) {
+				mode |= DebugMode.File;
+			}
+			if (trimmed.Contains( "OUT" )) {
+				mode |= DebugMode.Debugger;
+			}
+			return mode;
+		}
+
 		public static bool Start( DebugMode mode ) {
 			CurrentMode = mode;
 			// None returns false and leaves any writer or tracing already active as it was.
@@ -46,7 +60,8 @@ namespace garlatix {
 					pathRoot = Path.GetPathRoot( System.Windows.Forms.Application.ExecutablePath );
 					string dir = string.Format( @"{0}{1}", pathRoot, OutputPath ); 
 					Directory.CreateDirectory( dir );
-					fullpath = string.Format( @"{0}\{1}", dir, FileName );
+					// Named after the program, e.g. SurveyAssistant.txt or LogViewer.txt.
+					fullpath = Path.Combine( dir, Path.GetFileNameWithoutExtension( System.Windows.Forms.Application.ExecutablePath ) + ".txt" );
 					// Opens in append mode, so each run adds to the file left by earlier runs.
 					writer = new StreamWriter( fullpath, true );
 				}
@@ -54,7 +69,7 @@ namespace garlatix {
 					Trace.WriteLine(string.Format("Debug Start Error : {0}", ex.ToString()));
 				}
 				if (writer == null) {
-					Trace.WriteLine(string.Format("Start Debug Log Error at {0} ({1} {2} {3})", fullpath, pathRoot, OutputPath, FileName));
+					Trace.WriteLine(string.Format("Start Debug Log Error at {0} ({1} {2})", fullpath, pathRoot, OutputPath));
 				}
 			}
 			if ((mode & DebugMode.Debugger) == DebugMode.Debugger) {

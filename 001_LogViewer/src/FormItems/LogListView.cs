@@ -482,6 +482,9 @@ namespace LogViewer.FormItems
 
         protected override void OnColumnClick(ColumnClickEventArgs e)
         {
+            // A click on the header's drop-down part opens the filter instead of sorting.
+            if (Raise_HeaderDropdown(e.Column)) { return; }
+
             // A newly clicked column starts ascending; clicking the same column again flips the
             // order.
             if (_sortIndex != e.Column)

@@ -93,6 +93,8 @@ namespace LogViewer.Log
                 byte resDataDay = resDataDate[3];
                 dateObj.Date = string.Format("{0:d2}{1:d2}{2:d2}", BitConverter.ToUInt16(resDataYear, 0), resDataMonth, resDataDay);
                 dateObj.HasSyslog = true;
+                // Listed in the tree's date group, so Refresh reselects it like a file's date.
+                dateObj.Parent = ParentNode.Date;
 
                 // Name生成
                 dateObj.Name = dateObj.Date;

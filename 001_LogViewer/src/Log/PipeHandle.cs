@@ -99,8 +99,11 @@ namespace LogViewer.Log
             pipe.Write(request.GetBytes(), 0, 12 + (int)request.DataSize);
             pipe.Flush();
             // Blocks until the service has read the request, so the following Read sees the reply
-            // to this request.
-            pipe.WaitForPipeDrain();
+            // to this request. Unix sockets (Mono) have no drain and throw PlatformNotSupported.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                pipe.WaitForPipeDrain();
+            }
             return true;
         }
 
@@ -142,9 +145,15 @@ namespace LogViewer.Log
             // 100 gives 112 bytes.
             byte[] sendData = new byte[12 + dataSize];
             Buffer.BlockCopy(bytes, 0, sendData, 0, bytes.Length);
-            if (dataSize > 0)
+            // A socket (Mono) hands a large payload over in parts, so reading goes on until the
+            // payload is complete.
+            for (offSet = 0; offSet < dataSize; offSet += receiveSize)
             {
-                receiveSize = pipe.Read(sendData, bytes.Length, dataSize);
+                receiveSize = pipe.Read(sendData, bytes.Length + offSet, dataSize - offSet);
+                if (receiveSize == 0)
+                {
+                    return null;
+                }
             }
 
             return new PipeResponseData(sendData);

@@ -69,7 +69,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Ethernet Address(1-byte hex numbers separated by &apos;-&apos;) に類似したルックアップ文字列。
+        ///   Ethernet Address に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_EthernetAddr {
             get {
@@ -78,7 +78,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Event Type に類似したルックアップ文字列。
+        ///   Event Type に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_EventType {
             get {
@@ -87,7 +87,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} File Name に類似したルックアップ文字列。
+        ///   File Name に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_FileName {
             get {
@@ -96,7 +96,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Host Name に類似したルックアップ文字列。
+        ///   Host Name に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_HostName {
             get {
@@ -105,7 +105,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Level に類似したルックアップ文字列。
+        ///   Level に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_Level {
             get {
@@ -114,7 +114,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Message に類似したルックアップ文字列。
+        ///   Message に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_Message {
             get {
@@ -123,7 +123,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Model Number に類似したルックアップ文字列。
+        ///   Model Number に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_Model {
             get {
@@ -132,7 +132,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Time Stamp に類似したルックアップ文字列。
+        ///   Time Stamp に類似したルックアップ文字列。
         /// </summary>
         internal static string Column_TimeStamp {
             get {
@@ -170,7 +170,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0}_syslog.log に類似したルックアップ文字列。
+        ///   syslog{0}.log に類似したルックアップ文字列。
         /// </summary>
         internal static string DefaultSaveFileName_AML {
             get {
@@ -179,7 +179,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0}_syslog.xml に類似したルックアップ文字列。
+        ///   syslog{0}.alog に類似したルックアップ文字列。
         /// </summary>
         internal static string DefaultSaveFileName_AMLX {
             get {
@@ -188,7 +188,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0}_syslog.csv に類似したルックアップ文字列。
+        ///   syslog{0}.csv に類似したルックアップ文字列。
         /// </summary>
         internal static string DefaultSaveFileName_CSV {
             get {
@@ -487,7 +487,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   アプリケーション終了 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_ApplicationClose {
             get {
@@ -496,7 +496,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   アプリケーション開始 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_ApplicationStart {
             get {
@@ -505,7 +505,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   設定変更 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_Config {
             get {
@@ -514,7 +514,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   アラートメール に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_EmailAlert {
             get {
@@ -523,7 +523,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   syslog に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_FirmwareSyslog {
             get {
@@ -532,7 +532,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   新規検出 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_Found {
             get {
@@ -541,7 +541,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   バージョンアップ に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_FWUp {
             get {
@@ -550,7 +550,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   syslog 取得 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_GetSyslog {
             get {
@@ -559,7 +559,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   初期化 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_Initialize {
             get {
@@ -568,7 +568,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   パスワード要求 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_IPSet {
             get {
@@ -577,7 +577,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   オフライン に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_Lost {
             get {
@@ -586,7 +586,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   その他 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_Other {
             get {
@@ -595,7 +595,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   オンライン に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_ReFound {
             get {
@@ -604,7 +604,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   再起動 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_Restart {
             get {
@@ -613,7 +613,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   監視開始 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_WatchStart {
             get {
@@ -622,7 +622,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   情報 に類似したルックアップ文字列。
+        ///   監視停止 に類似したルックアップ文字列。
         /// </summary>
         internal static string EventT_WatchStop {
             get {
@@ -804,7 +804,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   Internet Access Point syslog Browser に類似したルックアップ文字列。
+        ///   Internet Access Point syslog Browser - {0} に類似したルックアップ文字列。
         /// </summary>
         internal static string MainForm_Title {
             get {
@@ -813,7 +813,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} - {1} (Loading..){2} に類似したルックアップ文字列。
+        ///   Internet Access Point syslog Browser - {0} - {1} に類似したルックアップ文字列。
         /// </summary>
         internal static string MainForm_Title_WithFileName {
             get {
@@ -858,7 +858,8 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///    ファイルは表示に失敗した履歴から削除されました に類似したルックアップ文字列。
+        ///   {0}
+        ///ファイルは表示に失敗した履歴から削除されました に類似したルックアップ文字列。
         /// </summary>
         internal static string Msg_FileNotExists_History {
             get {
@@ -876,7 +877,8 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///    ファイルは汎用 syslog サーバ用のログファイルのため、履歴から削除されました に類似したルックアップ文字列。
+        ///   {0}
+        ///ファイルは汎用 syslog サーバ用のログファイルのため、履歴から削除されました に類似したルックアップ文字列。
         /// </summary>
         internal static string Msg_InvaildFile_History {
             get {
@@ -885,7 +887,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   フィルタの読み込みに失敗しました に類似したルックアップ文字列。
+        ///   ファイルの読み込みに失敗しました に類似したルックアップ文字列。
         /// </summary>
         internal static string Msg_ReadFileFailed {
             get {
@@ -894,7 +896,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} Setting に類似したルックアップ文字列。
+        ///   No Setting に類似したルックアップ文字列。
         /// </summary>
         internal static string NullSetting {
             get {
@@ -912,7 +914,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0}/{1} =件の表示中 に類似したルックアップ文字列。
+        ///   {0} 件の表示中 に類似したルックアップ文字列。
         /// </summary>
         internal static string StatusBar_Text_Default {
             get {
@@ -930,7 +932,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} = 日付 に類似したルックアップ文字列。
+        ///   日付 に類似したルックアップ文字列。
         /// </summary>
         internal static string TreeView_Date {
             get {
@@ -939,7 +941,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0} = ファイル名 に類似したルックアップ文字列。
+        ///   ファイル名 に類似したルックアップ文字列。
         /// </summary>
         internal static string TreeView_File {
             get {

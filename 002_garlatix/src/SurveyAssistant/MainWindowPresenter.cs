@@ -22,10 +22,11 @@ namespace garlatix.SurveyAssistant
     public class MainWindowPresenter
     {
         /// <summary>
-        /// Survey timeout in milliseconds. The default is 120 s, and the constructor replaces it
-        /// when the "Timeout" app setting parses as an integer.
+        /// Survey timeout in milliseconds (kept in DataManager, which MonitorManager reads without
+        /// loading this WPF class). The constructor replaces it when the "Timeout" app setting
+        /// parses as an integer.
         /// </summary>
-        public static int SurveyTimeout = 120*1000;
+        public static int SurveyTimeout { get { return DataManager.SurveyTimeout; } set { DataManager.SurveyTimeout = value; } }
         #region メンバ変数
 
         private MainWindow _window;
@@ -457,7 +458,7 @@ namespace garlatix.SurveyAssistant
                 return;
             }
 
-            if (_currentViewType != ViewTypes.None)
+            if (_currentViewType != ViewTypes.NonSelect)
             {
                 var current = _presenters[_currentViewType];
                 // The current presenter may veto the switch. Its toggle is re-checked because the
@@ -1018,7 +1019,7 @@ namespace garlatix.SurveyAssistant
                 SetStatusMessage();
 
                 // The check guards the case where no view has been chosen yet, such as
-                // ViewTypes.None.
+                // ViewTypes.NonSelect.
                 if (_presenters.ContainsKey(_currentViewType))
                 {
                     _presenters[_currentViewType].OnViewUpdate();

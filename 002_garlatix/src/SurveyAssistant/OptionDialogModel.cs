@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Windows.Input;
-using garlatix.SurveyAssistant.Data.AmcSettings.SettingData;
+using static garlatix.SurveyAssistant.Data.AmcSettings.SettingData;
 using garlatix.SurveyAssistant.Data;
 
 namespace garlatix.SurveyAssistant

@@ -71,14 +71,14 @@ namespace garlatix.SurveyAssistant
 
         public bool IsMasterChecked
         {
-            // Anyone has no entry in _isMasterChecked, so it reports checked instead of throwing
+            // NoSelect has no entry in _isMasterChecked, so it reports checked instead of throwing
             // KeyNotFoundException.
-            get {if ( _displayBand == BandMode.Anyone){
+            get {if ( _displayBand == BandMode.NoSelect){
                     return true;}
                 return _isMasterChecked[_displayBand];}
             set
             {
-                if ( _displayBand == BandMode.Anyone){
+                if ( _displayBand == BandMode.NoSelect){
                     return;}
                 if (_isMasterChecked[_displayBand] != value)
                 {
@@ -297,8 +297,8 @@ namespace garlatix.SurveyAssistant
 
         public void SetViewSource()
         {
-            // Anyone has no list of its own, so the view keeps its current source.
-            if (_displayBand == BandMode.Anyone) { return; }
+            // NoSelect has no list of its own, so the view keeps its current source.
+            if (_displayBand == BandMode.NoSelect) { return; }
 
             _viewItems.Source = _ssidList[_displayBand];
 
@@ -337,8 +337,8 @@ namespace garlatix.SurveyAssistant
 
             foreach (BandMode band in Enum.GetValues(typeof(BandMode)))
             {
-                // This skips Anyone and any enum value that has no list.
-                if ((band != BandMode.Anyone) && _ssidList.ContainsKey(band))
+                // This skips NoSelect and any enum value that has no list.
+                if ((band != BandMode.NoSelect) && _ssidList.ContainsKey(band))
                 {
                     foreach (var ssid in _ssidList[band])
                     {
@@ -357,7 +357,7 @@ namespace garlatix.SurveyAssistant
             var sortDirection = e.Column.SortDirection;
 
             if (targetColumn == null) { return;}
-            if (DisplayBand == BandMode.Anyone) { return; }
+            if (DisplayBand == BandMode.NoSelect) { return; }
 
             // The index is stored before the direction is decided. It is saved as
             // SsidSortColumnId.
@@ -384,7 +384,7 @@ namespace garlatix.SurveyAssistant
 
         public void UpdateMasterCheckBox()
         {
-            // This throws KeyNotFoundException when DisplayBand is Anyone.
+            // This throws KeyNotFoundException when DisplayBand is NoSelect.
             var ssidList = _ssidList[DisplayBand];
 
             // An empty list gives true, so the master box shows as checked.

@@ -1,5 +1,4 @@
 using garlatix.SurveyAssistant.Data;
-using garlatix.SurveyAssistant.Setting;
 using System.Windows.Controls;
 
 namespace garlatix.SurveyAssistant.Contents

@@ -1,6 +1,5 @@
 using garlatix.SurveyAssistant.Controls;
 using garlatix.SurveyAssistant.Data;
-using garlatix.SurveyAssistant.Data.Settings;
 
 namespace garlatix.SurveyAssistant.Contents
 {

@@ -1,9 +1,7 @@
 using garlatix.SurveyAssistant.Contents;
 using garlatix.SurveyAssistant.Controls;
 using garlatix.SurveyAssistant.Data;
-using garlatix.SurveyAssistant.Data.Settings;
 using garlatix.SurveyAssistant.Properties;
-using garlatix.SurveyAssistant.Setting;
 using System.Collections.Generic;
 using System.Windows.Markup;
 

@@ -1287,7 +1287,7 @@ namespace garlatix.SurveyAssistant.Contents
 
 						ObservableCollection<RssiGraphData>		nullCollection = new ObservableCollection<RssiGraphData>();
 						machine = new RssiDataObtainedByMachine(point.DeviceName, point.DeviceType, new System.Net.IPAddress(0), new PhysicalAddress(ethaddr), null, null, null, nullCollection, nullCollection);
-						machine.Status = point.Device == null ? Device.DeviceStatus.NotRegistered : point.Device.Status;
+						machine.Status = point.Device == null ? Device.DeviceStatus.Default : point.Device.Status;
 					}
 					MapGraphPresenter	presenter = new MapGraphPresenter(point, machine);
 					BaseViewModel		graphViewModel = presenter.View.DataContext as BaseViewModel;

@@ -8,9 +8,7 @@ using System.Windows;
 
 using garlatix.SurveyAssistant.Controls;
 using garlatix.SurveyAssistant.Data;
-using garlatix.SurveyAssistant.Data.Device;
-using garlatix.SurveyAssistant.Native;
-using garlatix.SurveyAssistant.Data.Channel;
+using static garlatix.SurveyAssistant.Data.Device;
 
 namespace garlatix.SurveyAssistant.Contents
 {
@@ -297,7 +295,7 @@ namespace garlatix.SurveyAssistant.Contents
 			set;
 		}
 
-		private RssiViewMode _viewMode = RssiViewMode.Point;
+		private RssiViewMode _viewMode = RssiViewMode.NoSelect;
 
 		private DeviceStatus _status = DeviceStatus.NoData; // 診断結果
 

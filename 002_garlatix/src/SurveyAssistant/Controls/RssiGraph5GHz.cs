@@ -30,8 +30,8 @@ namespace garlatix.SurveyAssistant.Controls {
 
         protected override void CalculateScale() {
             base.CalculateScale();
-            if (DisplayMode == RssiDisplayMode.Stripe) {
-                // Divides the usable width into half-channel steps; Stripe mode reserves 3.5 extra
+            if (DisplayMode == RssiDisplayMode.Solid) {
+                // Divides the usable width into half-channel steps; Solid mode reserves 3.5 extra
                 // slots against 2 in other modes, matching the 3-slot shift in ChannelToXPosition.
                 _xScale = (DEFAULT_VIEW_WIDTH - _leftPadding - (40) - _rightPadding) / ((X_AXIS_COUNT + 1 + 3.5) * 2);
             } else {
@@ -76,8 +76,8 @@ namespace garlatix.SurveyAssistant.Controls {
                 ch = (channel - 1) / 2 - 30 + 1;
             }
             double position = 0;
-            if (DisplayMode == RssiDisplayMode.Stripe) {
-                // Stripe mode shifts every channel three slots right.
+            if (DisplayMode == RssiDisplayMode.Solid) {
+                // Solid mode shifts every channel three slots right.
                 position = 1 + (ch + 3) * _xScale + _xScale;
             } else {
                 position = 1 + ch * _xScale + _xScale;

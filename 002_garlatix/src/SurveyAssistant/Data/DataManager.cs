@@ -14,6 +14,11 @@ namespace garlatix.SurveyAssistant.Data
     public class DataManager
     {
         /// <summary>
+        /// Survey timeout in milliseconds, 120 s by default (MainWindowPresenter.SurveyTimeout).
+        /// </summary>
+        public static int SurveyTimeout = 120 * 1000;
+
+        /// <summary>
         /// アプリケーションデータ使用フォルダ
         /// </summary>
         public static string DataDir = @"garlatix\Survey Assistant";
@@ -464,10 +469,10 @@ namespace garlatix.SurveyAssistant.Data
                         }
                         else if (dev.Status == Device.DeviceStatus.Updating)
                         {
-                            // A device still Updating at timeout becomes OK if it holds at least
-                            // one AP entry, NoSurveyData if it was found without data, and Unknown
+                            // A device still Updating at timeout becomes Scanned if it holds at least
+                            // one AP entry, NoData if it was found without data, and NetworkError
                             // if it was never found.
-                            dev.Status = (dev.ScanData != null && dev.ScanData.Value.Value.Count > 0) ? Device.DeviceStatus.OK : (dev.IsFound) ? Device.DeviceStatus.NoSurveyData : Device.DeviceStatus.Unknown;
+                            dev.Status = (dev.ScanData != null && dev.ScanData.Value.Value.Count > 0) ? Device.DeviceStatus.Scanned : (dev.IsFound) ? Device.DeviceStatus.NoData : Device.DeviceStatus.NetworkError;
 
                             if (!dev.IsScanned)
                             {
@@ -558,7 +563,7 @@ namespace garlatix.SurveyAssistant.Data
             }
             else if (device.Status == Device.DeviceStatus.NetworkError || device.Status == Device.DeviceStatus.NotMonitor)
             {
-                device.Status = (device.ScanData == null) ? Device.DeviceStatus.NotSurveyed : Device.DeviceStatus.OK;
+                device.Status = (device.ScanData == null) ? Device.DeviceStatus.WaitScan : Device.DeviceStatus.Scanned;
             }
 
             return res;
@@ -705,11 +710,11 @@ namespace garlatix.SurveyAssistant.Data
                     // is decided from this round's AP list alone.
                     if (apList == null || apList.Count == 0)
                     {
-                        dev.Status = (dev.IsFound) ? Device.DeviceStatus.NoSurveyData : Device.DeviceStatus.Unknown;
+                        dev.Status = (dev.IsFound) ? Device.DeviceStatus.NoData : Device.DeviceStatus.NetworkError;
                     }
                     else
                     {
-                        dev.Status = Device.DeviceStatus.OK;
+                        dev.Status = Device.DeviceStatus.Scanned;
                     }
                 }
                 else
@@ -909,9 +914,9 @@ namespace garlatix.SurveyAssistant.Data
                         case ProductId.Education: 
                             break;
                         case ProductId.Standard:
-                            // Standard skips a device when VenderId masked with EducationGroupVid
-                            // equals 1. Editions not listed, including None, show nothing.
-                            if ((dev.VenderId & Device.EducationGroupVid) != 1)
+                            // Standard skips a device whose VenderId has the EducationGroupVid
+                            // bit. Editions not listed, including None, show nothing.
+                            if ((dev.VenderId & Device.EducationGroupVid) == 0)
                             {
                                 break;
                             }

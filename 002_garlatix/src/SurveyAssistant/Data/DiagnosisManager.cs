@@ -39,7 +39,7 @@ namespace garlatix.SurveyAssistant.Data
             dataList.ToList().ForEach(o =>
             {
                 // Start all visible networks at OK; later checks only raise the colour.
-                o.DiagnosisDisplayColor = (o.Visibility == RssiGraphData.GraphVisibilityID.visible ? OK_COLOR : DEFAULT_SELECT_COLOR);
+                o.DiagnosisDisplayColor = (o.Visibility == System.Windows.Visibility.Visible ? OK_COLOR : DEFAULT_SELECT_COLOR);
             });
 
             // The channel counts must be built before any check reads them.
@@ -59,7 +59,7 @@ namespace garlatix.SurveyAssistant.Data
             // Hidden or below-threshold networks end grey, whatever a check set.
             dataList.ToList().ForEach(o =>
             {
-                if ( o.Visibility != RssiGraphData.GraphVisibilityID.visible )
+                if ( o.Visibility != System.Windows.Visibility.Visible )
                 {
                     o.DiagnosisDisplayColor = DEFAULT_SELECT_COLOR;
                 }
@@ -81,7 +81,7 @@ namespace garlatix.SurveyAssistant.Data
 
             foreach (var data in dataList)
             {
-                if (data.Visibility == RssiGraphData.GraphVisibilityID.visible)
+                if (data.Visibility == System.Windows.Visibility.Visible)
                 {
                     if (AmcSettings.UseThreshold && data.Rssi <= AmcSettings.ThresholdValue)
                     {

@@ -21,10 +21,10 @@ namespace garlatix.SurveyAssistant.Data
 		public DateTime MonitorEnd { get; private set; }
 		public Int32 IntervalTime { get; private set; }
 
-		public IReadOnlyCollection<Contents.Device> TargetList { get { return new ReadOnlyCollection<Contents.Device>(_targetList); } }
+		public IReadOnlyCollection<Device> TargetList { get { return new ReadOnlyCollection<Device>(_targetList); } }
 
 		private static MonitorManager _instance;
-		private List<Contents.Device> _targetList;
+		private List<Device> _targetList;
 		private Timer _timer;
 		private UInt32 _count;
 		private Boolean _isMonitorRefreshing;
@@ -61,7 +61,7 @@ namespace garlatix.SurveyAssistant.Data
 			{
 				_isMonitorRefreshing = true;
 				// A failed survey stops monitoring and raises Completed.
-				if (await dataManager.RequestSurvey(_targetList, MainWindowPresenter.SurveyTimeout, false) == false)
+				if (await dataManager.RequestSurvey(_targetList, DataManager.SurveyTimeout, false) == false)
 				{
 					_isMonitorRefreshing = false;
 					this.StopMonitoring();
@@ -118,7 +118,7 @@ namespace garlatix.SurveyAssistant.Data
 		/// <param name="end">終了予定時刻</param>
 		/// <param name="interval">Survey間隔[分]</param>
 		/// <returns>成功 : true, それ以外 : false</returns>
-		public Boolean StartMonitoring(IEnumerable<Contents.Device> targetList, DateTime start, DateTime end, Int32 interval)
+		public Boolean StartMonitoring(IEnumerable<Device> targetList, DateTime start, DateTime end, Int32 interval)
 		{
 			if (this.MonitorRunning)
 			{
@@ -137,7 +137,7 @@ namespace garlatix.SurveyAssistant.Data
 			}
 			// The targets are copied so later changes to the caller's collection do not affect
 			// monitoring.
-			_targetList = new List<Contents.Device>(targetList);
+			_targetList = new List<Device>(targetList);
 
 			this.MonitorStart = start;
 			this.MonitorEnd = end;
