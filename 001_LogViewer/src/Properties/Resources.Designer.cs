@@ -923,7 +923,7 @@ namespace LogViewer.Properties {
         }
         
         /// <summary>
-        ///   {0}/{1} のフィルタリング中 に類似したルックアップ文字列。
+        ///   {1}/{0} のフィルタリング中 に類似したルックアップ文字列。
         /// </summary>
         internal static string StatusBar_Text_Filtering {
             get {

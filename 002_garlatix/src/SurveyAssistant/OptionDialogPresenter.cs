@@ -17,6 +17,7 @@ namespace garlatix.SurveyAssistant
 
 		private Data.AmcSettings.SettingData.DisplaySettingData _viewSet;
 		private Data.AmcSettings.SettingData.DisplaySettingData _baseViewSet;
+		private Data.OptionData _option;
 		
 
 		public event EventHandler SettingChanged;
@@ -37,6 +38,8 @@ namespace garlatix.SurveyAssistant
 				(_viewSet != null && _baseViewSet != null && _viewSet.Equals( _baseViewSet ) ) ? false : true
 				);
 			_viewModel.DialogCancelCommand = new RelayCommand( o => DialogCancel() );
+			_viewModel.IPAddCommand = new RelayCommand( o => AddSearchAddress( o as string ) );
+			_viewModel.IPRemoveCommand = new RelayCommand( o => RemoveSearchAddress( (int)o ) );
 
 			// しきい値
 			int threshold = -100;
@@ -152,6 +155,42 @@ namespace garlatix.SurveyAssistant
 
 			// ビューに表示
 			_viewModel.SetViewData( _viewSet );
+
+			// 検索設定はサービスから取得
+			_option = Data.DataManager.GetInstance().LoadOption();
+			if( _option != null ) _viewModel.SetOptionData( _option );
+		}
+
+		private void AddSearchAddress( string text )
+		{
+			System.Net.IPAddress ip;
+			var result = Data.OptionData.ResultCode.Invalid;
+			if( _option != null && System.Net.IPAddress.TryParse( text, out ip ) && ip.GetAddressBytes().Length == 4 )
+			{
+				// The list holds the address bytes in the order LongToIPAddressConverter shows them.
+				result = _option.AddAddress( BitConverter.ToUInt32( ip.GetAddressBytes(), 0 ) );
+			}
+			string message = null;
+			switch( result )
+			{
+				case Data.OptionData.ResultCode.Existed: message = Properties.Resources.OptionDialog_SearchAddressExisted; break;
+				case Data.OptionData.ResultCode.Invalid: message = Properties.Resources.OptionDialog_SearchAddressInvalid; break;
+				case Data.OptionData.ResultCode.Overflow: message = Properties.Resources.OptionDialog_SearchAddressOverflow; break;
+				case Data.OptionData.ResultCode.Broadcast: message = Properties.Resources.OptionDialog_SerchAddressBroadcast; break;
+			}
+			if( message != null )
+			{
+				MessageBox.Show( _view, message, Properties.Resources.Application_Name, MessageBoxButton.OK, MessageBoxImage.Warning );
+				return;
+			}
+			_viewModel.UpdateList();
+		}
+
+		private void RemoveSearchAddress( int index )
+		{
+			if( _option == null || index < 0 || index >= _option.AddressCount ) return;
+			_option.RemoveAddress( _option.AddressList[index] );
+			_viewModel.UpdateList();
 		}
 
 		/// <summary>
@@ -180,6 +219,7 @@ namespace garlatix.SurveyAssistant
 			Data.AmcSettings.ThresholdValue = _viewSet.ThresholdValue;
 			Data.AmcSettings.UseThreshold = _viewSet.UseThreshold;
 			Data.AmcSettings.Save();
+			if( _option != null ) Data.DataManager.GetInstance().SaveOption( _option );
 
 			// ビューの設定のコピー作成
 			_baseViewSet = (Data.AmcSettings.SettingData.DisplaySettingData)_viewSet.Clone();
