@@ -9,7 +9,7 @@
 // Device file, read again for every request; '#' starts a comment line. "device <MAC>" starts a
 // device, the lines after it describe it as "<key> <value>":
 //   device 00:80:92:00:00:01
-//   ip 192.168.0.21          host ap-office          machine WLX-313
+//   ip 127.0.0.21             host ap-office          machine WLX-313
 //   vid 0x0001               category 8              monitored 1
 //   country JP               (optional, sent for category 4)
 //   scantime 200             (optional, ms a survey takes; default 200)

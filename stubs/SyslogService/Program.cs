@@ -8,7 +8,7 @@
 // Records file: one record a line, fields separated by blanks, the message is the rest of the line;
 // empty lines and lines starting with '#' are skipped. The file is read again for every request.
 //   <local time yyyy-MM-ddTHH:mm:ss> <priority 0-191> <host> <tag> <MAC> <model> <IPv4> <message...>
-//   2024-03-06T12:00:00 14 cam01 appd 00:1A:2B:3C:4D:5E AMX-100 192.168.0.10 Service started
+//   2024-03-06T12:00:00 14 cam01 appd 00:1A:2B:3C:4D:5E AMX-100 127.0.0.10 Service started
 // The MAC is also sent as the record's 6-byte host ID; the syslog date string ("Mar  6 12:00:00")
 // and the UTC time stamp are made from the time.
 using System;

@@ -26,9 +26,9 @@ namespace LogViewer.Tests
         {
             File.WriteAllLines(_records, new[]
             {
-                "2024-03-06T12:05:30 11 cam01 appd 00:1A:2B:3C:4D:5E AMX-100 192.168.0.10 Disk error: sector 42",
-                "2023-12-31T23:59:59 14 cam02 kernel 00:1A:2B:3C:4D:5F AMX-200 192.168.0.11 Link up",
-                "2024-03-06T08:00:00 134 cam02 kernel 00:1A:2B:3C:4D:5F AMX-200 192.168.0.11 Link down",
+                "2024-03-06T12:05:30 11 cam01 appd 00:1A:2B:3C:4D:5E AMX-100 127.0.0.10 Disk error: sector 42",
+                "2023-12-31T23:59:59 14 cam02 kernel 00:1A:2B:3C:4D:5F AMX-200 127.0.0.11 Link up",
+                "2024-03-06T08:00:00 134 cam02 kernel 00:1A:2B:3C:4D:5F AMX-200 127.0.0.11 Link down",
             });
             // The stand-in says "Listening" once its socket is bound.
             string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SyslogService.exe");
@@ -86,7 +86,7 @@ namespace LogViewer.Tests
             Assert.Equal("appd", row.Tag);
             Assert.Equal("00:1A:2B:3C:4D:5E", row.EthernetAddress);
             Assert.Equal("AMX-100", row.Model);
-            Assert.Equal(0xC0A8000Au, row.IpAddress);
+            Assert.Equal(0x7F00000Au, row.IpAddress);
             Assert.Equal(new DateTime(2024, 3, 6, 12, 5, 30, DateTimeKind.Local).ToUniversalTime(), row.TimeStamp);
             Assert.Equal(DateTimeKind.Utc, row.TimeStamp.Kind);
             Assert.Equal(EventNumber.FirmwareSyslog, row.EventType);
@@ -99,7 +99,7 @@ namespace LogViewer.Tests
         {
             // 100001 records: a full page of 100000 (some MB, more than one socket read) and one more.
             File.AppendAllLines(_records, Enumerable.Range(0, 100001).Select(i => string.Format(
-                "2024-03-09T{0:d2}:{1:d2}:{2:d2} 14 cam01 appd 00:1A:2B:3C:4D:5E AMX-100 192.168.0.10 m{3}", i / 3600 % 24, i / 60 % 60, i % 60, i)));
+                "2024-03-09T{0:d2}:{1:d2}:{2:d2} 14 cam01 appd 00:1A:2B:3C:4D:5E AMX-100 127.0.0.10 m{3}", i / 3600 % 24, i / 60 % 60, i % 60, i)));
 
             var rows = (List<LogInfo>)Call("GetDataOfDate", new LogFileInfo { Date = "20240309", Name = "2024/03/09", HasSyslog = true });
 

@@ -43,7 +43,7 @@ namespace SurveyAssistant.Tests
 		public void WriteDevices(int lostErrno)
 		{
 			Func<string, string, int, string> dev = (mac, name, vid) => string.Format(
-				"device {0}\nip 192.168.0.{1}\nhost {2}\nmachine WLX-313\nvid 0x{3:X4}\ncategory 8\nmonitored 1\n",
+				"device {0}\nip 127.0.0.{1}\nhost {2}\nmachine WLX-313\nvid 0x{3:X4}\ncategory 8\nmonitored 1\n",
 				mac, int.Parse(mac.Substring(15), System.Globalization.NumberStyles.HexNumber) + 20, name, vid);
 			const string ap24 = "ap 12:34:56:00:00:01 | guest | 2412 | -55 | -92 | 17 | 1 | 17 | 2,4,11,22\n"
 				+ "ap 12:34:56:00:00:02 | shop | 2462 | -70 | -92 | 3 | 1 | 0 | 2,4\n";
@@ -248,7 +248,7 @@ namespace SurveyAssistant.Tests
 			var a = _f.Get(SmpServiceFixture.A);
 			Assert.Equal("ap-office", a.HostName);
 			Assert.Equal("WLX-313", a.MachineName);
-			Assert.Equal("192.168.0.21", a.IpAddress);
+			Assert.Equal("127.0.0.21", a.IpAddress);
 			Assert.Equal(SmpProductCategory.AccessPoint, a.Category);
 
 			var updated = new List<Device>();
@@ -393,7 +393,7 @@ namespace SurveyAssistant.Tests
 			Assert.Equal(new string('m', 65), dev.MachineName);     // full length, no terminator
 			Assert.Equal(SmpProductCategory.NetDA, dev.Category);
 			Assert.Equal("JP", dev.CountryCode);
-			Assert.Equal("192.168.0.26", dev.IpAddress);
+			Assert.Equal("127.0.0.26", dev.IpAddress);
 			Assert.True(dev.IsMonitored);
 			Assert.False(service.GetDeviceInfo(new Device("00:00:00:00:00:09")));
 
@@ -416,15 +416,15 @@ namespace SurveyAssistant.Tests
 			var option = new OptionData { PollingInterval = 30, UseBroadcast = true };
 			Assert.Equal(OptionData.ResultCode.Invalid, option.AddAddress(0));
 			Assert.Equal(OptionData.ResultCode.Broadcast, option.AddAddress(0xFFFFFFFF));
-			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0xC0A8001E));
-			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0xC0A8000A));
-			Assert.Equal(OptionData.ResultCode.Existed, option.AddAddress(0xC0A8001E));
+			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0x7F00001E));
+			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0x7F00000A));
+			Assert.Equal(OptionData.ResultCode.Existed, option.AddAddress(0x7F00001E));
 			Assert.True(service.SetOptionData(option));
 			OptionData read;
 			Assert.True(service.GetOptionData(out read));
 			Assert.Equal(option, read);
 			Assert.Equal(30u, read.PollingInterval);
-			Assert.Equal(new uint[] { 0xC0A8000A, 0xC0A8001E }, read.AddressList);
+			Assert.Equal(new uint[] { 0x7F00000A, 0x7F00001E }, read.AddressList);
 		}
 
 		[Fact]
