@@ -120,8 +120,10 @@ namespace LogViewer
                     string message = "";
                     if (row.EventType == EventNumber.FirmwareSyslog)
                     {
+                        // The reader splits the message at single blanks, so a day padded with a
+                        // blank ("Mar  6") is written unpadded.
                         string syslogDate = string.IsNullOrEmpty(row.SyslogDate)
-                            ? row.TimeStamp.ToString("MMM dd HH:mm:ss", CultureInfo.InvariantCulture) : row.SyslogDate;
+                            ? row.TimeStamp.ToString("MMM dd HH:mm:ss", CultureInfo.InvariantCulture) : row.SyslogDate.Replace("  ", " ");
                         message = string.Format("<{0}>{1} {2} {3} {4}", row.Pri, syslogDate, host, row.Tag, row.Content);
                     }
                     writer.Write(Terminated(Encoding.ASCII.GetBytes(message), LogFileManager.CONTENT_LEN));

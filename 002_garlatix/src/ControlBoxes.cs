@@ -6,7 +6,6 @@ namespace garlatix {
 	/// </summary>
 	[Flags]
 	public enum ControlBoxes {
-		None = 0,
 		Minimize = 0x1,
 		Maximize = 0x2,
 		Control = 0x4,

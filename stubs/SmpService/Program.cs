@@ -95,7 +95,7 @@ namespace SmpService
                 var header = new byte[PipeDefinition.HEADER_LENGTH];
                 while (ReadFully(pipe, header, header.Length))
                 {
-                    if (header[0] != 0x4B || header[1] != 0x4E)
+                    if ((header[0] << 8 | header[1]) != PipeDefinition.HEADER_MAGICID)
                     {
                         break;
                     }
@@ -300,7 +300,6 @@ namespace SmpService
             Buffer.BlockCopy(dev.Ip, 0, buf, 6, 4);
             Buffer.BlockCopy(BitConverter.GetBytes(dev.Vid), 0, buf, 10, 2);
             Buffer.BlockCopy(BitConverter.GetBytes(dev.Monitored ? 1 : 0), 0, buf, 14, 4);
-            Buffer.BlockCopy(BitConverter.GetBytes(1u << 1), 0, buf, 22, 4);   // feature: survey supported
             Buffer.BlockCopy(BitConverter.GetBytes(dev.Category), 0, buf, 30, 4);
             PutUtf16(buf, 35, dev.Machine, 65);
             PutUtf16(buf, 430, dev.Host, 65);

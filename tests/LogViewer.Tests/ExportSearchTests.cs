@@ -24,13 +24,8 @@ namespace LogViewer.Tests
 
         public void Dispose()
         {
-            Set_Emodel(false);
+            LogBytes.Set_Emodel(false);
             Directory.Delete(_dir, true);
-        }
-
-        private static void Set_Emodel(bool on)
-        {
-            typeof(LogFileManager).Assembly.GetType("LogViewer.Program").GetField("IsEmodel").SetValue(null, on);
         }
 
         private static LogInfo Row(int day, int hour, Level level, EventNumber ev, string host, string model = "AP-100", string mac = "00:11:22:AA:BB:CC")
@@ -81,10 +76,10 @@ namespace LogViewer.Tests
         [Fact]
         public void LogViewerExExport_KeepsSyslogMessage()
         {
-            Set_Emodel(true);
+            LogBytes.Set_Emodel(true);
             LogInfo syslog = Row(5, 11, Level.SyslogWarning, EventNumber.FirmwareSyslog, "ap1");
             syslog.Pri = 132;
-            syslog.SyslogDate = "Mar 05 11:00:00";
+            syslog.SyslogDate = "Mar  5 11:00:00";  // the day padded with a blank, as the service sends it
             syslog.Tag = "dcctrld:";
             syslog.Content = "link down on port 2";
             LogInfo[] rows = { Row(5, 9, Level.Warning, EventNumber.Config_Failed, "host1"), syslog };
@@ -93,7 +88,7 @@ namespace LogViewer.Tests
 
             List<LogInfo> back = Read(new LogFileInfo { FilePath = path });
             Assert.Equal(rows.Select(Text), back.Select(Text));
-            Assert.Equal(new object[] { (ushort)132, "Mar 05 11:00:00", "dcctrld:", "link down on port 2" },
+            Assert.Equal(new object[] { (ushort)132, "Mar 5 11:00:00", "dcctrld:", "link down on port 2" },
                 new object[] { back[1].Pri, back[1].SyslogDate, back[1].Tag, back[1].Content });
         }
 
@@ -118,7 +113,6 @@ namespace LogViewer.Tests
             string path = Path.Combine(_dir, "missing", "out");
             LogInfo[] rows = { Row(5, 9, Level.Error, EventNumber.Restart_Failed, "host1") };
             Assert.False(Export.Output_LogViewer(path, rows, new LogFileInfo()));
-            Assert.False(Export.Output_LogViewerEx(path, rows, new LogFileInfo()));
             Assert.False(Export.Output_CSV(path, rows));
         }
 

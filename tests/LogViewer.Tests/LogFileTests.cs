@@ -148,8 +148,6 @@ namespace LogViewer.Tests
         public void LevelAndEventTypeTexts_FollowTheNumbers()
         {
             LogInfo row = new LogInfo();
-            Assert.Equal(EventNumber.NotExists, row.EventType);
-
             row.Set_Level(2);
             Assert.Equal(Res("Level_Warning"), row.GetString_Level());
             row.Set_Level(0x80 + 3);

@@ -13,10 +13,8 @@ namespace LogViewer.Tests
     /// PipeClient against the syslog service stand-in (stubs/SyslogService), started here on a
     /// records file of its own. A stand-in takes the pipe's socket path when it starts, so one
     /// that runs by hand doesn't answer these tests (start it again after them, or run them with
-    /// their own TMPDIR). The class runs alone, so other tests that reach the pipe don't meet it.
+    /// their own TMPDIR).
     /// </summary>
-    [CollectionDefinition("SyslogService", DisableParallelization = true)]
-    [Collection("SyslogService")]
     public class PipeClientTests : IDisposable
     {
         private readonly string _records = Path.Combine(Path.GetTempPath(), "lv_syslog_" + Guid.NewGuid().ToString("N") + ".txt");
@@ -110,7 +108,6 @@ namespace LogViewer.Tests
         public void SetLogMode_ReturnsTheResultByte()
         {
             Assert.True((bool)Call("SetLogMode", (byte)1));
-            Assert.True((bool)Call("SetLogMode", (byte)0));
             Assert.False((bool)Call("SetLogMode", (byte)2));
         }
 

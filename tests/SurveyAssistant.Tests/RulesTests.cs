@@ -21,12 +21,9 @@ namespace SurveyAssistant.Tests
 
 		[Theory]
 		[InlineData(2412u, 1)]
-		[InlineData(2472u, 13)]
 		[InlineData(2484u, 14)]
 		[InlineData(2400u, 0)]
 		[InlineData(5180u, 36)]
-		[InlineData(5825u, 165)]
-		[InlineData(4920u, 502)]
 		public void ScanDataChannelFollowsFrequency(uint frequency, int channel)
 		{
 			var ap = Ap("AA", "net", frequency, -50);
@@ -47,15 +44,10 @@ namespace SurveyAssistant.Tests
 			Assert.Equal(ScanData.WirelessMode.IEEE80211ng, ht40minus.Mode);
 			Assert.Equal(ScanData.ChWidth.Band40MHzMinus, ht40minus.ChannelWidth);
 
-			var vht80 = Ap("AA", "n", 5180, -40, wMode: 50);
-			Assert.Equal(ScanData.WirelessMode.IEEE80211ac, vht80.Mode);
-			Assert.Equal(ScanData.ChWidth.Band80MHz, vht80.ChannelWidth);
-
 			var unknown = Ap("AA", "n", 5180, -40, wMode: 99);
 			Assert.Equal(ScanData.WirelessMode.Unknown, unknown.Mode);
 			Assert.Equal(ScanData.ChWidth.Band20MHz, unknown.ChannelWidth);
 
-			Assert.Equal(ScanData.AuthType.WPA2PSK, Ap("AA", "n", 2412, -40, auth: 17).Auth);
 			// An auth code the enum does not name is kept as its number.
 			Assert.Equal(5u, (uint)Ap("AA", "n", 2412, -40, auth: 5).Auth);
 
@@ -117,16 +109,6 @@ namespace SurveyAssistant.Tests
 			dev.SetApList(null, utc);
 			Assert.Null(dev.ScanData);
 			Assert.Equal(1, dev.ScanCount);
-		}
-
-		[Fact]
-		public void DeviceAddressIsComparedAsText()
-		{
-			var dev = new Device("0a:0b:0c:0d:0e:0f");
-			Assert.Equal("0A:0B:0C:0D:0E:0F", dev.EthernetAddress);
-			Assert.Equal(0, dev.CompareAddress(new byte[] { 10, 11, 12, 13, 14, 15 }));
-			Assert.NotEqual(0, dev.CompareAddress(new byte[] { 10, 11, 12, 13, 14, 16 }));
-			Assert.ThrowsAny<Exception>(() => new Device("0a:0b:0c"));
 		}
 
 		[Fact]

@@ -213,7 +213,8 @@ namespace SurveyAssistant.Tests
 		{
 			var slow = _f.Get(SmpServiceFixture.Slow);
 			Thread.Sleep(1100);
-			var started = DateTime.UtcNow.AddTicks(-(DateTime.UtcNow.Ticks % TimeSpan.TicksPerSecond));
+			var now = DateTime.Now;
+			var started = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
 			var done = new ManualResetEventSlim();
 			SurveyCollectionCompletedEventHandler completed = () => done.Set();
 			_f.Manager.SurveyCollectionCompleted += completed;
@@ -293,7 +294,8 @@ namespace SurveyAssistant.Tests
 			IDictionary<DateTime, ScanData> own24, own5;
 			var history = _f.Manager.GetSurveyHistory(a, 2, out own24, out own5);
 			Assert.Equal(2, history.Count);
-			Assert.Equal(a.LastModified, history.Keys.First().ToLocalTime());
+			// Keyed as the live scans are (local time), so the 3D view merges the two.
+			Assert.Equal(a.LastModified, history.Keys.First());
 			Assert.True(history.Keys.First() > history.Keys.Last());
 			Assert.Equal(history.Keys, own24.Keys);
 			Assert.Equal("office5", own5.Values.First().Ssid);
@@ -419,9 +421,9 @@ namespace SurveyAssistant.Tests
 			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0x7F00001E));
 			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0x7F00000A));
 			Assert.Equal(OptionData.ResultCode.Existed, option.AddAddress(0x7F00001E));
-			Assert.True(service.SetOptionData(option));
-			OptionData read;
-			Assert.True(service.GetOptionData(out read));
+			// The option dialog's Search tab saves and loads the block through DataManager.
+			Assert.True(_f.Manager.SaveOption(option));
+			var read = _f.Manager.LoadOption();
 			Assert.Equal(option, read);
 			Assert.Equal(30u, read.PollingInterval);
 			Assert.Equal(new uint[] { 0x7F00000A, 0x7F00001E }, read.AddressList);

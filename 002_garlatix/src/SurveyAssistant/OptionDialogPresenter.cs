@@ -252,8 +252,8 @@ namespace garlatix.SurveyAssistant
 		}
 
 		/// <summary>
-		/// Reloading from AmcSettings discards unsaved edits so the next ShowDialog starts from
-		/// stored values.
+		/// Reloading from AmcSettings and the service discards unsaved edits so the next ShowDialog
+		/// starts from stored values.
 		/// </summary>
 		private void DialogCancel()
 		{

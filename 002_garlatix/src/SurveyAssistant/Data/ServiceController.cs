@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.IO.Pipes;
 using System.Linq;
 using System.Net;
@@ -11,10 +10,10 @@ namespace garlatix.SurveyAssistant.Data
 {
     /// <summary>
     /// Client of the SMP service over the named pipe SmpPipeDefinition.SMP_PIPENAME. Every call is
-    /// one request/response exchange on its own connection, framed like the syslog pipe
-    /// (PipeRequestData / PipeResponseData). A second connection, kept open by a background
-    /// thread, carries the service's notices, which are raised as events; losing it raises
-    /// ErrorOccurred.
+    /// one request/response exchange on its own connection, through the syslog pipe's PipeHandle
+    /// and frames (PipeRequestData / PipeResponseData). A second connection, kept open by a
+    /// background thread, carries the service's notices, which are raised as events; losing it
+    /// raises ErrorOccurred.
     /// </summary>
     public class ServiceController
     {
@@ -77,7 +76,7 @@ namespace garlatix.SurveyAssistant.Data
         }
 
         /// <summary>
-        /// 保存されているサーベイ結果を新しい順に limit 件まで取得 (キーは UTC)
+        /// 保存されているサーベイ結果を新しい順に limit 件まで取得 (キーはローカル時刻: 画面の履歴と同じ)
         /// </summary>
         public bool GetSurveyData(Device dev, ushort limit, out IDictionary<DateTime, IList<ScanData>> apList, out IDictionary<DateTime, ScanData> own24, out IDictionary<DateTime, ScanData> own5)
         {
@@ -100,7 +99,7 @@ namespace garlatix.SurveyAssistant.Data
             int count = BitConverter.ToUInt16(data, 0);
             for (int i = 0; i < count; i++)
             {
-                var time = Epoch.AddSeconds(BitConverter.ToUInt32(data, offset));
+                var time = Epoch.AddSeconds(BitConverter.ToUInt32(data, offset)).ToLocalTime();
                 offset += 4;
                 var aps = SmpProtocolAnalyzer.AnalyzeScanInfo(NextBlock(data, ref offset));
                 var radios = SmpProtocolAnalyzer.AnalyzeScanInfo(NextBlock(data, ref offset));
@@ -154,26 +153,33 @@ namespace garlatix.SurveyAssistant.Data
             bool reported = false;
             while (true)
             {
-                try
+                using (var pipe = NewPipe())
                 {
-                    using (var pipe = Connect())
+                    var handle = new PipeHandle(pipe);
+                    try
                     {
-                        Send(pipe, SmpPipeDefinition.CommandId.Listen, null);
-                        var ack = ReadFrame(pipe);
-                        if (ack != null && ack.Result == PipeDefinition.ResponseResult.Success)
+                        if (handle.Open(ConnectTimeout) && handle.Write(Request(SmpPipeDefinition.CommandId.Listen, null)))
                         {
-                            reported = false;
-                            PipeResponseData notice;
-                            while ((notice = ReadFrame(pipe)) != null)
+                            var ack = handle.Read();
+                            if (ack != null && ack.Result == PipeDefinition.ResponseResult.Success)
                             {
-                                RaiseNotice(notice);
+                                reported = false;
+                                PipeResponseData notice;
+                                while ((notice = handle.Read()) != null)
+                                {
+                                    RaiseNotice(notice);
+                                }
                             }
                         }
                     }
-                }
-                catch (Exception e)
-                {
-                    DebugLog.Output("SMP service notice channel: {0}", e.Message);
+                    catch (Exception e)
+                    {
+                        DebugLog.Output("SMP service notice channel: {0}", e.Message);
+                    }
+                    finally
+                    {
+                        handle.Close();
+                    }
                 }
 
                 // サービスとの接続が切れた (または接続できない) ことを一度だけ通知し、再接続を待つ
@@ -237,13 +243,12 @@ namespace garlatix.SurveyAssistant.Data
         /// </summary>
         private PipeResponseData Exchange(SmpPipeDefinition.CommandId command, byte[] payload)
         {
-            try
+            using (var pipe = NewPipe())
             {
-                using (var pipe = Connect())
+                var handle = new PipeHandle(pipe);
+                try
                 {
-                    Send(pipe, command, payload);
-                    var response = ReadFrame(pipe);
-                    Send(pipe, SmpPipeDefinition.CommandId.Disconnect, null);
+                    var response = handle.Open(ConnectTimeout) && handle.Write(Request(command, payload)) ? handle.Read() : null;
                     if (response == null || response.Result != PipeDefinition.ResponseResult.Success)
                     {
                         DebugLog.Output("SMP {0} failed", command);
@@ -251,67 +256,26 @@ namespace garlatix.SurveyAssistant.Data
                     }
                     return response;
                 }
-            }
-            catch (Exception e)
-            {
-                DebugLog.Output("SMP {0} error: {1}", command, e.Message);
-                return null;
-            }
-        }
-
-        private static NamedPipeClientStream Connect()
-        {
-            var pipe = new NamedPipeClientStream(".", SmpPipeDefinition.SMP_PIPENAME, PipeDirection.InOut);
-            try
-            {
-                pipe.Connect(ConnectTimeout);
-            }
-            catch
-            {
-                pipe.Dispose();
-                throw;
-            }
-            return pipe;
-        }
-
-        private static void Send(Stream pipe, SmpPipeDefinition.CommandId command, byte[] payload)
-        {
-            var request = new PipeRequestData((PipeDefinition.CommandId)command, payload);
-            pipe.Write(request.GetBytes(), 0, PipeDefinition.HEADER_LENGTH + (int)request.DataSize);
-            pipe.Flush();
-        }
-
-        /// <summary>
-        /// Reads a whole frame (the stream may hand out a payload in pieces); null at the end of
-        /// the stream or on a wrong magic.
-        /// </summary>
-        private static PipeResponseData ReadFrame(Stream pipe)
-        {
-            var header = new byte[PipeDefinition.HEADER_LENGTH];
-            if (!ReadFully(pipe, header, 0, header.Length)
-                || (ushort)IPAddress.NetworkToHostOrder(BitConverter.ToInt16(header, PipeDefinition.HEADERINDEX_MAGICID)) != PipeDefinition.HEADER_MAGICID)
-            {
-                return null;
-            }
-            int size = IPAddress.NetworkToHostOrder(BitConverter.ToInt32(header, PipeDefinition.HEADERINDEX_DATASIZE));
-            var frame = new byte[PipeDefinition.HEADER_LENGTH + size];
-            Buffer.BlockCopy(header, 0, frame, 0, header.Length);
-            return ReadFully(pipe, frame, header.Length, size) ? new PipeResponseData(frame) : null;
-        }
-
-        private static bool ReadFully(Stream pipe, byte[] buffer, int offset, int count)
-        {
-            while (count > 0)
-            {
-                int read = pipe.Read(buffer, offset, count);
-                if (read <= 0)
+                catch (Exception e)
                 {
-                    return false;
+                    DebugLog.Output("SMP {0} error: {1}", command, e.Message);
+                    return null;
                 }
-                offset += read;
-                count -= read;
+                finally
+                {
+                    handle.Close();
+                }
             }
-            return true;
+        }
+
+        private static NamedPipeClientStream NewPipe()
+        {
+            return new NamedPipeClientStream(".", SmpPipeDefinition.SMP_PIPENAME, PipeDirection.InOut);
+        }
+
+        private static PipeRequestData Request(SmpPipeDefinition.CommandId command, byte[] payload)
+        {
+            return new PipeRequestData((PipeDefinition.CommandId)command, payload);
         }
 
         #endregion
