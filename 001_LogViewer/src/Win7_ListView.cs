@@ -166,7 +166,8 @@ namespace LogViewer
             SubItemText = Get_ItemText(SubItemText, e.ColumnIndex, e.Bounds.Location );
 
             // 文字
-            TextRenderer.DrawText(e.Graphics, SubItemText, this.Font, r, forColor, backColor, TextFormatFlags.Default);
+            // SingleLine: Mono wraps a cell's text at a blank unless told not to.
+            TextRenderer.DrawText(e.Graphics, SubItemText, this.Font, r, forColor, backColor, TextFormatFlags.Default | TextFormatFlags.SingleLine);
 
         }
 
