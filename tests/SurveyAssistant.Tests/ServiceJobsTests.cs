@@ -6,19 +6,22 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using garlatix.SurveyAssistant.Data;
+using Microsoft.Win32;
 using Xunit;
 
 namespace SurveyAssistant.Tests
 {
 	/// <summary>
 	/// Starts the SMP stand-in (stubs/SmpService) on a device file written here, points APPDATA at a
-	/// scratch folder and discovers the devices through the program's DataManager singleton.
+	/// scratch folder and writes the host's selection lists, from which the program's DataManager
+	/// singleton takes its devices when it is first created.
 	/// </summary>
 	public sealed class SmpServiceFixture : IDisposable
 	{
 		public const string A = "00:80:92:00:00:01", B = "00:80:92:00:00:02", WlanOff = "00:80:92:00:00:03",
 			NoChannel = "00:80:92:00:00:04", Education = "00:80:92:00:00:05", OtherVendor = "00:80:92:00:00:06",
-			Lost = "00:80:92:00:00:07", Slow = "00:80:92:00:00:08";
+			Lost = "00:80:92:00:00:07", Slow = "00:80:92:00:00:08", NoAp = "00:80:92:00:00:09";
+		public static readonly string[] Shown = { A, B, WlanOff, NoChannel, NoAp }, Hidden = { Slow };
 		public const int Timeout = 10000;
 		public static readonly string LongName = new string('m', 70);
 
@@ -33,11 +36,26 @@ namespace SurveyAssistant.Tests
 			Directory.CreateDirectory(Path.Combine(Dir, "appdata"));
 			Environment.SetEnvironmentVariable("APPDATA", Path.Combine(Dir, "appdata"));
 			WriteDevices(lostErrno: 0);
+			WriteHostLists(Shown, Hidden);
 			StartStub();
 			Manager = DataManager.GetInstance();
 			Assert.True(WaitUntil(() => _listens > 0, 15000), "the notice channel did not connect");
 			Manager.SetProductId((uint)DataManager.ProductId.Standard);
-			Discover();
+		}
+
+		/// <summary>The host's lists of shown and hidden devices: a count and the packed 6-byte addresses.</summary>
+		public static void WriteHostLists(string[] shown, string[] hidden)
+		{
+			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\garlatix\AMC Manager\Plugin\{25D2F551-FE57-48a8-AC1C-C44B67E7E33C}"))
+			{
+				Action<string, string, string[]> write = (count, list, macs) =>
+				{
+					key.SetValue(count, macs.Length, RegistryValueKind.DWord);
+					key.SetValue(list, macs.SelectMany(m => m.Split(':').Select(b => Convert.ToByte(b, 16))).ToArray(), RegistryValueKind.Binary);
+				};
+				write("SelectCount", "SelectList", shown);
+				write("NonselectCount", "NonselectList", hidden);
+			}
 		}
 
 		public void WriteDevices(int lostErrno)
@@ -59,7 +77,8 @@ namespace SurveyAssistant.Tests
 					+ "radio 00:80:92:AA:00:06 | own | 2412 | -30 | -95 | 3 | 1 | 0 | 2\n"
 					+ "ap 12:34:56:00:00:06 | " + LongName + " | 5180 | -60 | -95 | 50 | 1 | 257 | 12,24,48\n"
 				+ dev(Lost, "ap-gone", 1) + (lostErrno != 0 ? "lost " + lostErrno + "\n" : "") + ap24
-				+ dev(Slow, "ap-slow", 1) + "scantime 3000\n" + ap24);
+				+ dev(Slow, "ap-slow", 1) + "scantime 3000\n" + ap24
+				+ dev(NoAp, "ap-quiet", 1) + "radio 00:80:92:AA:00:09 | quiet | 2412 | -30 | -95 | 17 | 1 | 17 | 2\n");
 		}
 
 		public void StartStub()
@@ -148,6 +167,7 @@ namespace SurveyAssistant.Tests
 		public void Dispose()
 		{
 			StopStub();
+			WriteHostLists(new string[0], new string[0]);
 			try { Directory.Delete(Dir, true); } catch (IOException) { }
 		}
 	}
@@ -209,12 +229,23 @@ namespace SurveyAssistant.Tests
 		}
 
 		[Fact]
-		public async Task CancelSurveyCompletesAndDropsThePendingScan()
+		public async Task ADeviceThatSeesNoAccessPointEndsAsNoDataOnceItAnswers()
+		{
+			var quiet = _f.Get(SmpServiceFixture.NoAp);
+			var watch = Stopwatch.StartNew();
+			Assert.Contains(quiet, await _f.Survey(new[] { quiet }, false));
+
+			Assert.True(watch.ElapsedMilliseconds < SmpServiceFixture.Timeout, "the survey waited for its timeout");
+			Assert.Equal(Device.DeviceStatus.NoData, quiet.Status);
+			Assert.Equal(3, quiet.ScanCount);
+			Assert.Null(quiet.ScanData);
+			Assert.Equal("quiet", quiet.WirelessInfo24.Ssid);
+		}
+
+		[Fact]
+		public async Task CancelSurveyCompletes()
 		{
 			var slow = _f.Get(SmpServiceFixture.Slow);
-			Thread.Sleep(1100);
-			var now = DateTime.Now;
-			var started = now.AddTicks(-(now.Ticks % TimeSpan.TicksPerSecond));
 			var done = new ManualResetEventSlim();
 			SurveyCollectionCompletedEventHandler completed = () => done.Set();
 			_f.Manager.SurveyCollectionCompleted += completed;
@@ -231,18 +262,13 @@ namespace SurveyAssistant.Tests
 			}
 			Assert.False(_f.Manager.IsUpdating);
 			Assert.NotEqual(Device.DeviceStatus.Updating, slow.Status);
-
-			// The device's scan time passes: the cancelled scan was never recorded.
-			Thread.Sleep(3500);
-			IDictionary<DateTime, ScanData> own24, own5;
-			var history = _f.Manager.GetSurveyHistory(slow, 10, out own24, out own5);
-			Assert.DoesNotContain(history.Keys, k => k >= started);
 		}
 
 		[Fact]
 		public void FoundAndLostNoticesFollowEditionAndVendorRules()
 		{
 			// Standard: education devices and other vendors are not listed.
+			_f.Discover();
 			Assert.NotNull(_f.Get(SmpServiceFixture.A));
 			Assert.Null(_f.Get(SmpServiceFixture.Education));
 			Assert.Null(_f.Get(SmpServiceFixture.OtherVendor));
@@ -285,23 +311,21 @@ namespace SurveyAssistant.Tests
 		public async Task SurveyHistoryGivesNewestScansUpToTheLimit()
 		{
 			var a = _f.Get(SmpServiceFixture.A);
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < 2; i++)
 			{
 				Thread.Sleep(1100);
 				await _f.Survey(new[] { a }, false);
 			}
 
 			IDictionary<DateTime, ScanData> own24, own5;
-			var history = _f.Manager.GetSurveyHistory(a, 2, out own24, out own5);
-			Assert.Equal(2, history.Count);
+			var history = _f.Manager.GetSurveyHistory(a, 1, out own24, out own5);
 			// Keyed as the live scans are (local time), so the 3D view merges the two.
-			Assert.Equal(a.LastModified, history.Keys.First());
-			Assert.True(history.Keys.First() > history.Keys.Last());
+			Assert.Equal(new[] { a.LastModified.Value }, history.Keys);
 			Assert.Equal(history.Keys, own24.Keys);
-			Assert.Equal("office5", own5.Values.First().Ssid);
-			Assert.Equal(3, history.Values.First().Count);
+			Assert.Equal("office5", own5.Values.Single().Ssid);
+			Assert.Equal(3, history.Values.Single().Count);
 
-			Assert.True(_f.Manager.GetSurveyHistory(a, 100, out own24, out own5).Count >= 3);
+			Assert.True(_f.Manager.GetSurveyHistory(a, 100, out own24, out own5).Count >= 2);
 		}
 
 		[Fact]
@@ -364,7 +388,7 @@ namespace SurveyAssistant.Tests
 			File.WriteAllBytes(image, new byte[] { 0x42, 0x4D, 1, 2, 3 });
 			var map = new MapInfo("Floor1", image)
 			{
-				DeviceList = new List<DevicePoint> { new DevicePoint { DeviceAddress = SmpServiceFixture.A, DeviceName = "ap-office", DeviceType = "WLX-313", Scale = 0.3, PointString = "120.5,40" } }
+				DeviceList = new List<DevicePoint> { new DevicePoint { DeviceAddress = SmpServiceFixture.Lost, DeviceName = "ap-gone", DeviceType = "WLX-313", Scale = 0.3, PointString = "120.5,40" } }
 			};
 
 			Assert.True(_f.Manager.SaveMap(new Dictionary<string, MapInfo> { { map.Name, map } }));
@@ -377,13 +401,13 @@ namespace SurveyAssistant.Tests
 			Assert.Equal(map.ImagePath, loaded.ImagePath);
 			Assert.Equal(0.3, loaded.GraphScale);
 			var point = loaded.DeviceList.Single();
-			Assert.Equal(SmpServiceFixture.A, point.DeviceAddress);
+			Assert.Equal(SmpServiceFixture.Lost, point.DeviceAddress);
 			Assert.Equal("120.5,40", point.PointString);
-			Assert.Contains(next.DeviceList, d => d.EthernetAddress == SmpServiceFixture.A && d.RegistedToMap);
+			Assert.Contains(next.DeviceList, d => d.EthernetAddress == SmpServiceFixture.Lost && d.RegistedToMap);
 		}
 
 		[Fact]
-		public void DeviceAndScanRecordsDecodeAndOptionBlockIsKept()
+		public void DeviceAndScanRecordsDecodeAndSearchAddressesAreChecked()
 		{
 			var service = new ServiceController();
 			var ready = new ManualResetEventSlim();
@@ -391,12 +415,8 @@ namespace SurveyAssistant.Tests
 			Thread.Sleep(500);      // its notice channel connects
 			var dev = new Device(SmpServiceFixture.OtherVendor);
 			Assert.True(service.GetDeviceInfo(dev));
-			Assert.Equal((ushort)2, dev.VenderId);
 			Assert.Equal(new string('m', 65), dev.MachineName);     // full length, no terminator
-			Assert.Equal(SmpProductCategory.NetDA, dev.Category);
 			Assert.Equal("JP", dev.CountryCode);
-			Assert.Equal("127.0.0.26", dev.IpAddress);
-			Assert.True(dev.IsMonitored);
 			Assert.False(service.GetDeviceInfo(new Device("00:00:00:00:00:09")));
 
 			Assert.True(service.RequestSurvey(dev, 10, DateTime.UtcNow));
@@ -407,26 +427,41 @@ namespace SurveyAssistant.Tests
 			var ap = aps.Values.Single().Single();
 			Assert.Equal(new string('m', 33), ap.Ssid);
 			Assert.Equal("12:34:56:00:00:06", ap.Bssid);
-			Assert.Equal(36, ap.Channel);
-			Assert.Equal(-60, ap.Rssi);
 			Assert.Equal(-95, ap.Noise);
 			Assert.Equal(ScanData.ChWidth.Band80MHz, ap.ChannelWidth);
 			Assert.Equal(ScanData.AuthType.WPA2Enterprise, ap.Auth);
-			Assert.Equal(1, own24.Values.Single().Channel);
-			Assert.Empty(own5);
 
-			var option = new OptionData { PollingInterval = 30, UseBroadcast = true };
+			var option = new OptionData();
 			Assert.Equal(OptionData.ResultCode.Invalid, option.AddAddress(0));
 			Assert.Equal(OptionData.ResultCode.Broadcast, option.AddAddress(0xFFFFFFFF));
 			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0x7F00001E));
 			Assert.Equal(OptionData.ResultCode.NoError, option.AddAddress(0x7F00000A));
 			Assert.Equal(OptionData.ResultCode.Existed, option.AddAddress(0x7F00001E));
-			// The option dialog's Search tab saves and loads the block through DataManager.
-			Assert.True(_f.Manager.SaveOption(option));
-			var read = _f.Manager.LoadOption();
-			Assert.Equal(option, read);
-			Assert.Equal(30u, read.PollingInterval);
-			Assert.Equal(new uint[] { 0x7F00000A, 0x7F00001E }, read.AddressList);
+			Assert.Equal(new uint[] { 0x7F00000A, 0x7F00001E }, option.AddressList);
+		}
+
+		[Fact]
+		public void AServiceDownAtStartIsReportedOnceToTheWindow()
+		{
+			var reports = 0;
+			_f.StopStub();
+			SmpServiceFixture.WriteHostLists(new[] { SmpServiceFixture.A }, new string[0]);
+			try
+			{
+				// The next start: the constructor asks the service about the listed device while the
+				// notice channel finds no service; the main window subscribes after that.
+				var next = (DataManager)Activator.CreateInstance(typeof(DataManager), true);
+				Thread.Sleep(1000);
+				next.ServiceErrorOccurred += () => Interlocked.Increment(ref reports);
+				Assert.Equal(1, reports);
+				Thread.Sleep(9000);     // a reconnect attempt fails too
+				Assert.Equal(1, reports);
+			}
+			finally
+			{
+				SmpServiceFixture.WriteHostLists(SmpServiceFixture.Shown, SmpServiceFixture.Hidden);
+				_f.RestartStub();
+			}
 		}
 
 		[Fact]

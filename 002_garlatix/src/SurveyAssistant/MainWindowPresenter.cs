@@ -90,7 +90,6 @@ namespace garlatix.SurveyAssistant
             _errorList = new List<RssiDataObtainedByMachine>();
 
             var dataManager = DataManager.GetInstance();
-            dataManager.ServiceErrorOccurred += OnServiceErrorOccurred;
             dataManager.DeviceUpdated += DeviceUpdated;
             dataManager.SurveyCollectionCompleted += FinishUpdate;
             dataManager.SurveyCollectionStarted += SurveyStarted;
@@ -382,6 +381,10 @@ namespace garlatix.SurveyAssistant
             {
                 DeviceRefreshClicked(this, devs);
             }
+
+            // Subscribed once the window is up, so a service found unreachable at start is
+            // reported over it.
+            dataManager.ServiceErrorOccurred += OnServiceErrorOccurred;
 
             return Window;
         }

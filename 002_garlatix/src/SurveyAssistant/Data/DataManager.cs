@@ -86,8 +86,22 @@ namespace garlatix.SurveyAssistant.Data
 
         /// <summary>
         /// サービスが停止したイベント
+        /// A handler that subscribes while the service is lost, as when it could not be reached at
+        /// start, is told at once.
         /// </summary>
-        public event ServiceErrorOccurredEventHandler ServiceErrorOccurred;
+        public event ServiceErrorOccurredEventHandler ServiceErrorOccurred
+        {
+            add
+            {
+                _serviceErrorOccurred += value;
+                if (_service.IsLost)
+                {
+                    value();
+                }
+            }
+            remove { _serviceErrorOccurred -= value; }
+        }
+        private ServiceErrorOccurredEventHandler _serviceErrorOccurred;
 
         /// <summary>
         /// モニタリング機器リスト
@@ -179,9 +193,9 @@ namespace garlatix.SurveyAssistant.Data
                     _cancelTokenSource.Cancel();
                 }
 
-                if (ServiceErrorOccurred != null)
+                if (_serviceErrorOccurred != null)
                 {
-                    ServiceErrorOccurred();
+                    _serviceErrorOccurred();
                 }
             };
 
@@ -706,9 +720,9 @@ namespace garlatix.SurveyAssistant.Data
                         }
                     }
 
-                    // Reached on the final round, or when the device returned nothing; the result
-                    // is decided from this round's AP list alone.
-                    if (apList == null || apList.Count == 0)
+                    // Reached on the final round, or when the device returned nothing; a device
+                    // that holds no AP entry after its rounds is found without data.
+                    if (apList == null || apList.Count == 0 || dev.ScanData == null)
                     {
                         dev.Status = (dev.IsFound) ? Device.DeviceStatus.NoData : Device.DeviceStatus.NetworkError;
                     }

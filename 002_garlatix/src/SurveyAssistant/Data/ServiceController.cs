@@ -26,6 +26,12 @@ namespace garlatix.SurveyAssistant.Data
         public event DeviceErrorEventHandler DeviceError;
         public event ErrorOccurredEventHandler ErrorOccurred;
 
+        /// <summary>
+        /// The service was lost or could not be reached, ErrorOccurred was raised for it, and it
+        /// has not answered since.
+        /// </summary>
+        public bool IsLost { get; private set; }
+
         public ServiceController()
         {
             var listener = new Thread(ListenNotices) { IsBackground = true, Name = "SmpServiceNotices" };
@@ -150,7 +156,6 @@ namespace garlatix.SurveyAssistant.Data
 
         private void ListenNotices()
         {
-            bool reported = false;
             while (true)
             {
                 using (var pipe = NewPipe())
@@ -163,7 +168,7 @@ namespace garlatix.SurveyAssistant.Data
                             var ack = handle.Read();
                             if (ack != null && ack.Result == PipeDefinition.ResponseResult.Success)
                             {
-                                reported = false;
+                                IsLost = false;
                                 PipeResponseData notice;
                                 while ((notice = handle.Read()) != null)
                                 {
@@ -183,9 +188,9 @@ namespace garlatix.SurveyAssistant.Data
                 }
 
                 // サービスとの接続が切れた (または接続できない) ことを一度だけ通知し、再接続を待つ
-                if (!reported)
+                if (!IsLost)
                 {
-                    reported = true;
+                    IsLost = true;
                     if (ErrorOccurred != null)
                     {
                         ErrorOccurred();
