@@ -14,7 +14,7 @@ namespace LogViewer.DetailSearch
     /// and the conditions of DetailSearchLog.InnerFilter. The dialog opens with the previous search's
     /// choices; only OK writes them back, as DetailSearchLog.Set_LogInfo expects them.
     /// </summary>
-    public class Dialog_DetailSearch : Form
+    public class Dialog_DetailSearch : Dialog_Search_Base
     {
         private readonly DetailSearchLog _log;
         private readonly List<LogFileInfo> _dateFiles;
@@ -45,8 +45,6 @@ namespace LogViewer.DetailSearch
         private ORTextBox TB_HostName;
         private Label Label_Message;
         private ORTextBox TB_Message;
-        private Button Button_OK;
-        private Button Button_Cancel;
 
         public Dialog_DetailSearch(ref DetailSearchLog log, List<LogFileInfo> dateFiles, List<LogFileInfo> historyFiles)
         {
@@ -59,8 +57,8 @@ namespace LogViewer.DetailSearch
             _historyFiles = historyFiles;
 
             InitializeComponent();
-            FontSetter.Fix(this);
             Set_Targets();
+            CLB_File.ItemCheck += CLB_File_ItemCheck;
             Set_Conditions();
             Update_Enabled(null, EventArgs.Empty);
         }
@@ -243,9 +241,6 @@ namespace LogViewer.DetailSearch
             _log.Checked_File = CB_File.Checked;
             Get_Conditions();
             _log.Used = true;
-
-            this.DialogResult = DialogResult.OK;
-            this.Close();
         }
 
         private void InitializeComponent()
@@ -273,8 +268,6 @@ namespace LogViewer.DetailSearch
             this.TB_HostName = new LogViewer.ORTextBox();
             this.Label_Message = new System.Windows.Forms.Label();
             this.TB_Message = new LogViewer.ORTextBox();
-            this.Button_OK = new System.Windows.Forms.Button();
-            this.Button_Cancel = new System.Windows.Forms.Button();
             this.GroupBox_Target.SuspendLayout();
             this.GroupBox_Condition.SuspendLayout();
             this.SuspendLayout();
@@ -290,6 +283,7 @@ namespace LogViewer.DetailSearch
             this.GroupBox_Target.Location = new System.Drawing.Point(12, 12);
             this.GroupBox_Target.Name = "GroupBox_Target";
             this.GroupBox_Target.Size = new System.Drawing.Size(576, 180);
+            this.GroupBox_Target.TabIndex = 0;
             this.GroupBox_Target.Text = "Search target";
             // 
             // CB_Date
@@ -336,7 +330,6 @@ namespace LogViewer.DetailSearch
             this.CLB_File.Location = new System.Drawing.Point(140, 54);
             this.CLB_File.Name = "CLB_File";
             this.CLB_File.Size = new System.Drawing.Size(424, 114);
-            this.CLB_File.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.CLB_File_ItemCheck);
             // 
             // GroupBox_Condition
             // 
@@ -357,6 +350,7 @@ namespace LogViewer.DetailSearch
             this.GroupBox_Condition.Location = new System.Drawing.Point(12, 200);
             this.GroupBox_Condition.Name = "GroupBox_Condition";
             this.GroupBox_Condition.Size = new System.Drawing.Size(576, 320);
+            this.GroupBox_Condition.TabIndex = 1;
             this.GroupBox_Condition.Text = "Search conditions";
             // 
             // CB_Level
@@ -487,20 +481,15 @@ namespace LogViewer.DetailSearch
             // Button_OK
             // 
             this.Button_OK.Location = new System.Drawing.Point(420, 530);
-            this.Button_OK.Name = "Button_OK";
             this.Button_OK.Size = new System.Drawing.Size(80, 25);
-            this.Button_OK.Text = "OK";
-            this.Button_OK.UseVisualStyleBackColor = true;
+            this.Button_OK.TabIndex = 2;
             this.Button_OK.Click += new System.EventHandler(this.Button_OK_Click);
             // 
             // Button_Cancel
             // 
-            this.Button_Cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.Button_Cancel.Location = new System.Drawing.Point(508, 530);
-            this.Button_Cancel.Name = "Button_Cancel";
             this.Button_Cancel.Size = new System.Drawing.Size(80, 25);
-            this.Button_Cancel.Text = "Cancel";
-            this.Button_Cancel.UseVisualStyleBackColor = true;
+            this.Button_Cancel.TabIndex = 3;
             // 
             // Dialog_DetailSearch
             // 
@@ -509,15 +498,7 @@ namespace LogViewer.DetailSearch
             this.ClientSize = new System.Drawing.Size(600, 566);
             this.Controls.Add(this.GroupBox_Target);
             this.Controls.Add(this.GroupBox_Condition);
-            this.Controls.Add(this.Button_OK);
-            this.Controls.Add(this.Button_Cancel);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
             this.Name = "Dialog_DetailSearch";
-            this.ShowIcon = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Detail Search";
             this.GroupBox_Target.ResumeLayout(false);
             this.GroupBox_Target.PerformLayout();
