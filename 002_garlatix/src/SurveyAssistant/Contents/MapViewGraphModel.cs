@@ -379,8 +379,7 @@ namespace garlatix.SurveyAssistant.Contents
                 return _graphPresenter.DisplayBand;
             }
             set {
-                // AuthType is not raised here even though it also depends on the band through
-                // WirelessInfo.
+                // Every text that reads WirelessInfo depends on the band, so each is raised here.
                 if (_graphPresenter.DisplayBand != value) {
                     _graphPresenter.DisplayBand = value;
                     OnPropertyChanged("View");
@@ -388,6 +387,7 @@ namespace garlatix.SurveyAssistant.Contents
                     OnPropertyChanged("Ssid");
                     OnPropertyChanged("ChNumber");
                     OnPropertyChanged("WirelessMode");
+                    OnPropertyChanged("AuthType");
                 }
             }        
         }

@@ -170,11 +170,11 @@ namespace garlatix.SurveyAssistant.Contents
                     _selectedMode = value;
                     OnPropertyChanged("SelectedMode");
 
-                    if (this._graphs != null)
+                    // A cleared (null) mode leaves the graphs in their current mode.
+                    if (this._graphs != null && _selectedMode != null)
                     {
                         foreach (var graph in this._graphs)
                         {
-                            // A null mode would throw here while graphs exist.
                             graph.SelectedMode = _selectedMode.Mode;
                         }
                     }

@@ -487,23 +487,23 @@ namespace garlatix.SurveyAssistant.Contents
 			double	diffX = current.X - viewPoint.X;
 			double	diffY = current.Y - viewPoint.Y;
 
-			double	gridPoint = GRID_SCALE_POINT * _movingDialogModel.MapScale;
+			double	gridPoint = GRID_SCALE_POINT;
 
-			// Movement only counts once it passes one grid step on screen (10 times MapScale), so
-			// a small wobble during a click stays a click and later toggles selection in
-			// OnMouseUp.
+			// Movement only counts once it passes one grid step (10 map units, 10 times MapScale
+			// on screen), so a small wobble during a click stays a click and later toggles
+			// selection in OnMouseUp.
 			if (Math.Abs(diffX) > gridPoint || Math.Abs(diffY) > gridPoint)
 			{
 				if (!_onDrag)
 				{
 					_onDrag = true;
 				}
-				// Snap the step to whole grid cells on screen. At MapScale 1.5 a grid step is 15,
-				// so a diff of 37 becomes 30 and the position moves by 20 map units.
+				// Snap the step, already in map units, to whole grid cells. A diff of 37 becomes 30
+				// and the position moves by 30 map units, whatever the MapScale.
 				diffX -= diffX % gridPoint;
 				diffY -= diffY % gridPoint;
-				adjustPoint.X += diffX / _movingDialogModel.MapScale;
-				adjustPoint.Y += diffY / _movingDialogModel.MapScale;
+				adjustPoint.X += diffX;
+				adjustPoint.Y += diffY;
 				_movingDialogModel.Position = adjustPoint;
 				AdjustDragged();
 			}
@@ -876,13 +876,18 @@ namespace garlatix.SurveyAssistant.Contents
 					DeleteGraphControlLog	deleteLog = (log as DeleteGraphControlLog);
 					foreach (MapViewGraphModel graph in deleteLog.DeletedGraphs)
 					{
+						// DeleteGraph unsubscribed the scroll sync, so undo subscribes it again and
+						// redo takes it off once more.
+						BaseViewModel	graphViewModel = graph.Presenter.View.DataContext as BaseViewModel;
 						if (prev)
 						{
+							graphViewModel.ScrollBarModel.PropertyChanged += new PropertyChangedEventHandler(GraphScrollBarMoved);
 							viewModel.Graphs.Add(graph);
 							CurrentMap.DeviceList.Add(graph.Presenter.DevicePoint);
 						}
 						else
 						{
+							graphViewModel.ScrollBarModel.PropertyChanged -= new PropertyChangedEventHandler(GraphScrollBarMoved);
 							viewModel.Graphs.Remove(graph);
 							CurrentMap.DeviceList.Remove(graph.Presenter.DevicePoint);
 						}
@@ -1100,7 +1105,10 @@ namespace garlatix.SurveyAssistant.Contents
 				graphViewModel.ScrollBarModel.PropertyChanged += new PropertyChangedEventHandler(GraphScrollBarMoved);
 				MapViewGraphModel				model = new MapViewGraphModel(presenter) { Scale = CurrentMap.GraphScale, MapScale = (_viewModel as MapViewModel).Scale };
 				model.ViewClicked = new RelayCommand(o => OnGraphViewClicked((o as MapViewGraphModel)));
-				model.SelectedMode = (_viewModel as MapViewModel).SelectedMode.Mode;
+				if ((_viewModel as MapViewModel).SelectedMode != null)
+				{
+					model.SelectedMode = (_viewModel as MapViewModel).SelectedMode.Mode;
+				}
 				(_viewModel as MapViewModel).Graphs.Add(model);
 
 				if (CurrentMap.DeviceList == null)
@@ -1214,7 +1222,7 @@ namespace garlatix.SurveyAssistant.Contents
 			}
 			// Recorded after removal, in selection order, so undo adds the same models and device
 			// points back.
-			_prevStack.Push(new DeleteGraphControlLog(targetList));
+			PushLogToPrev(new DeleteGraphControlLog(targetList));
 			OnViewDevicesChanged(((_viewModel as MapViewModel).Graphs.Select(model => model.Presenter.RssiData)));
 		}
 
