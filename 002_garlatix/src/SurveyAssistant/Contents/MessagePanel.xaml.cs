@@ -243,8 +243,13 @@ namespace garlatix.SurveyAssistant.Contents {
                     break;
 
                 // Default shows the caller-supplied DefaultMessage and DefaultIcon; an unknown
-                // icon value falls back to Error.
+                // icon value falls back to Error. An empty default message hides the panel, as in
+                // the two default callbacks below.
                 case garlatix.SurveyAssistant.Data.Device.DeviceStatus.Default:
+                    if( string.IsNullOrEmpty( instance.DefaultMessage ) ) {
+                        instance.Visibility = Visibility.Hidden;
+                        return;
+                    }
                     switch( instance.DefaultIcon ) {
                     case MessagePanelIcons.Error:
                         icon = SystemIcons.Error;
@@ -278,10 +283,10 @@ namespace garlatix.SurveyAssistant.Contents {
             if( instance == null ) {
                 return;
             }
-            // Once the panel is visible for the Scanned status, or hidden for it, a new default
-            // message is never applied; the inner test covers the hidden Scanned case.
+            // A new default message is applied only while Status is Default; any other status
+            // keeps its own message, or keeps the panel hidden.
             if( instance.Visibility != Visibility.Visible || instance.Status != garlatix.SurveyAssistant.Data.Device.DeviceStatus.Scanned ) {
-                if( instance.Status == Data.Device.DeviceStatus.Scanned ) {
+                if( instance.Status != Data.Device.DeviceStatus.Default ) {
                     return;
                 }
                 // An empty or null default message hides the panel rather than showing an icon
@@ -318,10 +323,10 @@ namespace garlatix.SurveyAssistant.Contents {
             if( instance == null ) {
                 return;
             }
-            // Same guard as DefaultMessageChanged: a Scanned device keeps the default icon from
-            // being shown.
+            // Same guard as DefaultMessageChanged: the default icon is shown only while Status is
+            // Default.
             if( instance.Visibility != Visibility.Visible || instance.Status != garlatix.SurveyAssistant.Data.Device.DeviceStatus.Scanned ) {
-                if( instance.Status == Data.Device.DeviceStatus.Scanned ) {
+                if( instance.Status != Data.Device.DeviceStatus.Default ) {
                     return;
                 }
                 if( string.IsNullOrEmpty( instance.DefaultMessage ) ) {
