@@ -132,6 +132,9 @@ namespace garlatix.SurveyAssistant.Contents
             Ready24Mode();
             Ready5Mode();
             SetBinding();
+            // A bound YMargin equal to the default 45 raises no change, so the default is applied
+            // once here.
+            YMarginChanged(this, new DependencyPropertyChangedEventArgs(YMarginProperty, DEFAULT_YMARGIN, YMargin));
             SetAnimationSettings();
         }
 
@@ -146,9 +149,10 @@ namespace garlatix.SurveyAssistant.Contents
             // The labels become Visible 0.3 s after the animation starts, through a single
             // discrete key frame.
             _visibilityKeyFrame.KeyTime = TimeSpan.FromSeconds(0.3);
-            // This subscribes to a static event, so the helper holds a reference to this instance
-            // for as long as the subscription exists.
-            Graph3DItemHelper.AnimationCompleted += VisibilityAnimationCompleted;
+            // The static event holds a reference to this instance while subscribed, so the
+            // subscription lasts only while the control is loaded.
+            Loaded += (sender, e) => Graph3DItemHelper.AnimationCompleted += VisibilityAnimationCompleted;
+            Unloaded += (sender, e) => Graph3DItemHelper.AnimationCompleted -= VisibilityAnimationCompleted;
         }
 
         /// <summary>バインディングの設定を行います</summary>
@@ -338,7 +342,7 @@ namespace garlatix.SurveyAssistant.Contents
                     }
 
                     //上記の値を基にマージンを決定しています
-                    if (i < 10)
+                    if (display < 10)
                     {
                         //1桁のチャンネルの時
                         _channel24Label[i].Margin = new Thickness(tmp - 4, _yEnd - 25, 0, 0);

@@ -127,7 +127,7 @@ namespace garlatix.SurveyAssistant.Contents {
 					_timer.Tick -= DoAnimation;
 
 					if( AnimationCompleted != null )
-						Task.Run( () => { Thread.Sleep( 150 ); AnimationCompleted( null, e ); } );
+						Task.Run( () => { Thread.Sleep( 150 ); AnimationCompleted?.Invoke( null, e ); } );
 					return;
 				}
 			}

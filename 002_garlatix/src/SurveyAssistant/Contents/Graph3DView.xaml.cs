@@ -21,7 +21,10 @@ namespace garlatix.SurveyAssistant.Contents
             _timer.Interval = TimeSpan.FromMilliseconds( 200 );
 
 			InitializeComponent();
-			Thread.CurrentThread.Name = "main";
+			if (Thread.CurrentThread.Name == null)
+			{
+				Thread.CurrentThread.Name = "main";
+			}
 			viewModel.ScrollBarModel = this.FindResource("ScrollBarModel") as GraphScrollBarModel;
 
             _vertiaclScroll = ExpandedFunctions.FindChild<ScrollViewer>(this, "VerticalScrollBar");
