@@ -282,8 +282,9 @@ namespace garlatix.SurveyAssistant.Controls
         }
 
         /// <summary>
-        /// Only Add and Remove are handled. Replace, Move and Reset leave the drawn curves as they
-        /// are.
+        /// Add, Remove and Replace draw or erase the named items. Reset names no items, so every
+        /// drawn curve is erased and the collection's present items are drawn. Move changes
+        /// nothing drawn.
         /// </summary>
         protected virtual void ItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -299,6 +300,29 @@ namespace garlatix.SurveyAssistant.Controls
                 foreach (RssiGraphData data in e.OldItems)
                 {
                     EraseItem(data);
+                }
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Replace)
+            {
+                foreach (RssiGraphData data in e.OldItems)
+                {
+                    EraseItem(data);
+                }
+                foreach (RssiGraphData data in e.NewItems)
+                {
+                    DrawItem(data);
+                }
+            }
+            else if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                // Each curve keeps its item in Tag, so the erased items are known.
+                foreach (Path path in new List<Path>(_graphData.Values))
+                {
+                    EraseItem((RssiGraphData)path.Tag);
+                }
+                foreach (RssiGraphData data in ItemsSource)
+                {
+                    DrawItem(data);
                 }
             }
         }
@@ -545,7 +569,8 @@ namespace garlatix.SurveyAssistant.Controls
                 Data = GetParabolaPath(ItemData),
                 Stroke = ItemData.DisplayBrush,
                 StrokeThickness = 2,
-                Fill = ItemData.FillBrush
+                Fill = ItemData.FillBrush,
+                Tag = ItemData
             };
             _graphData.Add(ItemData.SSID_BSSID, rssiData);
             GraphCanvas.Children.Add(rssiData);
@@ -711,14 +736,21 @@ namespace garlatix.SurveyAssistant.Controls
                 return Geometry.Parse(Abs);
             }
 
-            // The numbers are joined with the current culture. Where the decimal separator is a
-            // comma, Geometry.Parse reads the path differently.
-            Abs += "M " + (r1 - xRadius * w) + ", " + y +
-                "A " + (yRadius * w) + ", " + (xRadius * w) + " 90 0 0 " + r1 + ", " + (y - yRadius * w) +
-                "A " + (yRadius - yRadius * w) + ", " + xRadius + " 90 0 1 " + (r1 + xRadius) + ", " + (y - yRadius) +
-                "H " + (r2 - xRadius) +
-                "A " + (yRadius - yRadius * w) + ", " + xRadius + " 90 0 1 " + (r2) + ", " + (y - yRadius * w) +
-                "A " + (yRadius * w) + ", " + (xRadius * w) + " 90 0 0 " + (r2 + xRadius * w) + ", " + (y);
+            // The numbers are written in the invariant culture, which Geometry.Parse reads, so a
+            // decimal comma in the current culture cannot split a coordinate.
+            Abs += string.Format(CultureInfo.InvariantCulture,
+                "M {0}, {1}" +
+                "A {2}, {3} 90 0 0 {4}, {5}" +
+                "A {6}, {7} 90 0 1 {8}, {9}" +
+                "H {10}" +
+                "A {11}, {12} 90 0 1 {13}, {14}" +
+                "A {15}, {16} 90 0 0 {17}, {18}",
+                r1 - xRadius * w, y,
+                yRadius * w, xRadius * w, r1, y - yRadius * w,
+                yRadius - yRadius * w, xRadius, r1 + xRadius, y - yRadius,
+                r2 - xRadius,
+                yRadius - yRadius * w, xRadius, r2, y - yRadius * w,
+                yRadius * w, xRadius * w, r2 + xRadius * w, y);
 
             return Geometry.Parse(Abs);
         }

@@ -126,6 +126,7 @@ namespace garlatix.SurveyAssistant.Controls {
 					_ssidData.ViewMode = value;
 					OnPropertyChanged("ViewMode");
 					OnPropertyChanged("DisplayBrush");
+					OnPropertyChanged("FillBrush");
 				}
 			}
 		}
@@ -134,9 +135,9 @@ namespace garlatix.SurveyAssistant.Controls {
 			this.Rssi = Rssi;
 			this._getTime = getTime;
 			this._ssidData = ssidData;
-			// Subscribes to the SsidData, which then holds a reference to this object until
-			// unsubscribed.
-			_ssidData.PropertyChanged += SsidDataPropertyChanged;
+			// Subscribes weakly to the shared SsidData, so a discarded sample is not kept alive by
+			// it and stops forwarding its changes once collected.
+			System.ComponentModel.PropertyChangedEventManager.AddHandler(_ssidData, SsidDataPropertyChanged, string.Empty);
 		}
 
 		/// <summary>
