@@ -150,8 +150,13 @@ namespace garlatix.SurveyAssistant.Contents
             // discrete key frame.
             _visibilityKeyFrame.KeyTime = TimeSpan.FromSeconds(0.3);
             // The static event holds a reference to this instance while subscribed, so the
-            // subscription lasts only while the control is loaded.
-            Loaded += (sender, e) => Graph3DItemHelper.AnimationCompleted += VisibilityAnimationCompleted;
+            // subscription lasts only while the control is loaded. A completion raised while it
+            // was unloaded is made up for on load.
+            Loaded += (sender, e) =>
+            {
+                Graph3DItemHelper.AnimationCompleted += VisibilityAnimationCompleted;
+                VisibilityAnimationCompleted(this, EventArgs.Empty);
+            };
             Unloaded += (sender, e) => Graph3DItemHelper.AnimationCompleted -= VisibilityAnimationCompleted;
         }
 
