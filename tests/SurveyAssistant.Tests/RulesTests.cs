@@ -133,5 +133,40 @@ namespace SurveyAssistant.Tests
 			}
 			Assert.Equal(nodes, chosen.Distinct().Count());
 		}
+
+		[Fact]
+		public void GeneticAlgorithmKeepsTheColourOfFixedNodes()
+		{
+			// Node 0 is fixed on colour 0 and weighs on the others; a child that dropped its colour
+			// would cost less, so it would win if crossover lost fixed rows.
+			var gene = new bool[3, 2];
+			gene[0, 0] = true;
+			var weight = new double[3, 3];
+			for (int i = 0; i < 3; i++)
+				for (int j = 0; j < 3; j++)
+					weight[i, j] = i == j ? 0 : 1;
+
+			var best = GeneticAlgorithm.Run(10, 40, gene, weight, new[] { false, true, true });
+
+			Assert.True(best[0, 0]);
+			Assert.False(best[0, 1]);
+		}
+
+		[Fact]
+		public void DevicePointKeepsItsPositionUnderACommaDecimalCulture()
+		{
+			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			try
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+				var saved = new DevicePoint { PointString = "1.5,2.25" };
+				var loaded = new DevicePoint { PointString = saved.PointString };
+				Assert.Equal("1.5,2.25", loaded.PointString);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
+		}
 	}
 }

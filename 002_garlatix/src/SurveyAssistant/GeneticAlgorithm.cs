@@ -10,6 +10,9 @@ namespace garlatix.SurveyAssistant
     /// </summary>
     public class GeneticAlgorithm
     {
+        // One generator for every call, so calls within the same clock tick do not repeat a seed.
+        private static readonly Random _rand = new Random();
+
         private GeneticAlgorithm()
         {
         }
@@ -58,7 +61,7 @@ namespace garlatix.SurveyAssistant
         private static bool[][,] MakeFirstGeneration(uint numberPerGen, bool[,] gene, bool[] changable)
         {
             var firstGenration = new bool[numberPerGen][,];
-            var rand = new Random();
+            var rand = _rand;
 
             for (int i = 0; i < numberPerGen; ++i)
             {
@@ -104,7 +107,7 @@ namespace garlatix.SurveyAssistant
 
         private static bool[][,] MakeGene(bool[][,] parents, int childrenCount, bool[] changable)
         {
-            var rand = new Random();
+            var rand = _rand;
             var children = new bool[childrenCount][,];
 
             for (int count = 0; count < childrenCount; ++count)
@@ -122,7 +125,8 @@ namespace garlatix.SurveyAssistant
 
                 var gene1 = parents[parent1];
                 var gene2 = parents[parent2];
-                var newGene = new bool[gene1.GetLength(0), gene1.GetLength(1)];
+                // Fixed rows keep the parent's colours, which are the template's.
+                var newGene = (bool[,])gene1.Clone();
                 for (int i = 0; i < gene1.GetLength(0); ++i)
                 {
                     if (!changable[i])

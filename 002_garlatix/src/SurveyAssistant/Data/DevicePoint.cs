@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 
 namespace garlatix.SurveyAssistant.Data {
@@ -41,15 +42,15 @@ namespace garlatix.SurveyAssistant.Data {
 
         [System.Xml.Serialization.XmlAttribute("point")]
         public string PointString {
-            // Number formatting and parsing follow the current culture, so a culture whose decimal
-            // separator is a comma yields an extra split part on reading.
+            // Numbers are written and read in the invariant culture, so a culture whose decimal
+            // separator is a comma does not add split parts.
             get {
-                return Point.X + "," + Point.Y;
+                return Point.X.ToString(CultureInfo.InvariantCulture) + "," + Point.Y.ToString(CultureInfo.InvariantCulture);
             }
             set {
                 // Expects "x,y"; fewer than two parts throws.
                 var temp = value.Split(',');
-                Point = new Point { X = double.Parse(temp[0]), Y = double.Parse(temp[1]) };
+                Point = new Point { X = double.Parse(temp[0], CultureInfo.InvariantCulture), Y = double.Parse(temp[1], CultureInfo.InvariantCulture) };
             }
         }
 
