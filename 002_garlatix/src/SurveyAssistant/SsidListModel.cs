@@ -188,15 +188,9 @@ namespace garlatix.SurveyAssistant
         public SsidListModel()
         {
             LoadListSettings();
-        }
-
-        /// <summary>
-        /// Settings are written only when the finalizer runs. Until the GC collects this object,
-        /// changes are not saved.
-        /// </summary>
-        ~SsidListModel()
-        {
-            SaveListSettings();
+            // Settings are written when the application shuts down, on the UI thread that owns
+            // the lists.
+            _viewItems.Dispatcher.ShutdownStarted += (s, e) => SaveListSettings();
         }
 
         private void SetSsidList(BandMode band, ObservableCollection<SsidData> newData)
@@ -288,8 +282,8 @@ namespace garlatix.SurveyAssistant
             if (_sortDirection == null) { return; }
 
             _viewItems.SortDescriptions.Clear();
-            // _sortedColumnIndex comes from the column DisplayIndex, so it depends on the current
-            // column order. It must be within _columns, or this throws.
+            // _sortedColumnIndex is the column's index in _columns, whatever the column order on
+            // screen. It must be within _columns, or this throws.
             _viewItems.SortDescriptions.Add(new SortDescription(_columns[_sortedColumnIndex].SortMemberPath, _sortDirection.Value));
 
             _columns[_sortedColumnIndex].SortDirection = _sortDirection.Value;
@@ -361,7 +355,7 @@ namespace garlatix.SurveyAssistant
 
             // The index is stored before the direction is decided. It is saved as
             // SsidSortColumnId.
-            _sortedColumnIndex = e.Column.DisplayIndex;
+            _sortedColumnIndex = _columns.IndexOf(e.Column);
 
             if (sortDirection != null)
             {

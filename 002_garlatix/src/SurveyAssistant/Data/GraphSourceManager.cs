@@ -86,11 +86,8 @@ namespace garlatix.SurveyAssistant.Data
 			this.IsViewedSequentialData = false;
 			this.IsFirstUpdate = true;
 			LoadListSettings();
-		}
-
-		~GraphSourceManager() 
-		{
-			SaveListSettings();
+			// Saved at process exit, which is sure to come, unlike a finalizer run.
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => SaveListSettings();
 		}
 
 		private void LoadListSettings()
@@ -152,8 +149,8 @@ namespace garlatix.SurveyAssistant.Data
 							{
 								continue;
 							}
-							// Only the first non-null scan entry is used here.
-							items = device.SequentialGraphSource24G.Where(data => data.Value != null).Select(data => data.Value.GraphData).Take(1);
+							// Only the first scan entry with graph data is used here.
+							items = device.SequentialGraphSource24G.Where(data => data.Value != null).Select(data => data.Value.GraphData).Where(data => data != null).Take(1);
 						}
 
 						foreach (ObservableCollection<RssiGraphData> data in items)
@@ -201,7 +198,7 @@ namespace garlatix.SurveyAssistant.Data
 							{
 								continue;
 							}
-							items = device.SequentialGraphSource5G.Where(data => data.Value != null).Select(data => data.Value.GraphData).Take(1);
+							items = device.SequentialGraphSource5G.Where(data => data.Value != null).Select(data => data.Value.GraphData).Where(data => data != null).Take(1);
 						}
 
 						foreach (ObservableCollection<RssiGraphData> data in items)
