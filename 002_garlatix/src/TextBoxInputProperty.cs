@@ -133,8 +133,7 @@ namespace garlatix {
 						|| (Key.NumPad0 <= e.Key && e.Key <= Key.NumPad9)
 						|| (Key.A <= e.Key && e.Key <= Key.F)
 						|| (Key.Oem1 == e.Key
-						 && (e.DeadCharProcessedKey == Key.LeftShift
-						  || e.DeadCharProcessedKey == Key.RightShift))) {
+						 && (Keyboard.Modifiers & ModifierKeys.Shift) > 0)) {
 						e.Handled = false;
 					}
 					break;

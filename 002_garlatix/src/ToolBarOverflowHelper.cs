@@ -34,8 +34,8 @@ namespace garlatix {
             var vis = (Visibility)e.NewValue;
             if (!toolBar.IsLoaded) {
                 // Template parts don't exist before Loaded. This handler is never removed, so it
-                // applies the captured value again on every later Loaded.
-                toolBar.Loaded += (sender, ea) => updateStyle(vis, toolBar);
+                // applies the current value again on every later Loaded.
+                toolBar.Loaded += (sender, ea) => updateStyle(GetGridVisibility(toolBar), toolBar);
                 return;
             }
             updateStyle(vis, toolBar);

@@ -231,7 +231,7 @@ using garlatix.SurveyAssistant.Data;
 				{
 					ipcMes.InvokeHandler();
 				}
-				_mutex.Close();
+                _mutex.Close();
 				_mutex = null;
                 _localMutex.Close();
 		        _localMutex = null;
@@ -286,12 +286,12 @@ using garlatix.SurveyAssistant.Data;
                 try
                 {
 				    _mutex.ReleaseMutex();
-				    _mutex.Close();
                 }
                 catch
                 {
                     // メインスレッド以外で ReleaseMutex を実施すると、例外が発生する
                 }
+                _mutex.Close();
                 _mutex = null;
 			}
 		    if (_localMutex != null)

@@ -10,10 +10,10 @@ namespace garlatix.SurveyAssistant
     public class Dialog : Window
     {
         /// <summary>
-        /// Attached property with a default of Close. In that mode, the title-bar close button
+        /// Attached property with a default of Hide. In that mode, the title-bar close button
         /// hides the window instead of closing it.
         /// </summary>
-        public static readonly DependencyProperty ClosingModeProperty = DependencyProperty.RegisterAttached("ClosingMode", typeof(DialogClosingMode), typeof(Dialog), new PropertyMetadata(DialogClosingMode.Close));
+        public static readonly DependencyProperty ClosingModeProperty = DependencyProperty.RegisterAttached("ClosingMode", typeof(DialogClosingMode), typeof(Dialog), new PropertyMetadata(DialogClosingMode.Hide));
 
         public static void SetClosingMode(DependencyObject dp, DialogClosingMode value)
         {
@@ -75,7 +75,7 @@ namespace garlatix.SurveyAssistant
             }
 
             // Any other mode lets the close go ahead normally.
-            if (GetClosingMode(this) == DialogClosingMode.Close) {
+            if (GetClosingMode(this) == DialogClosingMode.Hide) {
                 e.Cancel = true;
                 Hide();
             }

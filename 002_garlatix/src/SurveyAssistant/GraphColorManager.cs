@@ -118,7 +118,7 @@ namespace garlatix.SurveyAssistant
         /// <summary>
         /// Uses the channel edges: each side is widened by ChannelWidth/20 channels toward the
         /// other. For node 40 at width 40 and target 36 at width 20, (40-2)-(36+1)+1 = 2, so the
-        /// weight is 1/4.
+        /// weight is 1/4. Edges that meet or overlap give 1, as equal channels do.
         /// </summary>
         private static double Create5GWeight(SsidData node, SsidData target)
         {
@@ -126,12 +126,12 @@ namespace garlatix.SurveyAssistant
 
             if (node.Channel > target.Channel)
             {
-                weight = 1.0 / Math.Pow(Math.Abs((node.Channel - node.ChannelWidth / 20) - (target.Channel + target.ChannelWidth / 20) + 1), 2);
+                weight = 1.0 / Math.Pow(Math.Max(0, (node.Channel - node.ChannelWidth / 20) - (target.Channel + target.ChannelWidth / 20)) + 1, 2);
                 return weight;
             }
             if (target.Channel > node.Channel)
             {
-                weight = 1.0 / Math.Pow(Math.Abs((node.Channel + node.ChannelWidth / 20) - (target.Channel - target.ChannelWidth / 20) + 1), 2);
+                weight = 1.0 / Math.Pow(Math.Max(0, (target.Channel - target.ChannelWidth / 20) - (node.Channel + node.ChannelWidth / 20)) + 1, 2);
                 return weight;
             }
             // Equal channel numbers count as full interference.

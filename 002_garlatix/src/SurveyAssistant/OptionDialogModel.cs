@@ -141,7 +141,7 @@ namespace garlatix.SurveyAssistant
                 if (_viewSetting.SafeChList != value)
                 {
                     _viewSetting.SafeChList = value;
-                    OnPropertyChanged("AlertChList");
+                    OnPropertyChanged("SafeChList");
                 }
             }
         }

@@ -85,9 +85,8 @@ namespace garlatix.SurveyAssistant
 			{
 				// チェック
 				string[] chList = _viewSet.SafeChList.Split( ',' );
-				// Grouping by the raw text detects duplicates, so "1,01" counts as two distinct
-				// entries even though both parse to 1.
-				IEnumerable<IGrouping<string, string>> chGroups = chList.GroupBy( ch => ch );
+				// Grouping ignores leading zeros, so "1,01" counts as a duplicate of channel 1.
+				IEnumerable<IGrouping<string, string>> chGroups = chList.GroupBy( ch => ch.TrimStart( '0' ) );
 				bool checkCh = chList.All( ch =>
 				{
 					int tmp = 0 ;

@@ -137,7 +137,7 @@ namespace garlatix.SurveyAssistant
 			set
 			{
 				_channelInfo.ChannelWidth = value;
-				OnPropertyChanged( "channelWidth" );
+				OnPropertyChanged( "ChannelWidth" );
 			}
 		}
 		public int DisplayChannelWidth
@@ -194,7 +194,7 @@ namespace garlatix.SurveyAssistant
 			set
 			{
 				_displayColor = value;
-				OnPropertyChanged( "displayColor" );
+				OnPropertyChanged( "DisplayColor" );
 				if( _viewMode == Controls.RssiViewMode.Summary ) OnPropertyChanged( "DisplayBrush" );
 			}
 		}
@@ -263,6 +263,7 @@ namespace garlatix.SurveyAssistant
 				}
 				OnPropertyChanged( "DisplayPrimaryChannel" );
 				OnPropertyChanged( "DisplayChannelString" );
+				OnPropertyChanged( "DisplayChannelList" );
 				OnPropertyChanged( "DisplayChannelWidth" );
 			}
 		}
