@@ -231,7 +231,7 @@ using garlatix.SurveyAssistant.Data;
 				{
 					ipcMes.InvokeHandler();
 				}
-                _mutex.Close();
+				_mutex.Close();
 				_mutex = null;
                 _localMutex.Close();
 		        _localMutex = null;
