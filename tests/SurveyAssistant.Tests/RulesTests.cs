@@ -168,5 +168,24 @@ namespace SurveyAssistant.Tests
 				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
 			}
 		}
+
+		[Fact]
+		public void DeviceSetScannedWithoutAnApListStaysScanned()
+		{
+			var dev = new Device("00:11:22:33:44:55");
+			dev.Status = Device.DeviceStatus.Scanned;
+			Assert.Equal(Device.DeviceStatus.Scanned, dev.Status);
+		}
+
+		[Fact]
+		public void DeviceMergeIntoAStoredListWithADuplicateKeepsTheStrongest()
+		{
+			var dev = new Device("00:11:22:33:44:55");
+			dev.SetApList(new List<ScanData> { Ap("A", "a", 2412, -70), Ap("A", "a", 2412, -50) }, DateTime.Now);
+			dev.MergeApList(new List<ScanData> { Ap("B", "b", 2437, -60) });
+
+			Assert.Equal(2, dev.ScanCount);
+			Assert.Equal(-50, dev.ScanData.Value.Value.Single(s => s.Bssid == "A").Rssi);
+		}
 	}
 }

@@ -50,8 +50,8 @@ namespace garlatix.SurveyAssistant.Data
                     // Scanned is narrowed by band from the list held right now, so set the AP list
                     // before the status. If every channel is 14 or lower it becomes ScannedBand24,
                     // if none is it becomes ScannedBand5, and a mix stays Scanned. An empty list
-                    // counts as all 2.4 GHz.
-                    if (this._status == DeviceStatus.Scanned)
+                    // counts as all 2.4 GHz; with no list at all it stays Scanned.
+                    if (this._status == DeviceStatus.Scanned && this.internalScanDataList != null)
                     {
 
                         var count = this.internalScanDataList.Count(scanData => scanData.Channel <= 14);
@@ -213,7 +213,8 @@ namespace garlatix.SurveyAssistant.Data
                 ++this.ScanCount;
                 return;
             }
-            var keyValues = this.internalScanDataList.ToDictionary(scan => string.Format("{0},{1}", scan.Bssid, scan.Ssid));
+            // Entries of the stored list that share a key are first narrowed to the strongest.
+            var keyValues = this.internalScanDataList.GroupBy(scan => string.Format("{0},{1}", scan.Bssid, scan.Ssid)).ToDictionary(group => group.Key, group => group.OrderByDescending(scan => scan.Rssi).First());
             foreach (var scanData in apList)
             {
                 var uniqueKey = string.Format("{0},{1}", scanData.Bssid, scanData.Ssid);
