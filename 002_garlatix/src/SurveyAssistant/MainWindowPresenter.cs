@@ -212,7 +212,7 @@ namespace garlatix.SurveyAssistant
             if (AmcSettings.MainWindowWidth == 0 && AmcSettings.MainWindowHeight == 0)
             {
                 _window.Height = _window.MinHeight;
-                _window.Width = _window.Width;
+                _window.Width = _window.MinWidth;
             }
 
             _window.Closed += OnWindowClosed;
@@ -376,10 +376,10 @@ namespace garlatix.SurveyAssistant
             if (_viewModel.SsidButton.IsChecked) _viewModel.SsidButton.Execute(null);
 
             // If entries exist at startup, a refresh is offered at once. It still needs the user's
-            // confirmation in CheckUpdate.
+            // confirmation in CheckUpdate. Without a saved selection every entry is refreshed.
             if (GraphSourceManager.Singleton.GraphData.Count > 0)
             {
-                DeviceRefreshClicked(this, devs);
+                DeviceRefreshClicked(this, devs ?? GraphSourceManager.Singleton.GraphData.ToList());
             }
 
             // Subscribed once the window is up, so a service found unreachable at start is
@@ -621,6 +621,7 @@ namespace garlatix.SurveyAssistant
             _ssidList.SsidList24G = GraphSourceManager.Singleton.ViewSsidList24G;
             _ssidList.SsidList5G = GraphSourceManager.Singleton.ViewSsidList5G;
             _ssidList.DisplayBand = _currentBand;
+            _ssidList.Hidden += OnSSIDDialogDeactived;
             _viewModel.Ssid = _ssidList.SsidList;
         }
 

@@ -57,7 +57,7 @@ namespace garlatix.SurveyAssistant.Data
 
                 // PrimaryChannel always keeps the value passed in, whatever Channel was set to.
                 PrimaryChannel = value;
-                OnPropertyChanged("primary");
+                OnPropertyChanged("Channel");
             }
         }
 
@@ -194,7 +194,7 @@ namespace garlatix.SurveyAssistant.Data
             set
             {
                 _channelWidth = value;
-                OnPropertyChanged("channelWidth");
+                OnPropertyChanged("ChannelWidth");
             }
         }
 

@@ -47,9 +47,14 @@ namespace garlatix.SurveyAssistant.Data
 		private async void TimerFired(Object sender, ElapsedEventArgs e)
 		{
 			// Each timer fires once and is discarded; the next one is made from the schedule
-			// below.
-			_timer.Stop();
-			_timer.Elapsed -= TimerFired;
+			// below. A tick of a timer that monitoring has since stopped or replaced is dropped.
+			var timer = (Timer)sender;
+			timer.Stop();
+			timer.Elapsed -= TimerFired;
+			if (timer != _timer)
+			{
+				return;
+			}
 			_timer = null;
 			DebugLog.Output("TimerFired!! at {0}", DateTime.Now);
 			_count++;
@@ -99,8 +104,9 @@ namespace garlatix.SurveyAssistant.Data
 				return;
 			}
 
+			// A tick already past, as after a survey longer than the interval, runs in 100 ms.
 			TimeSpan timeSpan = nextTick - DateTime.Now;
-			_timer = new Timer(timeSpan.TotalMilliseconds);
+			_timer = new Timer(Math.Max(timeSpan.TotalMilliseconds, 100.0));
 			_timer.Elapsed += TimerFired;
 			_timer.Start();
 		}
