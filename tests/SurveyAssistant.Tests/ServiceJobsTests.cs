@@ -481,5 +481,83 @@ namespace SurveyAssistant.Tests
 				_f.RestartStub();
 			}
 		}
+
+		[Fact]
+		public void DeviceSearchAndSurveyCollectionSettleEveryListedDevice()
+		{
+			// A listed device that the search no longer finds ends as a network error.
+			var full = File.ReadAllText(_f.DeviceFile);
+			File.WriteAllText(_f.DeviceFile, full.Substring(0, full.IndexOf("device " + SmpServiceFixture.NoAp)));
+			try
+			{
+				_f.Discover();
+				var gone = _f.Get(SmpServiceFixture.NoAp);
+				Assert.Equal(Device.DeviceStatus.NetworkError, gone.Status);
+				Assert.Null(gone.IpAddress);
+			}
+			finally
+			{
+				_f.WriteDevices(lostErrno: 0);
+				_f.Discover();
+			}
+			Assert.NotEqual(Device.DeviceStatus.NetworkError, _f.Get(SmpServiceFixture.NoAp).Status);
+
+			// A collection that gets no survey data leaves no device updating at its timeout.
+			var done = new ManualResetEventSlim();
+			SurveyCollectionCompletedEventHandler completed = () => done.Set();
+			_f.Manager.SurveyCollectionCompleted += completed;
+			try
+			{
+				Assert.True(_f.Manager.StartSurveyCollection(500));
+				Assert.True(done.Wait(15000));
+			}
+			finally
+			{
+				_f.Manager.SurveyCollectionCompleted -= completed;
+			}
+			Assert.DoesNotContain(_f.Manager.DeviceList, d => d.Status == Device.DeviceStatus.Updating);
+		}
+
+		[Fact]
+		public async Task ASurveyThatTimesOutBeforeItsLastRequestFailsAndCompletesOnce()
+		{
+			// A answers its rounds at once; the timeout (twice 1 s) passes in the 5 s pause before B.
+			var completions = 0;
+			SurveyCollectionCompletedEventHandler completed = () => Interlocked.Increment(ref completions);
+			_f.Manager.SurveyCollectionCompleted += completed;
+			try
+			{
+				Assert.False(await _f.Manager.RequestSurvey(new[] { _f.Get(SmpServiceFixture.A), _f.Get(SmpServiceFixture.B) }, 1000, false));
+				Thread.Sleep(500);
+			}
+			finally
+			{
+				_f.Manager.SurveyCollectionCompleted -= completed;
+			}
+			Assert.Equal(1, completions);
+			Assert.False(_f.Manager.IsUpdating);
+		}
+
+		[Fact]
+		public void ASettingsFileWithoutTheDisplaySectionTakesItsDefaults()
+		{
+			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AmcSettings).TypeHandle);
+			var path = string.Format("{0}\\{1}\\{2}", Environment.GetEnvironmentVariable("APPDATA"), DataManager.DataDir, DataManager.SettingFile);
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllText(path, "<settings><window><width>800</width></window></settings>");
+			try
+			{
+				// The next start reads the file.
+				typeof(AmcSettings).TypeInitializer.Invoke(null, null);
+				Assert.Equal(800, AmcSettings.MainWindowWidth);
+				Assert.True(AmcSettings.IsGraphPaintedInside);
+				Assert.Equal("1,6,11", AmcSettings.SafeChannelList);
+			}
+			finally
+			{
+				File.Delete(path);
+				typeof(AmcSettings).TypeInitializer.Invoke(null, null);
+			}
+		}
 	}
 }

@@ -508,10 +508,14 @@ namespace garlatix.SurveyAssistant.Data {
             try {
                 var serializer = new XmlSerializer( typeof( SettingData ) );
                 using( var reader = new StreamReader( path ) ) {
-                    // A file lacking a section leaves that property null, and the accessors for it
-                    // then throw a NullReferenceException.
+                    // A file lacking a section leaves that property null; such a section takes its
+                    // defaults.
                     _instance = (SettingData)serializer.Deserialize( reader );
                 }
+                _instance.MainWindow = _instance.MainWindow ?? new SettingData.WindowSettingData( true );
+                _instance.SsidList = _instance.SsidList ?? new SettingData.SsidSettingData( true );
+                _instance.DeviceList = _instance.DeviceList ?? new SettingData.DeviceSettingData( true );
+                _instance.Display = _instance.Display ?? new SettingData.DisplaySettingData( true );
             } catch( System.Exception e ) {
                 DebugLog.Output( "LoadSettings false {0}.", e.Message );
                 _instance = new SettingData( true );

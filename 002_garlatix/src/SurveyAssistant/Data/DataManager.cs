@@ -279,6 +279,7 @@ namespace garlatix.SurveyAssistant.Data
             var file = string.Format("{0}\\{1}\\*.*", Environment.GetEnvironmentVariable("APPDATA"), DataDir);
 
             key.SetValue(string.Format(EntryFormatFile, 0), file);
+            key.Close();
         }
 #endregion
 
@@ -444,8 +445,8 @@ namespace garlatix.SurveyAssistant.Data
            // always runs afterwards.
            while (_observeWatch != null)
             {
-                // The null check is repeated because SurveyProcessCompleted on another thread can
-                // clear _observeWatch between the loop test and this read.
+                // Only this thread clears _observeWatch while it runs: every other end of the
+                // survey cancels the token, and SurveyProcessCompleted runs here after the loop.
                 if (token.IsCancellationRequested || (_observeWatch != null && _observeWatch.ElapsedMilliseconds > (_collectTimeout * 2)))
                 {
                     if(token.IsCancellationRequested)
@@ -453,6 +454,10 @@ namespace garlatix.SurveyAssistant.Data
                         DebugLog.Output("Suvey Canceled : remain {0}", _observedList.Count);
                     }
                     
+                    // A timeout cancels too, so RequestSurvey sends no further request and
+                    // restarts no stopwatch.
+                    _cancelTokenSource.Cancel();
+
                     //ストップウォッチを止めて調査リストを破棄
                     _observeWatch.Stop();
                     _observeWatch = null;
@@ -836,11 +841,12 @@ namespace garlatix.SurveyAssistant.Data
                 {
                     dev.IsFound = false;
                     dev.Status = Device.DeviceStatus.Updating;
+                    _observedList.Add(dev);
                 });
             }
             else
             {
-                _deviceList.ForEach((dev) => { dev.IsFound = false; });
+                _deviceList.ForEach((dev) => { dev.IsFound = false; _observedList.Add(dev); });
             }
 
             res = _service.UpdateDeviceList();
@@ -1134,14 +1140,12 @@ namespace garlatix.SurveyAssistant.Data
             }
 
 
-            // If nothing can be surveyed, the call ends at once. The token check avoids finishing
-            // twice when the watcher was already cancelled.
-            if (surveyList.Count == 0 && !_cancelTokenSource.IsCancellationRequested)
+            // If nothing can be surveyed, the call ends at once and reports failure; the cancelled
+            // watcher finishes the collection.
+            if (surveyList.Count == 0)
             {
                 DebugLog.Output("RequestSurvey no devices can survey.");
                 _cancelTokenSource.Cancel();
-
-                SurveyProcessCompleted();
 
                 isGetData = false;
             }
@@ -1159,7 +1163,7 @@ namespace garlatix.SurveyAssistant.Data
             // device has DFS set, so three normal devices take about 10 s of waiting before the
             // last request goes out. Cancellation is polled every 100 ms, and a cancel during the
             // wait makes the whole call return false.
-            isGetData = await Task.Run(() => 
+            isGetData = isGetData && await Task.Run(() => 
                 {
                     bool result = true;
 
@@ -1181,9 +1185,8 @@ namespace garlatix.SurveyAssistant.Data
                         {
                             DebugLog.Output("RequestSurvey request failed.");
 
+                            // The cancelled watcher settles the devices and finishes the collection.
                             _cancelTokenSource.Cancel();
-
-                            SurveyProcessCompleted();
 
                             break;
                         }
@@ -1519,6 +1522,10 @@ namespace garlatix.SurveyAssistant.Data
                 System.Console.WriteLine("GetHostFilter {0} {1}", e.ToString(), e.StackTrace);
                 return new List<string>();
             }
+            finally
+            {
+                key.Close();
+            }
 
             return ethList.ToList();
         }
@@ -1562,6 +1569,10 @@ namespace garlatix.SurveyAssistant.Data
             {
                 System.Console.WriteLine("GetHostUnFilter {0} {1}", e.ToString(), e.StackTrace);
                 return new List<string>();
+            }
+            finally
+            {
+                key.Close();
             }
 
             return ethList.ToList();
