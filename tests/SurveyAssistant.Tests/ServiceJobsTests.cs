@@ -539,6 +539,28 @@ namespace SurveyAssistant.Tests
 		}
 
 		[Fact]
+		public async Task ASurveyWithNothingToRequestFailsAndCompletes()
+		{
+			// An unlisted device is neither found nor monitored, so nothing is requested and the
+			// watcher is cancelled at once.
+			var done = new SemaphoreSlim(0);
+			SurveyCollectionCompletedEventHandler completed = () => done.Release();
+			_f.Manager.SurveyCollectionCompleted += completed;
+			try
+			{
+				for (int i = 0; i < 20; i++)
+				{
+					Assert.False(await _f.Manager.RequestSurvey(new[] { new Device("00:80:92:00:00:7F") }, 1000, false));
+					Assert.True(done.Wait(3000));
+				}
+			}
+			finally
+			{
+				_f.Manager.SurveyCollectionCompleted -= completed;
+			}
+		}
+
+		[Fact]
 		public void ASettingsFileWithoutTheDisplaySectionTakesItsDefaults()
 		{
 			System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(AmcSettings).TypeHandle);

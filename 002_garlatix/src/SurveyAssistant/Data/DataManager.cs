@@ -828,10 +828,10 @@ namespace garlatix.SurveyAssistant.Data
             //調査状態監視スレッドを並行して起動
             _cancelTokenSource = new CancellationTokenSource();
             var token = _cancelTokenSource.Token;
-            // The watcher is started before any device is touched, so a failure in
-            // UpdateDeviceList can cancel it and still reach SurveyProcessCompleted through
-            // ObserveThread.
-            Task.Factory.StartNew(() => { ObserveThread(token); }, token);
+            // The watcher is started before any device is touched, and without the token, so a
+            // failure in UpdateDeviceList can cancel it, even before it runs, and still reach
+            // SurveyProcessCompleted through ObserveThread.
+            Task.Factory.StartNew(() => { ObserveThread(token); });
 
             if (doSurvey)
             {
@@ -1084,7 +1084,7 @@ namespace garlatix.SurveyAssistant.Data
             Task.Factory.StartNew(() => 
             { 
                 ObserveThread(token); 
-            }, token);
+            });
 
             var surveyList = new List<Device>();
 
