@@ -99,8 +99,8 @@ namespace SmpService
                     {
                         break;
                     }
-                    // requests carry the size little-endian (PipeRequestData.GetBytes)
-                    var payload = new byte[BitConverter.ToUInt32(header, PipeDefinition.HEADERINDEX_DATASIZE)];
+                    // requests carry the size big-endian (PipeRequestData.GetBytes), like the replies
+                    var payload = new byte[(uint)IPAddress.NetworkToHostOrder(BitConverter.ToInt32(header, PipeDefinition.HEADERINDEX_DATASIZE))];
                     if (!ReadFully(pipe, payload, payload.Length))
                     {
                         break;

@@ -76,8 +76,8 @@ namespace SyslogService
                             Log("wrong magic {0:X2}{1:X2}, closing", header[0], header[1]);
                             return;
                         }
-                        // The client writes the request size little-endian.
-                        int size = BitConverter.ToInt32(header, PipeDefinition.HEADERINDEX_DATASIZE);
+                        // The request size is big-endian, like the reply's.
+                        int size = (int)ReadUInt32(header, PipeDefinition.HEADERINDEX_DATASIZE);
                         byte[] data = size > 0 ? ReadFull(pipe, size) : new byte[0];
                         if (data == null)
                         {

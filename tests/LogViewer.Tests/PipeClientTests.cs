@@ -112,6 +112,14 @@ namespace LogViewer.Tests
         }
 
         [Fact]
+        public void Request_CarriesItsDataSizeInNetworkOrder()
+        {
+            byte[] frame = new PipeRequestData(PipeDefinition.CommandId.GetSyslog, new byte[] { 1, 2, 3, 4, 5 }).GetBytes();
+
+            Assert.Equal(new byte[] { 0, 0, 0, 5 }, frame.Skip(PipeDefinition.HEADERINDEX_DATASIZE).Take(4));
+        }
+
+        [Fact]
         public void NoService_GivesNoDatesAndNoRows()
         {
             StopService();

@@ -81,7 +81,7 @@ namespace LogViewer.Log
             reqData[PipeDefinition.HEADERINDEX_COMMAND] = (byte)(Command);
 
             // DataSize
-            Buffer.BlockCopy(BitConverter.GetBytes(DataSize), 0, reqData, PipeDefinition.HEADERINDEX_DATASIZE, 4);
+            Buffer.BlockCopy(BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)DataSize)), 0, reqData, PipeDefinition.HEADERINDEX_DATASIZE, 4);
 
             // Data
             if ((DataSize > 0)&&(Data != null))
