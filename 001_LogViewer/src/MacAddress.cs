@@ -155,10 +155,10 @@ namespace LogViewer
 				return false;
 			}
 
-			char[] delimiter = { ':', ' ', '-' };
+			char[] delimiter = { ':', ' ', '-', '\t' };
 			// Joining the pieces leaves twelve hex digits. If the parse fails, TryParse sets i64
 			// to 0.
-			return ulong.TryParse( string.Join( null, MacAddrString.Split( delimiter, 6 ) ),
+			return ulong.TryParse( string.Join( null, MacAddrString.Split( delimiter ) ),
 			                            System.Globalization.NumberStyles.HexNumber,
 			                            null,
 			                            out this.i64 );
@@ -196,7 +196,7 @@ namespace LogViewer
 
 		public void ReadXml( XmlReader reader )
 		{
-			ConvertFromString( reader.ReadString() );
+			ConvertFromString( reader.ReadElementContentAsString() );
 		}
 
 		/// <summary>
@@ -230,7 +230,7 @@ namespace LogViewer
 		/// </summary>
 		public bool Equals( MacAddress other )
 		{
-			return this.i64 == other.i64;
+			return other != null && this.i64 == other.i64;
 		}
 
 		public int CompareTo( MacAddress other )

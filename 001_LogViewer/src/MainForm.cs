@@ -22,6 +22,11 @@ namespace LogViewer
         /// file is already loaded, and AfterSelect clears it every time.
         /// </summary>
         private bool _frmoRefresh;
+        /// <summary>
+        /// The entry whose load just failed, while Reload_Display rebuilds the tree. The rebuild
+        /// may select it again; it is then not loaded again.
+        /// </summary>
+        private LogFileInfo _failedLogFile;
         private List<LogFileInfo> _logFileList;
         private List<LogFileInfo> _historyFileList;
 
@@ -596,6 +601,7 @@ namespace LogViewer
         private bool Reload_Display(string parentNodeName, LogFileInfo info, bool force)
         {
             if (info == null) { return false; }
+            if (_failedLogFile != null && String.Compare(_failedLogFile.Name, info.Name) == 0 && String.Compare(_failedLogFile.FilePath, info.FilePath) == 0) { return false; }
 
             string title = Resources.ApplicationName;
             Result result = Result.None;
@@ -667,10 +673,12 @@ namespace LogViewer
             if (result != Result.Complete) 
             {
                 // Rebuilding the tree here selects a node again, which fires AfterSelect and can
-                // reload another entry.
+                // reload another entry, but not the one that just failed.
                 Remove_HistoryFileList(info);
+                _failedLogFile = info;
                 Get_LogFileList();   // ログファイル一覧読込
                 Set_TreeViewItem();  // ツリービューにアイテム追加
+                _failedLogFile = null;
 
                 String msg = "";
                 if (result == Result.FileNotExists)

@@ -213,8 +213,11 @@ namespace LogViewer
 
 		private static int Check_ProductId( string arg )
 		{
-			// Drops the two-character switch, for example "-P461" gives 461.
-			return int.Parse( arg.Remove(0, 2) );
+			// Drops the two-character switch, for example "-P461" gives 461; an empty or non-numeric
+			// value gives 0, which matches no product.
+			int id;
+			int.TryParse( arg.Remove(0, 2), out id );
+			return id;
 		}
 
 		/// <summary>
@@ -281,8 +284,9 @@ namespace LogViewer
 		/// <returns></returns>
 		private static bool ArgHeader_Compare( string arg, string str )
 		{
-			// Compares the first two characters without regard to case, so "-r" matches "-R".
-			if( string.Compare( arg.Substring( 0, 2 ), str, true ) == 0 )
+			// Compares the first two characters without regard to case, so "-r" matches "-R"; a
+			// shorter argument matches nothing.
+			if( arg.Length >= 2 && string.Compare( arg.Substring( 0, 2 ), str, true ) == 0 )
 			{
 				return true;
 			}

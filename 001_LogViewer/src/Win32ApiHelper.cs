@@ -39,6 +39,7 @@ namespace LogViewer
         /// HDITEM
         /// http://msdn.microsoft.com/en-us/library/windows/desktop/bb775246(v=vs.85).aspx
         /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct HeaderItem
         {
             /// <summary>
@@ -58,7 +59,7 @@ namespace LogViewer
             public IntPtr Bitmap;
             public int TextMax;
             public ListViewColumnFormat Format;
-            public int LParam; // user-defined data
+            public IntPtr LParam; // user-defined data
             public int ImageIndex; // zero-based index of an image in the header control's image list
             public int OrderIndex; // specifies the order in which an item appears within the header control
             public uint Type; // unused
@@ -129,8 +130,8 @@ namespace LogViewer
             public static extern IntPtr SendMessageW(IntPtr hwnd, int msg, int wParam, int lParam);
 
             /// <summary>
-            /// EntryPoint "SendMessage" with CharSet.Unicode lets the marshaller bind the W export,
-            /// so HeaderItem.Text is marshalled as UTF-16.
+            /// EntryPoint "SendMessage" with CharSet.Unicode lets the marshaller bind the W export;
+            /// HeaderItem's own CharSet.Unicode marshals its Text as UTF-16.
             /// </summary>
             [DllImport("USER32.DLL", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
             public static extern IntPtr SendMessageW(IntPtr hwnd, int msg, int wParam, ref HeaderItem lParam);

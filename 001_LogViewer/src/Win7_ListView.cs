@@ -95,7 +95,10 @@ namespace LogViewer
             Color backColor = Color.Transparent; // 背景色：透明（背景色は、行で描画済み）
 
             // default back paint.
-            e.Graphics.FillRectangle(new SolidBrush(this.BackColor), e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+            using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+            {
+                e.Graphics.FillRectangle(backBrush, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+            }
 
             // selected back painting.
             if (e.Item.Selected == true)
@@ -106,6 +109,7 @@ namespace LogViewer
                 // The plain back fill is painted first so the translucent gradient never blends
                 // over text left from a previous paint.
                 e.Graphics.FillRectangle(lgBrush, e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height);
+                lgBrush.Dispose();
             }
 
             // 表示された画像の横幅を取得する変
@@ -191,15 +195,14 @@ namespace LogViewer
 
             // Icon column width
             int width = Columns[index].Width;
-            if (index == iconIndex)
+            if (index == iconIndex && this.SmallImageList != null)
             {
-                // This reads SmallImageList without a null check; both here and below the list
-                // must be set for any column.
+                // Without a small image list no icon is drawn, so the full width is left.
                 width -= this.SmallImageList.ImageSize.Width;
             }
 
             // OverNum
-            int overNum = Utilities.Get_OverNum(str, this.Font, new Size(width, this.SmallImageList.ImageSize.Height), point);
+            int overNum = Utilities.Get_OverNum(str, this.Font, new Size(width, (this.SmallImageList != null) ? this.SmallImageList.ImageSize.Height : this.Font.Height), point);
 
             // "..." length
             int tLength = 0;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Resources;
 using System.Text;
+using System.Xml.Serialization;
 using LogViewer.Log;
 using Xunit;
 
@@ -142,6 +143,37 @@ namespace LogViewer.Tests
             Assert.Equal(new[] { "rec-host", "", "" }, new[] { rows[1].HostName, rows[1].Tag, rows[1].Content });
             Assert.Equal("", rows[2].Content);
             Assert.Equal(Res("EventM_FWUp_Success"), rows[2].GetString_Message());
+        }
+
+        [Fact]
+        public void AmelxSyslog_WithADayPaddedByASecondSpace_KeepsEachField()
+        {
+            LogBytes.Set_Emodel(true);
+            string path = LogBytes.Write(_dir, "amcevt_20240306.log", LogBytes.Header("am", 2024, 3, 6),
+                LogBytes.Amelx(new DateTime(2024, 3, 6, 0, 1, 40), 135, 195, "rec-host", "APG258-P", "<134>Mar  6 00:01:40 ap-05 dcctrld: DCC Receiving..."));
+
+            LogInfo row = new LogFileManager().Analyze_LogData(new LogFileInfo { FilePath = path, Name = "2024/03/06" }).Single();
+
+            Assert.Equal(new[] { "Mar  6 00:01:40", "ap-05", "dcctrld:", "DCC Receiving..." }, new[] { row.SyslogDate, row.HostName, row.Tag, row.Content });
+        }
+
+        public class MacHolder
+        {
+            public MacAddress Mac;
+            public string Name;
+        }
+
+        [Fact]
+        public void MacAddress_ReadFromXml_LeavesTheFollowingMembersReadable()
+        {
+            XmlSerializer xml = new XmlSerializer(typeof(MacHolder));
+            StringWriter text = new StringWriter();
+            xml.Serialize(text, new MacHolder { Mac = new MacAddress("00:1A:2B:3C:4D:5E"), Name = "ap-05" });
+
+            MacHolder back = (MacHolder)xml.Deserialize(new StringReader(text.ToString()));
+
+            Assert.Equal("00:1A:2B:3C:4D:5E", back.Mac.ToString());
+            Assert.Equal("ap-05", back.Name);
         }
 
         [Fact]

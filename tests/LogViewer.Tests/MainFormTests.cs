@@ -159,6 +159,84 @@ namespace LogViewer.Tests
         }
 
         [Fact]
+        public void ColumnClick_WithAPlaceholderRowOrAfterItsRemoval_KeepsTheRowCountInStep()
+        {
+            MainForm form = Start();
+            try
+            {
+                LogListView list = Get<LogListView>(form, "_LogListView");
+                MethodInfo click = typeof(LogListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                list.CreateDummyItem();
+                click.Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+                Assert.Equal(list.DisplayList.Count, list.VirtualListSize);
+
+                list.CreateDummyItem();
+                list.DeleteDummyItem();
+                click.Invoke(list, new object[] { new ColumnClickEventArgs(0) });
+                Assert.Equal(3, list.VirtualListSize);
+                Assert.Equal(3, list.DisplayList.Count);
+            }
+            finally { Close(form); }
+        }
+
+        [Fact]
+        public void Refresh_OfTheShownDateThatLostItsRecords_ReportsItOnceWithoutReloadingItAgain()
+        {
+            MainForm form = Start();
+            int selections = 0, messages = 0;
+            Get<ORTreeView>(form, "_TreeView").BeforeSelect += (s, e) => e.Cancel = ++selections > 3;
+            // Closes each error message box as it opens.
+            Timer timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToArray())
+                {
+                    messages++;
+                    box.Close();
+                }
+            };
+            timer.Start();
+            try
+            {
+                LogBytes.Write(_dir, "amcevt_20240305.log", LogBytes.Header("al", 2024, 3, 5), new byte[] { 0, 0, 0 });
+                Get<ToolStripMenuItem>(form, "Menu_Refresh").PerformClick();
+                Application.DoEvents();
+
+                Assert.Equal(2, selections);
+                Assert.Equal(1, messages);
+            }
+            finally
+            {
+                timer.Dispose();
+                Close(form);
+            }
+        }
+
+        [Fact]
+        public void Args_ShorterThanASwitch_AreIgnored()
+        {
+            Assert.False(Check_Args("x"));
+            Assert.False(Check_Args(""));
+            Assert.True(Check_Args("-", "-R" + _dir));
+        }
+
+        [Fact]
+        public void CellPaint_WithoutASmallImageList_DrawsTheText()
+        {
+            using (Win7_ListView list = new Win7_ListView())
+            using (Bitmap bitmap = new Bitmap(100, 20))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                list.Columns.Add("Host", 100);
+                ListViewItem item = list.Items.Add("ap-05");
+                MethodInfo paint = typeof(Win7_ListView).GetMethod("OnDrawSubItem", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                Assert.Null(Record.Exception(() => paint.Invoke(list, new object[] { new DrawListViewSubItemEventArgs(graphics, new Rectangle(0, 0, 100, 20), item, item.SubItems[0], 0, 0, list.Columns[0], 0) })));
+            }
+        }
+
+        [Fact]
         public void Refresh_ListsAFileAddedToTheFolder()
         {
             MainForm form = Start();

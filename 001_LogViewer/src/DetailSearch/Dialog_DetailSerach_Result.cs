@@ -156,6 +156,7 @@ namespace LogViewer.DetailSearch
             form.Owner = this;
             form.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             form.ShowDialog();
+            form.Dispose();
             if (recordOver)
             {
                 System.Windows.Forms.MessageBox.Show(string.Format(Properties.Resources.Msg_DetailLogOver, recordCount), Properties.Resources.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);

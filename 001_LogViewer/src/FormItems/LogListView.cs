@@ -505,6 +505,7 @@ namespace LogViewer.FormItems
             SetSortMarker(_sortIndex, _sortOrder);
 
             SortItems();
+            VirtualListSize = _displayList.Count;
 
             Refresh();
 

@@ -681,9 +681,10 @@ namespace LogViewer.Log
                         // Month(e.g string: Jan)
                         var month = contentString.Substring(head, next - head).TrimEnd(trimChar);
 
-                        // Day(e.g string: 24)
+                        // Day(e.g string: 24, or " 6" padded with a second space)
                         head = next + 1;
                         next = contentString.IndexOf(' ', head);
+                        if (next == head) next = contentString.IndexOf(' ', head + 1);
                         if (-1 != next)
                         {
                             var day = contentString.Substring(head, next - head).TrimEnd(trimChar);
