@@ -21,7 +21,7 @@ namespace LogViewer
         /// Set only by the Refresh menu. It makes the next tree selection reload even when the same
         /// file is already loaded, and AfterSelect clears it every time.
         /// </summary>
-        private bool _frmoRefresh;
+        private bool _fromRefresh;
         /// <summary>
         /// The entry whose load just failed, while Reload_Display rebuilds the tree. The rebuild
         /// may select it again; it is then not loaded again.
@@ -403,7 +403,7 @@ namespace LogViewer
             DebugLog.Output("refreshToolStripMenuItem_Click");
             // Forces the node that is reselected after the rebuild to reload from disk and the
             // service, even if it is the loaded file.
-            _frmoRefresh = true;
+            _fromRefresh = true;
             Get_LogFileList();   // ログファイル一覧読込
             Set_TreeViewItem();  // ツリービューにアイテム追加
         }
@@ -547,13 +547,13 @@ namespace LogViewer
 
             TreeNode parentNode = new TreeNode();
             parentNode.Text = Resources.TreeView_Date;
-            parentNode.ImageIndex = 0;
+            parentNode.ImageIndex = (int)TreeIconNum.Date;
 
             foreach (LogFileInfo info in _logFileList)
             {
                 TreeNode childNode = new TreeNode();
                 childNode.Text = info.Name;
-                childNode.ImageIndex = 1;
+                childNode.ImageIndex = (int)TreeIconNum.Day;
                 childNode.Tag = info;
                 parentNode.Nodes.Add(childNode);
             }
@@ -566,13 +566,13 @@ namespace LogViewer
 
             TreeNode parentNode = new TreeNode();
             parentNode.Text = Resources.TreeView_File;
-            parentNode.ImageIndex = 2;
+            parentNode.ImageIndex = (int)TreeIconNum.Files;
 
             foreach (LogFileInfo info in _historyFileList)
             {
                 TreeNode childNode = new TreeNode();
                 childNode.Text = info.Name;
-                childNode.ImageIndex = 3;
+                childNode.ImageIndex = (int)TreeIconNum.File;
                 childNode.Tag = info;
                 childNode.ToolTipText = info.FilePath;
 
@@ -590,11 +590,11 @@ namespace LogViewer
             // and are ignored.
             if (e.Node.Parent != null)
             {
-                Reload_Display(e.Node.Parent.Text, e.Node.Tag as LogFileInfo, _frmoRefresh);
+                Reload_Display(e.Node.Parent.Text, e.Node.Tag as LogFileInfo, _fromRefresh);
             }
 
             // Cleared after any selection so the forced reload happens once.
-            _frmoRefresh = false;
+            _fromRefresh = false;
         }
 
         // 日付表示したのか、履歴表示したのか
@@ -640,7 +640,7 @@ namespace LogViewer
                 _currentFilterMgr.EthernetAddressFilter.Add(_currentLogList_Origin.LogInfoList, false);
                 _currentFilterMgr.HostNameFilter.Add(_currentLogList_Origin.LogInfoList, false);
 
-                Action act2 = () =>
+                Action showLoadedLog = () =>
                 {
                     _currentLogListView.SetColumnChekced(_currentFilterMgr);
                     _currentLogListView.SetSortStatus(info.SortIndex,info.SortOrder);
@@ -650,7 +650,7 @@ namespace LogViewer
                     this.Text = title;
                 };
 
-                if (InvokeRequired) { Invoke(act2);  } else { act2.Invoke(); }
+                if (InvokeRequired) { Invoke(showLoadedLog);  } else { showLoadedLog.Invoke(); }
 
                 return;
             };
@@ -747,8 +747,7 @@ namespace LogViewer
 
             if (info.HasSyslog)
             {
-                List<LogInfo> logPipeList = new List<LogInfo>();
-                logPipeList = this._pipeClient.GetDataOfDate(info);
+                List<LogInfo> logPipeList = this._pipeClient.GetDataOfDate(info);
                 if (logPipeList != null)
                 { 
                     logList.AddRange(logPipeList);
@@ -761,10 +760,10 @@ namespace LogViewer
                 ret = _logFileMgr.Check_FileHeader(info);
                 if (ret != Result.Complete) return ret;
 
-                List<LogInfo> tmp = _logFileMgr.Analyze_LogData(info);
-                if (tmp != null)
+                List<LogInfo> fileLogList = _logFileMgr.Analyze_LogData(info);
+                if (fileLogList != null)
                 {
-                    logList.AddRange(tmp);
+                    logList.AddRange(fileLogList);
                 }
             }
 
@@ -772,9 +771,7 @@ namespace LogViewer
             // entries.
             if (logList == null || logList.Count == 0)
             {
-                ret = Result.FileNotExists;
-
-                return ret;
+                return Result.FileNotExists;
             }
 
 
@@ -782,16 +779,14 @@ namespace LogViewer
             _currentLogList_Origin.LogFile = info;
             _currentLogList_Origin.LogInfoList = logList;
 
-            ret = Result.Complete;
-
-            return ret;
+            return Result.Complete;
         }
 
         private void Add_HistoryFileList(LogFileInfo info)
         {
             // Duplicates are matched by path. A new entry is moved to the File group so the tree
             // and selection treat it as a history item.
-            if (!_historyFileList.Where(list => String.Compare(info.FilePath,list.FilePath)==0).Any())
+            if (!_historyFileList.Where(history => String.Compare(info.FilePath,history.FilePath)==0).Any())
             {
                 info.Parent = ParentNode.File;
                 _historyFileList.Add(info);
@@ -887,9 +882,9 @@ namespace LogViewer
         {
             // The sort column and order are saved on the selected entry, so Reload_Display
             // restores them when that file is shown again.
-            TreeNode currnetNode = this._TreeView.SelectedNode;
-            if (currnetNode == null) { return; }
-            LogFileInfo info = currnetNode.Tag as LogFileInfo;
+            TreeNode currentNode = this._TreeView.SelectedNode;
+            if (currentNode == null) { return; }
+            LogFileInfo info = currentNode.Tag as LogFileInfo;
             if (info == null)
             {
                 return;
@@ -1142,10 +1137,10 @@ namespace LogViewer
 
             // Looked up by path in the current settings, so an item cleared meanwhile does
             // nothing.
-            var tmp = _appSettings.FileHistory.Where(list => String.Compare(filePath, list.FilePath) == 0);
-            if (tmp.Any())
+            var matches = _appSettings.FileHistory.Where(history => String.Compare(filePath, history.FilePath) == 0);
+            if (matches.Any())
             {
-                LogFileInfo info = tmp.First();
+                LogFileInfo info = matches.First();
 
                 Result result = Result.Complete;
 
