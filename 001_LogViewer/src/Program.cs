@@ -160,7 +160,7 @@ namespace LogViewer
 		/// <returns>argument of log folder</returns>
 		private static bool Check_Args( string[] args, ref string filePath )
 		{
-			bool rtnVal = false;
+			bool hasLogFolder = false;
 
 			// -D is handled in its own first pass so the debug log is started before any other
 			// argument is processed and logged.
@@ -182,7 +182,7 @@ namespace LogViewer
 				if( ArgHeader_Compare( arg, "-R" ) )
 				{
 					if( Check_LogFolder( arg, ref filePath ) == false ) return false;
-					rtnVal = true;
+					hasLogFolder = true;
 				}
 				else if( ArgHeader_Compare( arg, "-L" ) )
 				{
@@ -208,7 +208,7 @@ namespace LogViewer
 				}
 			}
 
-			return rtnVal;
+			return hasLogFolder;
 		}
 
 		private static int Check_ProductId( string arg )
@@ -254,9 +254,9 @@ namespace LogViewer
 
 			try
 			{
-				CultureInfo newCul = new CultureInfo( lang );
-				CultureInfo.DefaultThreadCurrentCulture = newCul;
-				CultureInfo.DefaultThreadCurrentUICulture = newCul;
+				CultureInfo culture = new CultureInfo( lang );
+				CultureInfo.DefaultThreadCurrentCulture = culture;
+				CultureInfo.DefaultThreadCurrentUICulture = culture;
 				FontSetter.SetCulture( lang );
 			}
 			catch( Exception e )
