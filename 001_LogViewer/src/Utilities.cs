@@ -61,7 +61,7 @@ namespace LogViewer
                 // wider than targetSize, Substring's length goes negative and throws.
                 while (targetSize.Width < measureStringSize.Width)
                 {
-                    cnt++; ;
+                    cnt++;
 
                     string s_text = text.Substring(0, text.Length - cnt);
 
@@ -101,7 +101,7 @@ namespace LogViewer
             // pixel counts as fitting.
             while (Math.Round((decimal)measureStringSize.Width) > Math.Round((decimal)targetSize.Width))
             {
-                cnt++; ;
+                cnt++;
 
                 string s_text = text.Substring(0, text.Length - cnt);
 
@@ -136,12 +136,12 @@ namespace LogViewer
         {
             // Returns DateTime.MinValue when the input is null, not 8 characters long, or fails to
             // parse.
-            DateTime Date = new DateTime();
+            DateTime date = new DateTime();
 
             // Null check
             if ((string.IsNullOrEmpty(str)) || (str.Length != 8))
             {
-                return Date;
+                return date;
             }
 
             // str を変換する(  yyyyMMdd => yyyy/MM/dd )
@@ -150,9 +150,9 @@ namespace LogViewer
             // which TryParse reads in the current culture.
             str = str.Insert(str.Length - 5, "/"); // 月の前に / を追加
 
-            DateTime.TryParse(str, out Date);
+            DateTime.TryParse(str, out date);
 
-            return Date;
+            return date;
         }
     }
 }

@@ -91,7 +91,7 @@ namespace LogViewer
         {
             // 描画する文字列の取得
             string SubItemText = e.SubItem.Text;
-            Color forColor = Color.Black; // 文字色
+            Color foreColor = Color.Black; // 文字色
             Color backColor = Color.Transparent; // 背景色：透明（背景色は、行で描画済み）
 
             // default back paint.
@@ -154,7 +154,7 @@ namespace LogViewer
             {
                 // Only a positive gap is halved; text taller than the row keeps the negative
                 // offset and is shifted up by the full overflow.
-                TextOffsetSize = (int)(TextOffsetSize / 2);
+                TextOffsetSize = TextOffsetSize / 2;
             }
 
             Rectangle r = new Rectangle();
@@ -171,7 +171,7 @@ namespace LogViewer
 
             // 文字
             // SingleLine: Mono wraps a cell's text at a blank unless told not to.
-            TextRenderer.DrawText(e.Graphics, SubItemText, this.Font, r, forColor, backColor, TextFormatFlags.Default | TextFormatFlags.SingleLine);
+            TextRenderer.DrawText(e.Graphics, SubItemText, this.Font, r, foreColor, backColor, TextFormatFlags.Default | TextFormatFlags.SingleLine);
 
         }
 
@@ -204,21 +204,21 @@ namespace LogViewer
             // OverNum
             int overNum = Utilities.Get_OverNum(str, this.Font, new Size(width, (this.SmallImageList != null) ? this.SmallImageList.ImageSize.Height : this.Font.Height), point);
 
-            // "..." length
-            int tLength = 0;
+            // length kept before "..."
+            int keepLength = 0;
 
             if (overNum > 0)
             {
                 // One character beyond the overflow is dropped as well, to leave room for "...".
                 // Example: a 20-char string over by 3 keeps 16 characters plus "...".
-                tLength = str.Length - (overNum + 1);
+                keepLength = str.Length - (overNum + 1);
 
                 // At least one character is always kept before "...".
-                if (tLength <= 0)
+                if (keepLength <= 0)
                 {
-                    tLength = 1;
+                    keepLength = 1;
                 }
-                return str.Remove(tLength) + "...";
+                return str.Remove(keepLength) + "...";
             }
             return str;
 
