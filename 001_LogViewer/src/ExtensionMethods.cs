@@ -13,7 +13,7 @@ namespace LogViewer
 		/// </summary>
 		public ColumnStatus AddInfo( ColumnStatus cs)
 		{
-			var exist = this.Where( list => list.ColumnIndex == cs.ColumnIndex );
+			var exist = this.Where( status => status.ColumnIndex == cs.ColumnIndex );
 			if( exist.Any() )
 			{
 				if( cs.SplitButton != State.None )

@@ -38,9 +38,9 @@ namespace LogViewer
 			i64 = 0;
 		}
 
-		public MacAddress( ulong ni64 )
+		public MacAddress( ulong value )
 		{
-			i64 = ni64;
+			i64 = value;
 		}
 
 		public MacAddress( string MacAddrString )

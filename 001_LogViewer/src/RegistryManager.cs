@@ -28,8 +28,8 @@ namespace LogViewer
 			{
 				mStream = new MemoryStream();
 
-				BinaryFormatter b = new BinaryFormatter();
-				b.Serialize( mStream, settings );
+				BinaryFormatter bf = new BinaryFormatter();
+				bf.Serialize( mStream, settings );
 
 				key = Registry.CurrentUser.CreateSubKey( KEYNAME );
 				key.SetValue("History", mStream.ToArray() );
@@ -95,8 +95,8 @@ namespace LogViewer
 			{
 				mStream = new MemoryStream();
 
-				BinaryFormatter b = new BinaryFormatter();
-				b.Serialize( mStream, settings );
+				BinaryFormatter bf = new BinaryFormatter();
+				bf.Serialize( mStream, settings );
 
 				key = Registry.CurrentUser.CreateSubKey( KEYNAME );
 				key.SetValue("WindowSettings", mStream.ToArray() );

@@ -178,34 +178,34 @@ namespace LogViewer
             }
             e.DrawDefault = false;
             e.DrawBackground();
-            Rectangle b = e.Bounds;
+            Rectangle bounds = e.Bounds;
             ColumnStatus status = Get_Status(e.ColumnIndex);
-            int right = b.Right;
+            int right = bounds.Right;
             Brush mark = SystemBrushes.ControlText;
             if (status.SplitButton == State.True)
             {
                 right -= DROPDOWN_WIDTH;
-                e.Graphics.DrawLine(SystemPens.ControlDark, right, b.Top + 3, right, b.Bottom - 4);
-                int cx = right + DROPDOWN_WIDTH / 2, cy = b.Top + b.Height / 2;
+                e.Graphics.DrawLine(SystemPens.ControlDark, right, bounds.Top + 3, right, bounds.Bottom - 4);
+                int cx = right + DROPDOWN_WIDTH / 2, cy = bounds.Top + bounds.Height / 2;
                 e.Graphics.FillPolygon(mark, new[] { new Point(cx - 4, cy - 2), new Point(cx + 4, cy - 2), new Point(cx, cy + 2) });
             }
             if (status.Checked == State.True)
             {
                 right -= 12;
-                int cy = b.Top + b.Height / 2;
+                int cy = bounds.Top + bounds.Height / 2;
                 e.Graphics.FillPolygon(Brushes.RoyalBlue, new[] { new Point(right + 1, cy - 5), new Point(right + 10, cy - 5),
                     new Point(right + 7, cy - 1), new Point(right + 7, cy + 5), new Point(right + 4, cy + 3), new Point(right + 4, cy - 1) });
             }
             if (e.ColumnIndex == _markerColumn && _markerOrder != SortOrder.None)
             {
                 right -= 10;
-                int cx = right + 5, cy = b.Top + b.Height / 2;
+                int cx = right + 5, cy = bounds.Top + bounds.Height / 2;
                 Point[] arrow = (_markerOrder == SortOrder.Ascending)
                     ? new[] { new Point(cx - 4, cy + 2), new Point(cx + 4, cy + 2), new Point(cx, cy - 2) }
                     : new[] { new Point(cx - 4, cy - 2), new Point(cx + 4, cy - 2), new Point(cx, cy + 2) };
                 e.Graphics.FillPolygon(SystemBrushes.ControlDarkDark, arrow);
             }
-            Rectangle text = new Rectangle(b.X + 4, b.Y, Math.Max(0, right - b.X - 6), b.Height);
+            Rectangle text = new Rectangle(bounds.X + 4, bounds.Y, Math.Max(0, right - bounds.X - 6), bounds.Height);
             TextRenderer.DrawText(e.Graphics, e.Header.Text, e.Font ?? Font, text, e.ForeColor,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine);
         }
