@@ -24,7 +24,7 @@ namespace LogViewer.Log
             {
                 // The connection is made with impersonation level Impersonation so the service can
                 // act under the caller's identity.
-                using (var pipe = new NamedPipeClientStream(".", "garlatix\\AMC Syslog Server Service",
+                using (var pipe = new NamedPipeClientStream(".", PipeDefinition.SYSLOG_PIPENAME,
                 PipeDirection.InOut, PipeOptions.None, TokenImpersonationLevel.Impersonation))
                 {
                     PipeHandle handle = null;
@@ -95,7 +95,6 @@ namespace LogViewer.Log
                     }
                     else
                     {
-                        var intRes = response.Result;
                         return response;
                     }
                 }

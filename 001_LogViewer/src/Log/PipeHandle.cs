@@ -66,7 +66,7 @@ namespace LogViewer.Log
                     PipeRequestData request = new PipeRequestData(PipeDefinition.CommandId.Disconnect, null);
                     // Only the 12-byte header is sent because a disconnect request is created with
                     // no data.
-                    pipe.Write(request.GetBytes(), 0, 12);
+                    pipe.Write(request.GetBytes(), 0, PipeDefinition.HEADER_LENGTH);
                     pipe.Flush();
                 }
                 catch (Exception e)
@@ -96,7 +96,7 @@ namespace LogViewer.Log
             }
             // Frame length is the 12-byte header plus DataSize, so DataSize must match the payload
             // GetBytes produces.
-            pipe.Write(request.GetBytes(), 0, 12 + (int)request.DataSize);
+            pipe.Write(request.GetBytes(), 0, PipeDefinition.HEADER_LENGTH + (int)request.DataSize);
             pipe.Flush();
             // Blocks until the service has read the request, so the following Read sees the reply
             // to this request. Unix sockets (Mono) have no drain and throw PlatformNotSupported.
@@ -120,7 +120,7 @@ namespace LogViewer.Log
 
             int receiveSize;
             int offSet = 0;
-            byte[] bytes = new byte[12];
+            byte[] bytes = new byte[PipeDefinition.HEADER_LENGTH];
 
             // The header is read in two steps so a wrong magic value is rejected after only 2
             // bytes.
@@ -130,7 +130,7 @@ namespace LogViewer.Log
             // order before use.
             magicNum = (ushort)System.Net.IPAddress.NetworkToHostOrder((short)magicNum);
 
-            if (magicNum != 19278)
+            if (magicNum != PipeDefinition.HEADER_MAGICID)
             {
                 DebugLog.Output("Wrong magic : {0:x}", magicNum);
                 return null;
@@ -139,24 +139,24 @@ namespace LogViewer.Log
             receiveSize = pipe.Read(bytes, offSet + 2, 10);
             // The data size sits at header offset 8 to 11; header bytes 2 to 7 are kept only in
             // the copy passed to PipeResponseData.
-            int dataSize = System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt32(bytes, 8));
+            int dataSize = System.Net.IPAddress.NetworkToHostOrder(BitConverter.ToInt32(bytes, PipeDefinition.HEADERINDEX_DATASIZE));
 
             // The response buffer holds the 12-byte header followed by the payload, e.g. dataSize
             // 100 gives 112 bytes.
-            byte[] sendData = new byte[12 + dataSize];
-            Buffer.BlockCopy(bytes, 0, sendData, 0, bytes.Length);
+            byte[] frame = new byte[PipeDefinition.HEADER_LENGTH + dataSize];
+            Buffer.BlockCopy(bytes, 0, frame, 0, bytes.Length);
             // A socket (Mono) hands a large payload over in parts, so reading goes on until the
             // payload is complete.
             for (offSet = 0; offSet < dataSize; offSet += receiveSize)
             {
-                receiveSize = pipe.Read(sendData, bytes.Length + offSet, dataSize - offSet);
+                receiveSize = pipe.Read(frame, bytes.Length + offSet, dataSize - offSet);
                 if (receiveSize == 0)
                 {
                     return null;
                 }
             }
 
-            return new PipeResponseData(sendData);
+            return new PipeResponseData(frame);
         }
 
     }
