@@ -133,11 +133,11 @@ namespace LogViewer.Log
                    LogInfo logData = new LogInfo();
 
                     // syslogPri
-                    byte lay = data[index];
-                    logData.Pri = lay;
+                    byte pri = data[index];
+                    logData.Pri = pri;
                     // The low 3 bits of the priority byte are the syslog severity (0 to 7); adding
                     // 0x80 maps it onto the values Set_Level expects.
-                    logData.Set_Level((lay & 0x07) + 0x80);
+                    logData.Set_Level((pri & 0x07) + 0x80);
 
                     // SyslogDate(STRING)
                     index++;
@@ -211,9 +211,9 @@ namespace LogViewer.Log
                     byte[] resTimeStamp = new byte[sizeof(UInt64)];
                     Array.Copy(data, index, resTimeStamp, 0, resTimeStamp.Length);
                     Array.Reverse(resTimeStamp);
-                    UInt64 tmpTimeStamp = BitConverter.ToUInt64(resTimeStamp, 0);
+                    UInt64 seconds = BitConverter.ToUInt64(resTimeStamp, 0);
                     // The timestamp counts seconds since the Unix epoch and stays in UTC.
-                    logData.TimeStamp = ((new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).AddSeconds(tmpTimeStamp);
+                    logData.TimeStamp = ((new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc))).AddSeconds(seconds);
                     index += 8;
 
                     // SYSLOG
@@ -299,7 +299,7 @@ namespace LogViewer.Log
                         Array.Copy(requestData, req, requestData.Length);
                         byte[] byteGetOffset = BitConverter.GetBytes(syslogDataList.Count);
                         Array.Reverse(byteGetOffset);
-                        req[18] = 3;
+                        req[18] = (byte)SyslogDefinition.FilterKinds.GetOffset;
                         req[19] = 4;
                         Array.Copy(byteGetOffset, 0, req, 20, 4);
                     }
@@ -368,7 +368,7 @@ namespace LogViewer.Log
             }
 
             // 結果を返す
-            return (responseData.Result == PipeDefinition.ResponseResult.Success ? true : false);
+            return responseData.Result == PipeDefinition.ResponseResult.Success;
         }
     }
 }

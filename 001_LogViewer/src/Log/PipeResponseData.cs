@@ -38,23 +38,23 @@ namespace LogViewer.Log
             this.Version = (UInt16)(IPAddress.NetworkToHostOrder(BitConverter.ToInt16(buffer, PipeDefinition.HEADERINDEX_VERSION)));
 
             // 列挙型
-            PipeDefinition.CommandId tmpCommand;
+            PipeDefinition.CommandId command;
             // Enum.TryParse accepts numeric strings even when no member matches them, so the
             // fallback only runs on a parse failure, not on an unknown value.
-            if (!Enum.TryParse<PipeDefinition.CommandId>(buffer[PipeDefinition.HEADERINDEX_COMMAND].ToString(), out tmpCommand))
+            if (!Enum.TryParse<PipeDefinition.CommandId>(buffer[PipeDefinition.HEADERINDEX_COMMAND].ToString(), out command))
             {
-                tmpCommand = PipeDefinition.CommandId.SetDebugMode;
+                command = PipeDefinition.CommandId.SetDebugMode;
             }
-            this.Command = tmpCommand;
+            this.Command = command;
 
             // 列挙型
-            PipeDefinition.ResponseResult tmpResult;
+            PipeDefinition.ResponseResult result;
             // The result byte is read from the first reserved header byte.
-            if (!Enum.TryParse<PipeDefinition.ResponseResult>(buffer[PipeDefinition.HEADERINDEX_RESERVED].ToString(), out tmpResult))
+            if (!Enum.TryParse<PipeDefinition.ResponseResult>(buffer[PipeDefinition.HEADERINDEX_RESERVED].ToString(), out result))
             {
-                tmpResult = PipeDefinition.ResponseResult.Failed;
+                result = PipeDefinition.ResponseResult.Failed;
             }
-            this.Result = tmpResult;
+            this.Result = result;
 
             this.DataSize = (uint)IPAddress.NetworkToHostOrder(BitConverter.ToInt32(buffer, PipeDefinition.HEADERINDEX_DATASIZE));
             _data = new byte[DataSize];
