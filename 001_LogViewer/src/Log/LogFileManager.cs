@@ -172,8 +172,7 @@ namespace LogViewer.Log
 
                 // マジックナンバー
                 byte[] magicNumber = new byte[MAGIC_NUM_LEN];
-                // WriteBinary reads from the stream into the buffer despite its name.
-                WriteBinary(stream, magicNumber, MAGIC_NUM_LEN);
+                ReadBinary(stream, magicNumber, MAGIC_NUM_LEN);
                 // マジックナンバを確認する
                 if (!IsValidMagicNumber(magicNumber))
                 {
@@ -184,14 +183,14 @@ namespace LogViewer.Log
                 stream.Seek(HOST_ID_LEN, SeekOrigin.Current);
                 //作成日、年（2byte）
                 byte[] create_year = new byte[CREATE_DATA_Y_LEN];
-                WriteBinary(stream, create_year, CREATE_DATA_Y_LEN);
+                ReadBinary(stream, create_year, CREATE_DATA_Y_LEN);
                 //2Byteのエンディアン変更
                 Array.Reverse(create_year);
                 //作成日、月（1byte） * マジックナンバーチェックに使ったので、バイト配列変える必要無し
                 byte[] create_month = new byte[CREATE_DATA_M_LEN];
-                WriteBinary(stream, create_month, CREATE_DATA_M_LEN);
+                ReadBinary(stream, create_month, CREATE_DATA_M_LEN);
                 byte[] create_day = new byte[CREATE_DATA_D_LEN];
-                WriteBinary(stream, create_day, CREATE_DATA_D_LEN);
+                ReadBinary(stream, create_day, CREATE_DATA_D_LEN);
                 //年月日の表示は、ファイルに記載されているのは優先する。
                 logFileInfo.Date = Get_Date_String(create_year, create_month, create_day);
 
@@ -265,7 +264,7 @@ namespace LogViewer.Log
                 {
                     // 日時
                     byte[] bin_timestamp = new byte[DATETIME_LEN];
-                    if (!WriteBinary(fileStream, bin_timestamp, DATETIME_LEN))
+                    if (!ReadBinary(fileStream, bin_timestamp, DATETIME_LEN))
                     {
                         break;
                     }
@@ -274,19 +273,19 @@ namespace LogViewer.Log
                     Array.Reverse(bin_timestamp);
                     // レベル
                     byte[] bin_level = new byte[LEVEL_LEN];
-                    if (!WriteBinary(fileStream, bin_level, LEVEL_LEN))
+                    if (!ReadBinary(fileStream, bin_level, LEVEL_LEN))
                     {
                         break;
                     }
                     // イベント
                     byte[] bin_event = new byte[EVENT_LEN];
-                    if (!WriteBinary(fileStream, bin_event, EVENT_LEN))
+                    if (!ReadBinary(fileStream, bin_event, EVENT_LEN))
                     {
                         break;
                     }
                     // イーサマック
                     byte[] bin_macAddress = new byte[ETHERNET_LEN];
-                    if (!WriteBinary(fileStream, bin_macAddress, ETHERNET_LEN))
+                    if (!ReadBinary(fileStream, bin_macAddress, ETHERNET_LEN))
                     {
                         break;
                     }
@@ -294,13 +293,13 @@ namespace LogViewer.Log
                     byte[] bin_hostName = new byte[HOSTNAME_LEN];
                     // Host and model names are read up to a NUL or 65 bytes, so records are
                     // variable-length and can only be parsed in order.
-                    if (!WriteBinaryLine(fileStream, bin_hostName, HOSTNAME_LEN))
+                    if (!ReadBinaryLine(fileStream, bin_hostName, HOSTNAME_LEN))
                     {
                         break;
                     }
                     // マシン名
                     byte[] bin_machine = new byte[MACHINENAME_LEN];
-                    if (!WriteBinaryLine(fileStream, bin_machine, MACHINENAME_LEN))
+                    if (!ReadBinaryLine(fileStream, bin_machine, MACHINENAME_LEN))
                     {
                         break;
                     }
@@ -378,7 +377,7 @@ namespace LogViewer.Log
                 {
                     // データサイズ
                     byte[] bin_datasize = new byte[LOGSIZE_LEN];
-                    if (!WriteBinary(fileStream, bin_datasize, LOGSIZE_LEN))
+                    if (!ReadBinary(fileStream, bin_datasize, LOGSIZE_LEN))
                     {
                         break;
                     }
@@ -388,7 +387,7 @@ namespace LogViewer.Log
 
                     // Unixtime
                     byte[] bin_unixtime = new byte[DATETIME_LEN];
-                    if (!WriteBinary(fileStream, bin_unixtime, DATETIME_LEN))
+                    if (!ReadBinary(fileStream, bin_unixtime, DATETIME_LEN))
                     {
                         break;
                     }
@@ -396,38 +395,38 @@ namespace LogViewer.Log
 
                     // レベル
                     byte[] bin_level = new byte[LEVEL_LEN];
-                    if (!WriteBinary(fileStream, bin_level, LEVEL_LEN))
+                    if (!ReadBinary(fileStream, bin_level, LEVEL_LEN))
                     {
                         break;
                     }
                     // イベント
                     byte[] bin_event = new byte[EVENT_LEN];
-                    if (!WriteBinary(fileStream, bin_event, EVENT_LEN))
+                    if (!ReadBinary(fileStream, bin_event, EVENT_LEN))
                     {
                         break;
                     }
                     // イーサマック
                     byte[] bin_macAddress = new byte[ETHERNET_LEN];
-                    if (!WriteBinary(fileStream, bin_macAddress, ETHERNET_LEN))
+                    if (!ReadBinary(fileStream, bin_macAddress, ETHERNET_LEN))
                     {
                         break;
                     }
                     // ホスト名
                     byte[] bin_hostName = new byte[HOSTNAME_LEN];
-                    if (!WriteBinaryLine(fileStream, bin_hostName, HOSTNAME_LEN))
+                    if (!ReadBinaryLine(fileStream, bin_hostName, HOSTNAME_LEN))
                     {
                         break;
                     }
                     // マシン名
                     byte[] bin_machine = new byte[MACHINENAME_LEN];
-                    if (!WriteBinaryLine(fileStream, bin_machine, MACHINENAME_LEN))
+                    if (!ReadBinaryLine(fileStream, bin_machine, MACHINENAME_LEN))
                     {
                         break;
                     }
 
                     // メッセージ
                     byte[] bin_message = new byte[CONTENT_LEN];
-                    if (!WriteBinaryLine(fileStream, bin_message, CONTENT_LEN))
+                    if (!ReadBinaryLine(fileStream, bin_message, CONTENT_LEN))
                     {
                         break;
                     }
@@ -474,8 +473,8 @@ namespace LogViewer.Log
                         {
                             //Logge.Contentに設定されるメッセージはKSZ9877インタフェースモジュールが出力しました。
                             //そのため、パースに失敗してもExceptionにはなりませんので、除外処理は不要です。
-                            string tmp = System.Text.Encoding.ASCII.GetString(bin_message);
-                            ParseContentAsSyslog(Log, tmp);
+                            string message = System.Text.Encoding.ASCII.GetString(bin_message);
+                            ParseContentAsSyslog(Log, message);
                         }
                         else
                         {
@@ -534,7 +533,7 @@ namespace LogViewer.Log
 
                 // マジックナンバー
                 byte[] magicNumber = new byte[MAGIC_NUM_LEN];
-                WriteBinary(fileStream, magicNumber, MAGIC_NUM_LEN);
+                ReadBinary(fileStream, magicNumber, MAGIC_NUM_LEN);
 
                 // ヘッダー読み込み完了
                 fileStream.Seek(HEADER_SIZE, SeekOrigin.Begin);
@@ -580,7 +579,7 @@ namespace LogViewer.Log
         /// <param name="buf"></param>
         /// <param name="length"></param>
         /// <returns></returns>
-        private bool WriteBinary(FileStream stream, byte[] buf, long length)
+        private bool ReadBinary(FileStream stream, byte[] buf, long length)
         {
             // Fails only on a zero-byte read; a short partial read counts as success.
             if (stream.Read(buf, 0, (int)length) == 0)
@@ -598,7 +597,7 @@ namespace LogViewer.Log
         /// <param name="buf"></param>
         /// <param name="length"></param>
         /// <returns></returns>
-        private bool WriteBinaryLine(FileStream stream, byte[] buf, long length)
+        private bool ReadBinaryLine(FileStream stream, byte[] buf, long length)
         {
             int count = 0;
             while (count < length)
