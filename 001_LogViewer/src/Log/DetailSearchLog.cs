@@ -86,32 +86,31 @@ namespace LogViewer.Log
             {
                 //ログリストにより検索フィルタをかける
                 List<LogInfo> logList = new List<LogInfo>();
-                List<LogInfo> tmpList = null;
+                List<LogInfo> filteredList = null;
 
                 //ファイルからフィルタをかける
-                var tmp_amel = logMgr.Analyze_LogData(fileInfo);
-                if (tmp_amel != null)
+                var fileLogs = logMgr.Analyze_LogData(fileInfo);
+                if (fileLogs != null)
                 {
-                    logList.AddRange(tmp_amel);
+                    logList.AddRange(fileLogs);
                 }
 
                 //pipeから取得したデータにフィルタをかける
-                var tmp = new List<LogInfo>();
                 var pipe = new PipeClient();
-                tmp = pipe.GetDataOfDate(fileInfo);
-                if (tmp != null)
+                var pipeLogs = pipe.GetDataOfDate(fileInfo);
+                if (pipeLogs != null)
                 {
-                    logList.AddRange(tmp);
+                    logList.AddRange(pipeLogs);
                 }
 
-                tmpList = InnerFilter.Filtering_Log_ToDetailSearch(logList);
+                filteredList = InnerFilter.Filtering_Log_ToDetailSearch(logList);
 
                 //検索したカウント、かかったかウント、両方とも保存
-                totalCount += tmpList.Count;
+                totalCount += filteredList.Count;
                 //検索した量がバッファ量に到達していたらループを終わる
                 if (retList.Count < maxCount)
                 {
-                    retList.AddRange(tmpList);
+                    retList.AddRange(filteredList);
                     // On overflow only the newest maxCount entries by TimeStamp are kept; e.g.
                     // maxCount 1000 with 1200 entries drops the 200 oldest.
                     if (retList.Count > maxCount)
