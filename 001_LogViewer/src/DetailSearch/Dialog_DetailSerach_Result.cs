@@ -132,8 +132,8 @@ namespace LogViewer.DetailSearch
             // The load runs through the progress dialog. The list and label updates go through
             // Invoke so they run on the thread that owns this form.
             Dialog_DetailSearch_Progress form = new Dialog_DetailSearch_Progress(new Action(delegate {
-                int lastWriteOffset = 0;
-                this._log.Set_LogInfo(MAX_RECORDS, ref recordCount, ref lastWriteOffset);
+                int foundCount = 0;
+                this._log.Set_LogInfo(MAX_RECORDS, ref recordCount, ref foundCount);
                 // recordCount can exceed MAX_RECORDS. Only this flag triggers the warning after
                 // the progress dialog closes.
                 if (recordCount > MAX_RECORDS)
@@ -293,106 +293,106 @@ namespace LogViewer.DetailSearch
         /// </summary>
         private void fileName_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_Filename filter = (LogViewer.Filter.FilterDialog_Filename) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_Filename dialog = (LogViewer.Filter.FilterDialog_Filename) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.FileNameFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void level_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_Level filter = (LogViewer.Filter.FilterDialog_Level) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_Level dialog = (LogViewer.Filter.FilterDialog_Level) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.LevelFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void time_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_TimeStamp filter = (LogViewer.Filter.FilterDialog_TimeStamp) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_TimeStamp dialog = (LogViewer.Filter.FilterDialog_TimeStamp) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.TimeStampFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void eType_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_EventType filter = (LogViewer.Filter.FilterDialog_EventType) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_EventType dialog = (LogViewer.Filter.FilterDialog_EventType) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.EventTypeFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void model_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_Model filter = (LogViewer.Filter.FilterDialog_Model) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_Model dialog = (LogViewer.Filter.FilterDialog_Model) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.ModelFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void ether_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_EthernetAddr filter = (LogViewer.Filter.FilterDialog_EthernetAddr) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_EthernetAddr dialog = (LogViewer.Filter.FilterDialog_EthernetAddr) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.EthernetAddressFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void host_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_HostName filter = (LogViewer.Filter.FilterDialog_HostName) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_HostName dialog = (LogViewer.Filter.FilterDialog_HostName) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.HostNameFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         private void msg_FormClosed(object sender, FormClosedEventArgs e)
         {
-            LogViewer.Filter.FilterDialog_Message filter = (LogViewer.Filter.FilterDialog_Message) sender;
-            int column_idx = (int) filter.Tag;
-            if (filter.DialogResult == System.Windows.Forms.DialogResult.OK)
+            LogViewer.Filter.FilterDialog_Message dialog = (LogViewer.Filter.FilterDialog_Message) sender;
+            int column_idx = (int) dialog.Tag;
+            if (dialog.DialogResult == System.Windows.Forms.DialogResult.OK)
             {
-                filter.Set_FilterStatus();
+                dialog.Set_FilterStatus();
                 this._ListView.SetCheckStatus(column_idx, this._log.FileInfo.FilterMgr.MessageFilter.Filtering);
                 this.Reload_ListView();
             }
-            filter.Dispose();
+            dialog.Dispose();
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace LogViewer.DetailSearch
         /// </summary>
         void Set_Datetime()
         {
-            DateTime tmpMax = default(DateTime);
+            DateTime unset = default(DateTime);
             DateTime day = DateTime.Now;
 
             // スタートタイム
@@ -42,7 +42,7 @@ namespace LogViewer.DetailSearch
             
             // A default DateTime means no start was set, so the picker shows today. The time boxes
             // below still read that default and show 00:00:00.
-            if ( tmpMax == _filter.StartTime )
+            if ( unset == _filter.StartTime )
             {
                 DTP_Start.Value = new DateTime( day.Year, day.Month, day.Day );
             }
@@ -66,7 +66,7 @@ namespace LogViewer.DetailSearch
             CB_EndTime.Checked = _filter.EnableEndTime;
 
             // Same rule as the start: an unset end shows today at 00:00:00.
-            if ( tmpMax == _filter.EndTime )
+            if ( unset == _filter.EndTime )
             {
                 DTP_End.Value = new DateTime( day.Year, day.Month, day.Day );
             }
