@@ -84,15 +84,15 @@ namespace garlatix {
 			}
 			// The timestamp is added in front of the format, and the caller's arguments still fill
 			// the placeholders after it.
-			var temp = DateTime.Now.ToString() + ":" + format;
+			var stampedFormat = DateTime.Now.ToString() + ":" + format;
 			if (writer != null) {
-				writer.WriteLine( temp, args );
+				writer.WriteLine( stampedFormat, args );
 				// Flushed on every line, so entries written before an abrupt shutdown are already
 				// on disk.
 				writer.Flush();
 			}
 			if (doTrace) {
-				Trace.WriteLine( string.Format(temp, args) );
+				Trace.WriteLine( string.Format(stampedFormat, args) );
 			}
 		}
 	}

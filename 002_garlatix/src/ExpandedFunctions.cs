@@ -22,8 +22,8 @@ namespace garlatix {
 			int childrenCount = VisualTreeHelper.GetChildrenCount(parent);
 			for(int i = 0; i < childrenCount; i++) {
 				var child = VisualTreeHelper.GetChild(parent, i);
-				var childType = child as T;
-				if(childType == null) {
+				var typedChild = child as T;
+				if(typedChild == null) {
 					foundChild = FindChild<T>(child, childName);
 					if(foundChild != null) {
 						break;

@@ -93,14 +93,14 @@ namespace garlatix
             else
             {
                 double huepos = Hue / 60;
-                // The constructor keeps hue below 360, so tmp is 0 to 5 here.
-                int tmp = (int)System.Math.Floor(huepos);
-                // x is the fraction inside the sextant; hue 90 gives huepos 1.5, tmp 1, x 0.5.
-                double x = huepos - tmp;
+                // The constructor keeps hue below 360, so sextant is 0 to 5 here.
+                int sextant = (int)System.Math.Floor(huepos);
+                // x is the fraction inside the sextant; hue 90 gives huepos 1.5, sextant 1, x 0.5.
+                double x = huepos - sextant;
                 double m = Value * (1 - Saturation);
                 double n = Value * (1 - x * Saturation);
                 double k = Value * (1 - (1 - x) * Saturation);
-                switch (tmp)
+                switch (sextant)
                 {
                     case 0:
                         R = Value;
@@ -132,7 +132,7 @@ namespace garlatix
                         G = m;
                         B = n;
                         break;
-                    // Reached only if tmp leaves 0 to 5, which the constructor's hue range
+                    // Reached only if sextant leaves 0 to 5, which the constructor's hue range
                     // prevents; the colour then comes out black.
                     default:
                         R = 0;

@@ -16,11 +16,11 @@ namespace garlatix
         {
             var screen = ScreenHelper.GetScreenFrom(window);
             if (screen == null) return Rect.Empty;
-            var dpiScaleFactory = window.GetDpiScaleFactor();
+            var dpiScaleFactor = window.GetDpiScaleFactor();
             var r = screen.WorkingArea;
             // Device pixels divided by the scale give screen units: a 2880-pixel-wide area at
             // factor 1.5 becomes 1920.
-            return new Rect(r.Left / dpiScaleFactory.X, screen.WorkingArea.Top / dpiScaleFactory.Y, screen.WorkingArea.Width / dpiScaleFactory.X, screen.WorkingArea.Height / dpiScaleFactory.Y);
+            return new Rect(r.Left / dpiScaleFactor.X, screen.WorkingArea.Top / dpiScaleFactor.Y, screen.WorkingArea.Width / dpiScaleFactor.X, screen.WorkingArea.Height / dpiScaleFactor.Y);
         }
 
         // extended methods

@@ -43,21 +43,21 @@ namespace garlatix {
 
         static void updateStyle(Visibility vis, ToolBar toolBar) {
             // ToolBarのテンプレート中のOverflowGrid部の表示状態をプロパティの値に反映させる。
-            var g = toolBar.Template.FindName("OverflowGrid", toolBar) as FrameworkElement;
+            var overflowGrid = toolBar.Template.FindName("OverflowGrid", toolBar) as FrameworkElement;
             // A template without these named parts is left as it is.
-            if(g != null)
-                g.Visibility = vis;
+            if(overflowGrid != null)
+                overflowGrid.Visibility = vis;
 
             // ToolBarのテンプレート中のMainPanelBorderの余白を設定
-            var b = toolBar.Template.FindName("MainPanelBorder", toolBar) as FrameworkElement;
-            if(b != null) {
+            var mainPanelBorder = toolBar.Template.FindName("MainPanelBorder", toolBar) as FrameworkElement;
+            if(mainPanelBorder != null) {
                 // Only Collapsed clears the margin. Hidden keeps the 11/-3 margin like Visible
                 // does.
                 if (vis == Visibility.Collapsed) {
-                    b.Margin = new Thickness();
+                    mainPanelBorder.Margin = new Thickness();
                     return;
                 }
-                b.Margin = new Thickness(0, 0, 11, -3);
+                mainPanelBorder.Margin = new Thickness(0, 0, 11, -3);
             }
         }
     }
