@@ -155,62 +155,62 @@ namespace garlatix {
 				return;
 			}
 
-			var ret = e.DataObject.GetData(typeof(string)) as string;
+			var pastedText = e.DataObject.GetData(typeof(string)) as string;
 			var type = GetInputType(tb);
 			switch(type) {
 				case TextBoxInputType.Decimal:
 					// Digits only: "42" passes, while "-1" and "4.2" do not.
-					if(!Regex.IsMatch(ret, @"^([0-9]+)$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^([0-9]+)$")) {
+						pastedText = null;
 					}
 					break;
 
 				case TextBoxInputType.Numeric:
 					// An optional leading minus, then digits, then at most one point: "-12.5" and
 					// "3." pass, ".5" does not.
-					if(!Regex.IsMatch(ret, @"^-?([0-9]+[\.]?[0-9]*)$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^-?([0-9]+[\.]?[0-9]*)$")) {
+						pastedText = null;
 					}
 					break;
 
 				case TextBoxInputType.Hex:
-					if(!Regex.IsMatch(ret, @"^([0-9a-fA-F]+)$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^([0-9a-fA-F]+)$")) {
+						pastedText = null;
 					}
 					break;
 
 				case TextBoxInputType.NumericCsv:
 					// Only the first value may carry a minus: "-1,2.5" passes, "1,-2" does not.
-					if(!Regex.IsMatch(ret, @"^-?([0-9]+[\.]?[0-9]*,)*([0-9]+[\.]?[0-9]*)$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^-?([0-9]+[\.]?[0-9]*,)*([0-9]+[\.]?[0-9]*)$")) {
+						pastedText = null;
 					}
 					break;
 
 				case TextBoxInputType.HexCsv:
 					// Takes one value or two comma-separated values, e.g. "ff" or "0a,1B".
-					if(!Regex.IsMatch(ret, @"^(([0-9a-fA-F]+),)?([0-9a-fA-F]+)$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^(([0-9a-fA-F]+),)?([0-9a-fA-F]+)$")) {
+						pastedText = null;
 					}
 					break;
 
 				case TextBoxInputType.IpAddress:
-					if(!Regex.IsMatch(ret, @"^(([1-9]?[0-9]|1[0-9]{2}|2[0-4][0-9]|25[0-5])\.){3}([1-9]?[0-9]|1[0-9]{2}|2[0-4][0-9]|25[0-5])$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^(([1-9]?[0-9]|1[0-9]{2}|2[0-4][0-9]|25[0-5])\.){3}([1-9]?[0-9]|1[0-9]{2}|2[0-4][0-9]|25[0-5])$")) {
+						pastedText = null;
 					}
 					break;
 
 				case TextBoxInputType.EthernetAddress:
 					// Six colon-separated hex pairs in either case.
-					if(!Regex.IsMatch(ret, @"^([0-9a-fA-F]{2}:){5}([0-9a-fA-F]{2})$")) {
-						ret = null;
+					if(!Regex.IsMatch(pastedText, @"^([0-9a-fA-F]{2}:){5}([0-9a-fA-F]{2})$")) {
+						pastedText = null;
 					}
 					break;
 			}
 
 			// A valid paste replaces the whole text instead of inserting at the caret. An invalid
 			// one changes nothing.
-			if(!string.IsNullOrEmpty(ret)) {
-				tb.Text = ret;
+			if(!string.IsNullOrEmpty(pastedText)) {
+				tb.Text = pastedText;
 			}
 
 			// The original paste is always cancelled, so pasted text enters only through the
