@@ -44,17 +44,17 @@ namespace garlatix.SurveyAssistant
         /// </summary>
         public static void CreateGraphColors(List<SsidData> ssidList)
         {
-            var tmpData = new List<SsidData>(ssidList.Where(ssid => ssid.DisplayColor == Colors.White));
-            double[,] weight = CreateWeight(tmpData);
-            var changable = new bool[tmpData.Count];
-            for (int i = 0; i < tmpData.Count; ++i)
+            var uncolored = new List<SsidData>(ssidList.Where(ssid => ssid.DisplayColor == Colors.White));
+            double[,] weight = CreateWeight(uncolored);
+            var changable = new bool[uncolored.Count];
+            for (int i = 0; i < uncolored.Count; ++i)
             {
-                changable[i] = (tmpData[i].DisplayColor == Colors.White);
+                changable[i] = (uncolored[i].DisplayColor == Colors.White);
             }
 
-            var better = GetBestColor(tmpData.Count, weight, changable);
+            var better = GetBestColor(uncolored.Count, weight, changable);
 
-            CreateColor(better, tmpData);
+            CreateColor(better, uncolored);
         }
 
         /// <summary>
@@ -111,8 +111,7 @@ namespace garlatix.SurveyAssistant
         {
             // Weight falls with the square of the channel gap. Same channel gives 1, and channels
             // 1 and 6 give 1/(5+1)^2 = 1/36.
-            var weight = 1.0 / Math.Pow(Math.Abs(node.Channel - target.Channel) + 1, 2);
-            return weight;
+            return 1.0 / Math.Pow(Math.Abs(node.Channel - target.Channel) + 1, 2);
         }
 
         /// <summary>
@@ -122,17 +121,13 @@ namespace garlatix.SurveyAssistant
         /// </summary>
         private static double Create5GWeight(SsidData node, SsidData target)
         {
-            double weight;
-
             if (node.Channel > target.Channel)
             {
-                weight = 1.0 / Math.Pow(Math.Max(0, (node.Channel - node.ChannelWidth / 20) - (target.Channel + target.ChannelWidth / 20)) + 1, 2);
-                return weight;
+                return 1.0 / Math.Pow(Math.Max(0, (node.Channel - node.ChannelWidth / 20) - (target.Channel + target.ChannelWidth / 20)) + 1, 2);
             }
             if (target.Channel > node.Channel)
             {
-                weight = 1.0 / Math.Pow(Math.Max(0, (target.Channel - target.ChannelWidth / 20) - (node.Channel + node.ChannelWidth / 20)) + 1, 2);
-                return weight;
+                return 1.0 / Math.Pow(Math.Max(0, (target.Channel - target.ChannelWidth / 20) - (node.Channel + node.ChannelWidth / 20)) + 1, 2);
             }
             // Equal channel numbers count as full interference.
             return 1.0;
@@ -151,9 +146,7 @@ namespace garlatix.SurveyAssistant
 
             // One generation with a population of 50. The population must be at least the 20
             // elites kept in MakeNextGeneration.
-            gene = GeneticAlgorithm.Run(1, 50, gene, weight, changable);
-
-            return gene;
+            return GeneticAlgorithm.Run(1, 50, gene, weight, changable);
         }
 
         /// <summary>
@@ -175,7 +168,7 @@ namespace garlatix.SurveyAssistant
                     if (!color[i, j])
                         continue;
 
-                    HSVColor ledColor;
+                    HSVColor hsvColor;
                     switch (j)
                     {
                         case (int)GrahColorType.White:
@@ -190,19 +183,19 @@ namespace garlatix.SurveyAssistant
 
                             // The hue is (j*3+1)*10 degrees, so Orange (j=2) gives 70. The value
                             // is randomised between 0.7 and 1.0.
-                            ledColor = new HSVColor(rand.Next((j * 3 + 1) * 10, (j * 3 + 1) * 10),
+                            hsvColor = new HSVColor(rand.Next((j * 3 + 1) * 10, (j * 3 + 1) * 10),
                                                         MIN_VALUE,
                                                         1.0 - rand.NextDouble() * (0.1 * 3));
-                            ssidList[i].DisplayColor = ledColor.ToRgb();
+                            ssidList[i].DisplayColor = hsvColor.ToRgb();
                             continue;
                         case (int)GrahColorType.Sky:
                         case (int)GrahColorType.Blue:
                         case (int)GrahColorType.Blue_Purple:
                             // This group uses half saturation instead of MIN_VALUE.
-                            ledColor = new HSVColor(rand.Next((j * 3 + 1) * 10, (j * 3 + 1) * 10),
+                            hsvColor = new HSVColor(rand.Next((j * 3 + 1) * 10, (j * 3 + 1) * 10),
                                                         MIN_SATURATION * 0.5,
                                                         1.0 - rand.NextDouble() * (0.1 * 3));
-                            ssidList[i].DisplayColor = ledColor.ToRgb();
+                            ssidList[i].DisplayColor = hsvColor.ToRgb();
                             continue;
                         default:
                             ssidList[i].DisplayColor = Colors.White;
