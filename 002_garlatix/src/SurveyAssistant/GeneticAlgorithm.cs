@@ -61,7 +61,6 @@ namespace garlatix.SurveyAssistant
         private static bool[][,] MakeFirstGeneration(uint numberPerGen, bool[,] gene, bool[] changable)
         {
             var firstGenration = new bool[numberPerGen][,];
-            var rand = _rand;
 
             for (int i = 0; i < numberPerGen; ++i)
             {
@@ -75,7 +74,7 @@ namespace garlatix.SurveyAssistant
                     {
                         firstGenration[i][j, k] = false;
                     }
-                    firstGenration[i][j, rand.Next(0, firstGenration[i].GetLength(1))] = true;
+                    firstGenration[i][j, _rand.Next(0, firstGenration[i].GetLength(1))] = true;
                 }
             }
 
@@ -107,14 +106,13 @@ namespace garlatix.SurveyAssistant
 
         private static bool[][,] MakeGene(bool[][,] parents, int childrenCount, bool[] changable)
         {
-            var rand = _rand;
             var children = new bool[childrenCount][,];
 
             for (int count = 0; count < childrenCount; ++count)
             {
                 // ランダムに遺伝子を選択してお互いの親を作る
-                var parent1 = rand.Next(0, parents.Length);
-                var parent2 = rand.Next(0, parents.Length);
+                var parent1 = _rand.Next(0, parents.Length);
+                var parent2 = _rand.Next(0, parents.Length);
 
                 // The same parent twice is redrawn; count-- repeats this slot.
                 if (parent1 == parent2)
@@ -132,23 +130,23 @@ namespace garlatix.SurveyAssistant
                     if (!changable[i])
                         continue;
 
-                    var index = new List<int>();
+                    var colorColumns = new List<int>();
 
                     for (int j = 0; j < gene1.GetLength(1); ++j)
                     {
                         // Takes the union of both parents' colours. Each parent holds one colour,
                         // so the union has one or two.
-                        newGene[i, j] = (gene1[i, j] ? true : gene2[i, j] ? true : false);
+                        newGene[i, j] = gene1[i, j] || gene2[i, j];
 
                         if (newGene[i, j])
-                            index.Add(j);
+                            colorColumns.Add(j);
                     }
-                    if (index.Count == 1)
+                    if (colorColumns.Count == 1)
                         continue;
 
                     // When there are two colours, one is dropped at random so the child keeps
                     // exactly one colour per row.
-                    newGene[i, index[rand.Next(0, index.Count)]] = false;
+                    newGene[i, colorColumns[_rand.Next(0, colorColumns.Count)]] = false;
                 }
 
                 children[count] = newGene;
