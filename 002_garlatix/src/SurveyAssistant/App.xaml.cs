@@ -225,8 +225,8 @@ using garlatix.SurveyAssistant.Data;
 				var clientChannel = new System.Runtime.Remoting.Channels.Ipc.IpcClientChannel();
 				System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(clientChannel, true);
 
-				var pipename = string.Format( @"ipc://{0}/Message", pipeName );
-				var ipcMes = RemotingServices.Connect(typeof(IpcMessage), pipename) as IpcMessage;
+				var messageUrl = string.Format( @"ipc://{0}/Message", pipeName );
+				var ipcMes = RemotingServices.Connect(typeof(IpcMessage), messageUrl) as IpcMessage;
 				if (ipcMes != null)
 				{
 					ipcMes.InvokeHandler();

@@ -11,8 +11,8 @@ namespace garlatix.SurveyAssistant
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            int i = (int)value;
-            if (i == 24)
+            int hour = (int)value;
+            if (hour == 24)
                 return false;
             return true;
         }

@@ -326,18 +326,18 @@ namespace garlatix.SurveyAssistant
 
 		// 診断判定色
 		// detectorから
-		public void SetDiagnosisColor( System.Windows.Media.Color _diagnosisColor )
+		public void SetDiagnosisColor( System.Windows.Media.Color color )
 		{
-			if( _colorCount.ContainsKey( _diagnosisColor ) == false ) return;
-			_colorCount[ _diagnosisColor ]++;
+			if( _colorCount.ContainsKey( color ) == false ) return;
+			_colorCount[ color ]++;
 			SetDiagnosisColor();
 		}
-		public void ResetDiagnosisColor( System.Windows.Media.Color _diagnosisColor )
+		public void ResetDiagnosisColor( System.Windows.Media.Color color )
 		{
-			if( _colorCount.ContainsKey( _diagnosisColor ) == false ) return;
+			if( _colorCount.ContainsKey( color ) == false ) return;
 			// Counts are not clamped, so an unmatched reset can drive a count negative, and it
 			// then no longer counts as present.
-			_colorCount[ _diagnosisColor ]--;
+			_colorCount[ color ]--;
 			SetDiagnosisColor();
 		}
 		public void ClearDiagnosisColor()

@@ -33,13 +33,13 @@ namespace garlatix.SurveyAssistant
 			viewModel.Columns = SSIDList.Columns;
 			// The master check box comes from resources and can be missing; it is bound to
 			// IsMasterChecked only when it is found.
-			CheckBox c = TryFindResource("MasterCheckBox") as CheckBox;
-			if (c != null)
+			CheckBox masterCheckBox = TryFindResource("MasterCheckBox") as CheckBox;
+			if (masterCheckBox != null)
 			{
 				Binding bind = new Binding("IsMasterChecked");
 				bind.Source = viewModel;
 				bind.Mode = BindingMode.TwoWay;
-				c.SetBinding(ToggleButton.IsCheckedProperty, bind);
+				masterCheckBox.SetBinding(ToggleButton.IsCheckedProperty, bind);
 			}
 		}
 
@@ -51,8 +51,8 @@ namespace garlatix.SurveyAssistant
 		{
 			DataGrid dg = sender as DataGrid;
 
-			HitTestResult r = VisualTreeHelper.HitTest((Visual)sender, e.GetPosition((IInputElement)sender));
-			DependencyObject obj = VisualTreeHelper.GetParent(r.VisualHit);
+			HitTestResult hit = VisualTreeHelper.HitTest((Visual)sender, e.GetPosition((IInputElement)sender));
+			DependencyObject obj = VisualTreeHelper.GetParent(hit.VisualHit);
 			while (obj != null && !(obj is DataGridCell))
 			{
 				obj = VisualTreeHelper.GetParent(obj);
@@ -94,8 +94,8 @@ namespace garlatix.SurveyAssistant
 			DataGrid dg = sender as DataGrid;
 			if (dg != null && dg.SelectedIndex >= 0)
 			{
-				DataGridCellInfo c = new DataGridCellInfo(dg.Items[dg.SelectedIndex], dg.Columns[0]);
-				FrameworkElement cellContent = c.Column.GetCellContent(c.Item);
+				DataGridCellInfo cellInfo = new DataGridCellInfo(dg.Items[dg.SelectedIndex], dg.Columns[0]);
+				FrameworkElement cellContent = cellInfo.Column.GetCellContent(cellInfo.Item);
 				// GetCellContent returns null for a row that has not been generated yet, so the
 				// focus step is skipped for it.
 				if (cellContent == null) return;

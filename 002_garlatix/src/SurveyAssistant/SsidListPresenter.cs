@@ -121,14 +121,14 @@ namespace garlatix.SurveyAssistant
 
         private void SetSsidColorWithColorDialog(SsidData ssid)
         {
-            System.Windows.Forms.ColorDialog cd = new System.Windows.Forms.ColorDialog();
+            System.Windows.Forms.ColorDialog colorDialog = new System.Windows.Forms.ColorDialog();
 
-            if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 System.Windows.Media.Color wpfColor;
                 // The alpha comes from the dialog colour.
-                wpfColor = System.Windows.Media.Color.FromArgb(cd.Color.A, 
-                            cd.Color.R, cd.Color.G, cd.Color.B);
+                wpfColor = System.Windows.Media.Color.FromArgb(colorDialog.Color.A, 
+                            colorDialog.Color.R, colorDialog.Color.G, colorDialog.Color.B);
                 ssid.DisplayColor = wpfColor;
             }
         }
