@@ -51,7 +51,7 @@ namespace garlatix {
 			if(source != null && source.CompositionTarget != null) {
 				// TransformToDevice gives device pixels per DIP, e.g. 1.5 on each axis at 144 DPI.
 				var matrix = source.CompositionTarget.TransformToDevice;
-				return new Point(matrix.M11, source.CompositionTarget.TransformToDevice.M22);
+				return new Point(matrix.M11, matrix.M22);
 			}
 
 			// A visual not yet attached to a presentation source reports 1.0.

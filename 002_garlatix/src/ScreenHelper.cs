@@ -20,7 +20,7 @@ namespace garlatix
             var r = screen.WorkingArea;
             // Device pixels divided by the scale give screen units: a 2880-pixel-wide area at
             // factor 1.5 becomes 1920.
-            return new Rect(r.Left / dpiScaleFactor.X, screen.WorkingArea.Top / dpiScaleFactor.Y, screen.WorkingArea.Width / dpiScaleFactor.X, screen.WorkingArea.Height / dpiScaleFactor.Y);
+            return new Rect(r.Left / dpiScaleFactor.X, r.Top / dpiScaleFactor.Y, r.Width / dpiScaleFactor.X, r.Height / dpiScaleFactor.Y);
         }
 
         // extended methods

@@ -146,7 +146,6 @@ namespace garlatix {
 		}
 
 		private static void OnTextChanged(object sender, TextChangedEventArgs e) {
-			var tb = sender as TextBox;
 		}
 
 		private static void TextBoxPastingEventHandler(object sender, DataObjectPastingEventArgs e) {
