@@ -125,11 +125,9 @@ namespace garlatix.SurveyAssistant
 
             if (colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                System.Windows.Media.Color wpfColor;
                 // The alpha comes from the dialog colour.
-                wpfColor = System.Windows.Media.Color.FromArgb(colorDialog.Color.A, 
+                ssid.DisplayColor = System.Windows.Media.Color.FromArgb(colorDialog.Color.A, 
                             colorDialog.Color.R, colorDialog.Color.G, colorDialog.Color.B);
-                ssid.DisplayColor = wpfColor;
             }
         }
 
