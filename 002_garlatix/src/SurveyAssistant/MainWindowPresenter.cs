@@ -77,13 +77,13 @@ namespace garlatix.SurveyAssistant
         public MainWindowPresenter()
         {
             // Timeout を変更
-            int temp = 0;
+            int timeoutSeconds = 0;
             string timeout = ConfigurationManager.AppSettings.Get("Timeout");
-            if (!string.IsNullOrEmpty(timeout) && Int32.TryParse(timeout, out temp))
+            if (!string.IsNullOrEmpty(timeout) && Int32.TryParse(timeout, out timeoutSeconds))
             {
                 // The setting is read as seconds and stored as milliseconds. For example, "60"
                 // becomes 60000. An empty or non-numeric value keeps the current value.
-                SurveyTimeout = temp * 1000;
+                SurveyTimeout = timeoutSeconds * 1000;
                 DebugLog.Output("set survey timeout to {0}", SurveyTimeout);
             }
 
@@ -256,14 +256,14 @@ namespace garlatix.SurveyAssistant
             _presenters.Add(ViewTypes.GraphLine, new GraphStackedViewPresenter());
             _presenters.Add(ViewTypes.Graph3D, new Graph3DViewPresenter());
             _presenters.Add(ViewTypes.Map, new MapViewPresenter());
-            foreach (var pa in _presenters.Values)
+            foreach (var presenter in _presenters.Values)
             {
-                pa.DevicesRefreshClicked += DeviceRefreshClicked;
+                presenter.DevicesRefreshClicked += DeviceRefreshClicked;
                 // A presenter may ask for a view switch. The overload taking a device list picks a
                 // single or stacked graph from the device count.
-                pa.ChangeViewRequested += (s, devs) => { ChangeView(devs); };
-                pa.ViewDevicesChanged += (s, devs) => { GraphSourceManager.Singleton.ViewDevices = devs; };
-                pa.ViewTimeChanged += (s, timeList) => { _ssidList.ViewTime = timeList; };
+                presenter.ChangeViewRequested += (s, devs) => { ChangeView(devs); };
+                presenter.ViewDevicesChanged += (s, devs) => { GraphSourceManager.Singleton.ViewDevices = devs; };
+                presenter.ViewTimeChanged += (s, timeList) => { _ssidList.ViewTime = timeList; };
             }
         }
 
@@ -416,8 +416,8 @@ namespace garlatix.SurveyAssistant
 
             // Counts devices that did not end in a network error. With none left, the "no devices"
             // message is shown instead of the view's own message.
-            var weight = GraphSourceManager.Singleton.GraphData.Count(machine => machine.Status != Device.DeviceStatus.NetworkError);
-            if (weight > 0)
+            var reachableCount = GraphSourceManager.Singleton.GraphData.Count(machine => machine.Status != Device.DeviceStatus.NetworkError);
+            if (reachableCount > 0)
             {
                 _viewModel.StatusMessage = _presenters[_currentViewType].StatusMessage;
             }
@@ -486,15 +486,14 @@ namespace garlatix.SurveyAssistant
             if (!command.IsChecked)
                 command.IsChecked = true;
 
-            var p = _presenters[type];
-            p.StatusMessageChanged += OnContentStatusChanged;
+            var presenter = _presenters[type];
+            presenter.StatusMessageChanged += OnContentStatusChanged;
             // The band is set before OnViewUpdate so the new view draws the current band on its
             // first update.
-            p.DisplayBand = _currentBand;
-            p.OnViewUpdate();
+            presenter.DisplayBand = _currentBand;
+            presenter.OnViewUpdate();
 
-            var view = p.View;
-            _viewModel.View = view;
+            _viewModel.View = presenter.View;
             _viewModel.View.ChangeToolBarTrayStatus(_viewModel.SsidButton.IsChecked);
             SetStatusMessage();
         }
@@ -548,8 +547,8 @@ namespace garlatix.SurveyAssistant
 
             // Only the current presenter gets the new band. ChangeView passes _currentBand to a
             // presenter when it becomes current.
-            var p = _presenters[_currentViewType];
-            p.DisplayBand = band;
+            var presenter = _presenters[_currentViewType];
+            presenter.DisplayBand = band;
 
             // _ssidList is null until ShowWindow creates it. InitializeSSIDDialog then copies
             // _currentBand across.
@@ -664,8 +663,7 @@ namespace garlatix.SurveyAssistant
                     _aboutDialog.ShowDialog();
                     break;
                 case "Web":
-                    var url = Resources.Web_URL;
-                    Process.Start(url);
+                    Process.Start(Resources.Web_URL);
                     break;
             }
         }
@@ -755,8 +753,7 @@ namespace garlatix.SurveyAssistant
                 }
                 else
                 {
-                    var device = new Device(target.EthernetAddressString);
-                    deviceList.Add(device);
+                    deviceList.Add(new Device(target.EthernetAddressString));
                 }
             }
 
