@@ -63,9 +63,9 @@ namespace garlatix.SurveyAssistant
                 if (cellContent == null)
                     return;
                 var 	parent	 = cellContent.Parent as DataGridCell;
-                var 	pt		 = parent.Content as ContentPresenter;
+                var 	contentPresenter	 = parent.Content as ContentPresenter;
 
-                var 	chk		 = pt.ContentTemplate.FindName("ChkBox", pt) as CheckBox;
+                var 	chk		 = contentPresenter.ContentTemplate.FindName("ChkBox", contentPresenter) as CheckBox;
                 if (chk != null)
                     Keyboard.Focus(chk);
             });

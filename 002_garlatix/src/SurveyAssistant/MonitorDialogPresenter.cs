@@ -23,8 +23,7 @@ namespace garlatix.SurveyAssistant
             _viewModel.StartButton = new RelayCommand(
                 o =>
                 {
-                    var ret = StartMonitor();
-                    if (ret == true)
+                    if (StartMonitor())
                     {
                         _viewModel.Monitoring = true;
                         Close();
@@ -111,15 +110,15 @@ namespace garlatix.SurveyAssistant
                 return false;
             }
 
-            if (monitorInterval < 10)
+            if (monitorInterval < MonitorManager.MIN_INTERVAL_TIME)
             {
-                ShowMessage(string.Format(Resources.MonitorDialog_ShortageInterval, 10));
+                ShowMessage(string.Format(Resources.MonitorDialog_ShortageInterval, MonitorManager.MIN_INTERVAL_TIME));
                 return false;
             }
 
-            if (monitorInterval > (60*24))
+            if (monitorInterval > MonitorManager.MAX_INTERVAL_TIME)
             {
-                ShowMessage(string.Format(Resources.MonitorDialog_LargeInterval, 60*24));
+                ShowMessage(string.Format(Resources.MonitorDialog_LargeInterval, MonitorManager.MAX_INTERVAL_TIME));
                 return false;
             }
 
@@ -148,8 +147,7 @@ namespace garlatix.SurveyAssistant
             _viewModel.DeviceList = new ObservableCollection<MonitorDialogDeviceModel>(
                                             dataManager.DeviceList.Select( dev => 
                                                    { 
-                                                        var dm = new MonitorDialogDeviceModel(dev);
-                                                        return dm;
+                                                        return new MonitorDialogDeviceModel(dev);
                                                    }));
 
             // The handler is removed again in Close; Close must run to stop device updates from
@@ -190,8 +188,7 @@ namespace garlatix.SurveyAssistant
             _viewModel.DeviceList = new ObservableCollection<MonitorDialogDeviceModel>(
                                             dataManager.DeviceList.Select( dev => 
                                                    { 
-                                                        var dm = new MonitorDialogDeviceModel(dev);
-                                                        return dm;
+                                                        return new MonitorDialogDeviceModel(dev);
                                                    }));
         }
     }
