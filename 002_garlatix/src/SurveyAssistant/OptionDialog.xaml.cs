@@ -22,10 +22,10 @@ namespace garlatix.SurveyAssistant
             string key = null;
             // Registers the character after the underscore in the label as an access key that
             // focuses the threshold combo box. For example, "_Threshold:" gives "T".
-            var list = ExpandedFunctions.FindChild<Label>(this, "ListLabel");
-            if (list != null)
+            var label = ExpandedFunctions.FindChild<Label>(this, "ListLabel");
+            if (label != null)
             {
-                string listText = list.Content as string;
+                string listText = label.Content as string;
 
                 if (!string.IsNullOrEmpty(listText))
                 {
@@ -35,11 +35,11 @@ namespace garlatix.SurveyAssistant
                     {
                         key = listText.Substring(index + 1, 1);
 
-                        var item = list.Target as ComboBox;
-                        if (key != null && item != null)
+                        var comboBox = label.Target as ComboBox;
+                        if (key != null && comboBox != null)
                         {
-                            AccessKeyManager.Register(key, item);
-                            AccessKeyManager.AddAccessKeyPressedHandler(item, (s, evt) => item.Focus());
+                            AccessKeyManager.Register(key, comboBox);
+                            AccessKeyManager.AddAccessKeyPressedHandler(comboBox, (s, evt) => comboBox.Focus());
                         }
                     }
                 }
@@ -126,7 +126,7 @@ namespace garlatix.SurveyAssistant
 
             uint ip = (uint)value;
 
-            return new IPAddress((long)ip);
+            return new IPAddress(ip);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

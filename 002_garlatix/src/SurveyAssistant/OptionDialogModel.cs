@@ -181,12 +181,12 @@ namespace garlatix.SurveyAssistant
                 {
                     _warnCnt = value;
 
-                    int num = 0;
+                    int count = 0;
                     // Empty or non-numeric text stores 0 in the setting but leaves the typed text
                     // unchanged.
-                    if (_warnCnt != null && int.TryParse(_warnCnt, out num))
+                    if (_warnCnt != null && int.TryParse(_warnCnt, out count))
                     {
-                        _viewSetting.WarnChNum = num;
+                        _viewSetting.WarnChNum = count;
                     }
                     else
                     {
@@ -206,11 +206,11 @@ namespace garlatix.SurveyAssistant
                 {
                     _alertCnt = value;
 
-                    int num = 0;
+                    int count = 0;
                     // Same rule as WarnChNum: text that cannot be parsed stores 0.
-                    if (_alertCnt != null && int.TryParse(_alertCnt, out num))
+                    if (_alertCnt != null && int.TryParse(_alertCnt, out count))
                     {
-                        _viewSetting.AlertChNum = num;
+                        _viewSetting.AlertChNum = count;
                     }
                     else
                     {
@@ -323,9 +323,9 @@ namespace garlatix.SurveyAssistant
             OnPropertyChanged("SearchIPList");
         }
 
-        public void SetViewData(DisplaySettingData view)
+        public void SetViewData(DisplaySettingData setting)
         {
-            _viewSetting = view;
+            _viewSetting = setting;
 
             // These assign the fields directly, bypassing the setters, so no per-property change
             // is raised before the full refresh below.

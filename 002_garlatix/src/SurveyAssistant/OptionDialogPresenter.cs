@@ -62,17 +62,17 @@ namespace garlatix.SurveyAssistant
 				// Counts are read from the edited settings, while the empty-text checks use the
 				// raw view model strings, so both must pass.
 				int warnNum = _viewSet.WarnChNum;
-				int aleartNum = _viewSet.AlertChNum;
-				if( warnNum <= 1 || string.IsNullOrEmpty( _viewModel.WarnChNum ) || aleartNum <= 1 || string.IsNullOrEmpty( _viewModel.AlertChNum ) )
+				int alertNum = _viewSet.AlertChNum;
+				if( warnNum <= 1 || string.IsNullOrEmpty( _viewModel.WarnChNum ) || alertNum <= 1 || string.IsNullOrEmpty( _viewModel.AlertChNum ) )
 				{
 					MessageBox.Show( _view, Properties.Resources.OptionDialog_InvalidCount, Properties.Resources.Application_Name, MessageBoxButton.OK, MessageBoxImage.Warning );
 					if( warnNum <= 1 || string.IsNullOrEmpty( _viewModel.WarnChNum ) ) _view.WarnCh.Focus();
 					// When both counts are invalid, focus ends on the alert box because it is set
 					// last.
-					if( aleartNum <= 1 || string.IsNullOrEmpty( _viewModel.AlertChNum ) ) _view.AlertCh.Focus();
+					if( alertNum <= 1 || string.IsNullOrEmpty( _viewModel.AlertChNum ) ) _view.AlertCh.Focus();
 					return false;
 				}
-				else if( warnNum > aleartNum )
+				else if( warnNum > alertNum )
 				{
 					MessageBox.Show( _view, Properties.Resources.OptionDialog_InvalidThresholds, Properties.Resources.Application_Name, MessageBoxButton.OK, MessageBoxImage.Warning );
 					_view.WarnCh.Focus();
@@ -89,9 +89,9 @@ namespace garlatix.SurveyAssistant
 				IEnumerable<IGrouping<string, string>> chGroups = chList.GroupBy( ch => ch.TrimStart( '0' ) );
 				bool checkCh = chList.All( ch =>
 				{
-					int tmp = 0 ;
-					if( !int.TryParse( ch, out tmp ) ) return false;
-					else if( tmp < 1 || tmp > 14 ) return false;	// チャネル番号は1～14
+					int channel = 0 ;
+					if( !int.TryParse( ch, out channel ) ) return false;
+					else if( channel < 1 || channel > 14 ) return false;	// チャネル番号は1～14
 					return true;
 				} );
 				// The pattern alone would admit a leading minus or decimals such as "-1" or "1.5";
@@ -226,8 +226,7 @@ namespace garlatix.SurveyAssistant
 			// 設定変更イベントを発行
 			if( SettingChanged != null )
 			{
-				EventArgs e = new EventArgs();
-				SettingChanged( this, e );
+				SettingChanged( this, new EventArgs() );
 			}
 
 			return true;
