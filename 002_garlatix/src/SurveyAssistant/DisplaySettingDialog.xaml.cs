@@ -24,13 +24,13 @@ namespace garlatix.SurveyAssistant
 			// Setting Columns sorts at once, so it must come after the Sorting handler is
 			// attached.
 			viewmodel.Columns = MachineList.Columns;
-			CheckBox c = TryFindResource("MasterCheckBox") as CheckBox;
-			if (c != null)
+			CheckBox masterCheckBox = TryFindResource("MasterCheckBox") as CheckBox;
+			if (masterCheckBox != null)
 			{
 				Binding bind = new Binding("IsMasterChecked");
 				bind.Source = viewmodel;
 				bind.Mode = BindingMode.TwoWay;
-				c.SetBinding(ToggleButton.IsCheckedProperty, bind);
+				masterCheckBox.SetBinding(ToggleButton.IsCheckedProperty, bind);
 			}
 		}
 

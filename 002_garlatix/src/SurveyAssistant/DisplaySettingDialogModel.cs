@@ -101,7 +101,6 @@ namespace garlatix.SurveyAssistant
 		/// </summary>
 		public void ListSorting(object sender, DataGridSortingEventArgs e)
 		{
-			string name = e.Column.SortMemberPath;
 			ListSortDirection? direction = e.Column.SortDirection;
 
 			GraphSourceManager.Singleton.DeviceSortColumnPath = e.Column.SortMemberPath;
@@ -125,8 +124,8 @@ namespace garlatix.SurveyAssistant
 			// A null direction means the list is in manual order, which Up and Down set, so
 			// nothing is sorted.
 			if (GraphSourceManager.Singleton.DeviceSortDirection == null) { return; }
-			DataGridColumn c = _columns.FirstOrDefault(o => o.SortMemberPath == GraphSourceManager.Singleton.DeviceSortColumnPath);
-			if (c != null) { c.SortDirection = GraphSourceManager.Singleton.DeviceSortDirection; }
+			DataGridColumn column = _columns.FirstOrDefault(o => o.SortMemberPath == GraphSourceManager.Singleton.DeviceSortColumnPath);
+			if (column != null) { column.SortDirection = GraphSourceManager.Singleton.DeviceSortDirection; }
 			GraphSourceManager.Singleton.OnSortGraphData();
 		}
 
@@ -136,8 +135,8 @@ namespace garlatix.SurveyAssistant
 		/// </summary>
 		public void ResetSort()
 		{
-			DataGridColumn c = _columns.FirstOrDefault(o => o.SortMemberPath == GraphSourceManager.Singleton.DeviceSortColumnPath);
-			if (c != null) { c.SortDirection = null; }
+			DataGridColumn column = _columns.FirstOrDefault(o => o.SortMemberPath == GraphSourceManager.Singleton.DeviceSortColumnPath);
+			if (column != null) { column.SortDirection = null; }
 			GraphSourceManager.Singleton.DeviceSortDirection = null;
 			GraphSourceManager.Singleton.DeviceSortColumnPath = "";
 		}

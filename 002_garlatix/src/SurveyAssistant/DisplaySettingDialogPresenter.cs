@@ -23,12 +23,12 @@ namespace garlatix.SurveyAssistant
 				// moved to the front in the given order; devices not in the list are skipped.
 				_viewModel.MachineList.ToList().ForEach(o => o.IsVisible = false);
 				var i = 0;
-				foreach (var a in value)
+				foreach (var device in value)
 				{
-					if (!_viewModel.MachineList.Contains(a)) { continue; }
+					if (!_viewModel.MachineList.Contains(device)) { continue; }
 
-					a.IsVisible = true;
-					_viewModel.MachineList.Move(_viewModel.MachineList.IndexOf(a), i);
+					device.IsVisible = true;
+					_viewModel.MachineList.Move(_viewModel.MachineList.IndexOf(device), i);
 					i += 1;
 				}
 				// Any stored sort is applied after the manual order.
@@ -62,19 +62,19 @@ namespace garlatix.SurveyAssistant
 					if (RefreshRequested != null)
 					{
 						if (_viewModel.MachineList == null || _viewModel.SelectedIndex < 0) { return; }
-						RssiDataObtainedByMachine mac = _viewModel.MachineList[_viewModel.SelectedIndex];
-						List<RssiDataObtainedByMachine> devs = new List<RssiDataObtainedByMachine>() { mac };
+						RssiDataObtainedByMachine machine = _viewModel.MachineList[_viewModel.SelectedIndex];
+						List<RssiDataObtainedByMachine> devs = new List<RssiDataObtainedByMachine>() { machine };
 						RefreshRequested(_view, devs);
 					}
 				},
 
 				o =>
 				{
-					DataManager dm = DataManager.GetInstance();
-					MonitorManager m = MonitorManager.GetInstance();
+					DataManager dataManager = DataManager.GetInstance();
+					MonitorManager monitor = MonitorManager.GetInstance();
 					// A refresh is blocked while data is being updated or while monitoring is
 					// running.
-					return (_viewModel.MachineList != null && _viewModel.SelectedIndex >= 0 && !dm.IsUpdating && !m.MonitorRunning);
+					return (_viewModel.MachineList != null && _viewModel.SelectedIndex >= 0 && !dataManager.IsUpdating && !monitor.MonitorRunning);
 				});
 			_viewModel.ChangeVisibilityCommand = new RelayCommand(o => VisibilityChanged(o as string));
 		}
