@@ -62,34 +62,33 @@ namespace garlatix.SurveyAssistant.Data
         {
             DeviceInfo device = new DeviceInfo();
             int offset = 0;
-            byte[] tmp = buffer;
             // With level 1 this totals 6+4+2+2+4+4+4+5+130+265+130 = 556 bytes; level 2 and above
             // adds the 4-byte feature word, giving 560.
             int required = 6 + 4 + 2 + 2 + 4 + 4 + (level >= 2 ? 4 : 0) + 4 + 5
                          + SXSMP_TAGDATA_NAME_MAX * 2 + 265 + SXSMP_TAGDATA_NAME_MAX * 2;
-            if (tmp == null || tmp.Length < required)
+            if (buffer == null || buffer.Length < required)
             {
                 return device;
             }
 
             //host id
             device.hostId = new byte[6];
-            Array.Copy(tmp, offset, device.hostId, 0, 6);
+            Array.Copy(buffer, offset, device.hostId, 0, 6);
             offset += 6;
 
             //ip
-            device.ipAddress = BitConverter.ToUInt32(tmp, offset);
+            device.ipAddress = BitConverter.ToUInt32(buffer, offset);
             offset += 4;
 
             //vid
-            device.vid = BitConverter.ToUInt16(tmp, offset);
+            device.vid = BitConverter.ToUInt16(buffer, offset);
             offset += 2;
 
             //reserve "0000"
             offset += 2;
 
             //monitored
-            device.isMonitored = (0 != BitConverter.ToInt32(tmp, offset)) ? true : false;
+            device.isMonitored = (0 != BitConverter.ToInt32(buffer, offset)) ? true : false;
             offset += 4;
 
             //reserve "0000000000000000"
@@ -101,7 +100,7 @@ namespace garlatix.SurveyAssistant.Data
             // bytes with the level.
             if (level >= 2)
             {
-                var feature = BitConverter.ToUInt32(tmp, offset);
+                var feature = BitConverter.ToUInt32(buffer, offset);
                 // Bit 1 of the feature word marks survey support.
                 device.isSupportSurvey = ((feature & (1 << 1)) != 0);
                 offset += 4;
@@ -112,7 +111,7 @@ namespace garlatix.SurveyAssistant.Data
             offset += 4;
 
             //category
-            device.category = BitConverter.ToUInt32(tmp, offset);
+            device.category = BitConverter.ToUInt32(buffer, offset);
             // Category is read as 4 bytes but occupies 5, so the extra byte is skipped here.
             offset += 5;
 
@@ -122,7 +121,7 @@ namespace garlatix.SurveyAssistant.Data
             // changed until the loop has finished.
             Parallel.For(0, SXSMP_TAGDATA_NAME_MAX, i =>
                 {
-                    machin_name[i] = BitConverter.ToChar(tmp, offset + (i * 2));
+                    machin_name[i] = BitConverter.ToChar(buffer, offset + (i * 2));
                 });
             var nullIndex = Array.FindIndex(machin_name, ch => ch == '\0');
             // A name that fills all 65 characters has no terminator and is taken in full.
@@ -139,7 +138,7 @@ namespace garlatix.SurveyAssistant.Data
             char[] host_name = new char[SXSMP_TAGDATA_NAME_MAX];
             Parallel.For(0, SXSMP_TAGDATA_NAME_MAX, i =>
                 {
-                    host_name[i] = BitConverter.ToChar(tmp, offset + (i * 2));
+                    host_name[i] = BitConverter.ToChar(buffer, offset + (i * 2));
                 });
             nullIndex = Array.FindIndex(host_name, ch => ch == '\0');
             if (nullIndex < 0)
@@ -156,12 +155,12 @@ namespace garlatix.SurveyAssistant.Data
             device.country = "";
             // The country field lies past the required length, so it is read only for category 4
             // and only when its 6 bytes are present.
-            if (device.category == 4 && offset + 3 * 2 <= tmp.Length) // 4:Windows7 Wireless Client
+            if (device.category == 4 && offset + 3 * 2 <= buffer.Length) // 4:Windows7 Wireless Client
             {
                 char[] country = new char[3];
                 Parallel.For(0, 3, i =>
            {
-               country[i] = BitConverter.ToChar(tmp, offset + i * 2);
+               country[i] = BitConverter.ToChar(buffer, offset + i * 2);
            });
                 nullIndex = Array.FindIndex(country, ch => ch == '\0');
                 // An empty or unterminated country code leaves country as the empty string.
@@ -208,20 +207,20 @@ namespace garlatix.SurveyAssistant.Data
         public static List<ScanInfo> AnalyzeScanInfo(byte[] buffer)
         {
             int offset = 0;
-            int num = 0;
+            int count = 0;
 
             var scanInfo = new List<ScanInfo>();
             if (buffer == null || buffer.Length < 2)
                 return scanInfo;
 
-            num = BitConverter.ToUInt16(buffer, offset);
+            count = BitConverter.ToUInt16(buffer, offset);
             offset += 2;
 
             // 6+1+33+2+1+2+1+1+2+2+64+4 = 119 bytes per record.
             const int SCAN_RECORD_SIZE = 6 + 1 + SXSMP_TAGDATA_SSID_MAX + 2 + 1 + 2 + 1 + 1 + 2 + 2
                                        + SXSMP_TAGDATA_MAX_RATES * 2 + 4;
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < count; i++)
             {
                 if (offset + SCAN_RECORD_SIZE > buffer.Length)
                     break;
