@@ -784,11 +784,10 @@ namespace garlatix.SurveyAssistant.Data
                 Console.WriteLine("onservedList remain {0}", _observedList.Count);
 
                 //対象が調査中リストに無かったら調査終了
-                var remain = _observedList.Count;
 
                 // The last device to finish cancels the token, which makes ObserveThread end the
                 // survey without waiting for the timeout.
-                if (remain == 0)
+                if (_observedList.Count == 0)
                 {
                     _cancelTokenSource.Cancel();
                 }
@@ -1027,7 +1026,7 @@ namespace garlatix.SurveyAssistant.Data
 
                 // Only a value defined in ProductId is stored, and None (0) is stored but reported
                 // as false.
-                return ((uint)_productId == 0) ? false : true;
+                return (_productId == ProductId.None) ? false : true;
             }
             return false;
         }
@@ -1303,42 +1302,42 @@ namespace garlatix.SurveyAssistant.Data
                 if (apList != null && apList.Keys.Count > limit)
                 {
                     //新しい順に並べ替える
-                    var boards = from a in apList.Keys orderby a descending select a;
+                    var newestFirst = from a in apList.Keys orderby a descending select a;
 
                     var ret = new Dictionary<DateTime, IList<ScanData>>();
                     var ret24 = new Dictionary<DateTime, ScanData>();
                     var ret5 = new Dictionary<DateTime, ScanData>();
 
-                    var tmp = boards.ToList();
+                    var times = newestFirst.ToList();
 
                     //取得上限以上保存していたらそれを破棄する
                     for (int i = 0; i < limit; i++)
                     {
                         // The 2.4 GHz and 5 GHz results are aligned to the kept AP timestamps,
                         // with null where a band has no entry for that time.
-                        ret.Add(tmp[i], apList[tmp[i]]);
+                        ret.Add(times[i], apList[times[i]]);
 
                         if (wirelessList24 != null)
                         {
-                            if (wirelessList24.ContainsKey(tmp[i]))
+                            if (wirelessList24.ContainsKey(times[i]))
                             {
-                                ret24.Add(tmp[i], wirelessList24[tmp[i]]);
+                                ret24.Add(times[i], wirelessList24[times[i]]);
                             }
                             else
                             {
-                                ret24.Add(tmp[i], null);
+                                ret24.Add(times[i], null);
                             }
                         }
 
                         if (wirelessList5 != null)
                         {
-                            if (wirelessList5.ContainsKey(tmp[i]))
+                            if (wirelessList5.ContainsKey(times[i]))
                             {
-                                ret5.Add(tmp[i], wirelessList5[tmp[i]]);
+                                ret5.Add(times[i], wirelessList5[times[i]]);
                             }
                             else
                             {
-                                ret5.Add(tmp[i], null);
+                                ret5.Add(times[i], null);
                             }
                         }
                     }
@@ -1463,11 +1462,11 @@ namespace garlatix.SurveyAssistant.Data
             }
 
             //最後に不要でもリストにあったファイルを削除する
-            var specterFiles = from pair in storedDict where pair.Value == false select pair.Key;
+            var unusedFiles = from pair in storedDict where pair.Value == false select pair.Key;
 
             // Bitmaps in the store folder that no map marked are deleted before the XML is
             // written.
-            foreach (string file in specterFiles)
+            foreach (string file in unusedFiles)
             {
                 File.Delete(file);
             }
