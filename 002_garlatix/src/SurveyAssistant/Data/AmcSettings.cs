@@ -206,7 +206,7 @@ namespace garlatix.SurveyAssistant.Data {
                 /// SafeChList.
                 /// </summary>
                 public object Clone() {
-                    DisplaySettingData clone = new DisplaySettingData() {
+                    return new DisplaySettingData() {
                         IsPaintedInside = this.IsPaintedInside,
                         ShowApSetting = this.ShowApSetting,
                         UseSpecificCh = this.UseSpecificCh,
@@ -222,7 +222,6 @@ namespace garlatix.SurveyAssistant.Data {
                         ThresholdValue = this.ThresholdValue,
                         UseDeviceInterference = this.UseDeviceInterference
                     };
-                    return clone;
                 }
 
                 /// <summary>

@@ -33,9 +33,8 @@ namespace garlatix.SurveyAssistant.Data
                 {
                     return this._path;
                 }
-                string path = string.Format(@"{0}\{1}\{2}",
+                return string.Format(@"{0}\{1}\{2}",
                     Environment.GetEnvironmentVariable("APPDATA"), DataManager.DataDir, this._path);
-                return path;
             }
             set
             {

@@ -41,8 +41,7 @@ namespace garlatix.SurveyAssistant.Data
             get
             {
                 // copy
-                List<UInt32> newAddrList = new List<uint>(this.addressList);
-                return newAddrList;
+                return new List<uint>(this.addressList);
             }
         }
         public int AddressCount
@@ -75,7 +74,7 @@ namespace garlatix.SurveyAssistant.Data
                 UInt32 addr = BitConverter.ToUInt32(buffer, 4 * 4 + 4 * (int)pos);
                 this.addressList.Add(addr);
             }
-            this._autoMonitor = BitConverter.ToUInt32(buffer, 4 * 4 + 4 * 64);
+            this._autoMonitor = BitConverter.ToUInt32(buffer, 4 * 4 + 4 * MaxSearchAddressCount);
         }
         public OptionData()
         {
@@ -142,7 +141,7 @@ namespace garlatix.SurveyAssistant.Data
             Parallel.For(0, OptionData.MaxSearchAddressCount, i =>
             {
                 int start = offset + 4 * i;
-                Byte[] bytes = BitConverter.GetBytes( (uint)( i < this.AddressCount ? this.addressList[i] : 0));
+                Byte[] bytes = BitConverter.GetBytes( i < this.AddressCount ? this.addressList[i] : 0);
                 Array.Reverse(bytes);
                 Parallel.For (0, 4, j =>
                 {
