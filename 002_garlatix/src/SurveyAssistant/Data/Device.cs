@@ -87,10 +87,10 @@ namespace garlatix.SurveyAssistant.Data
         {
             get
             {
-                Byte[] all = new Byte[6];
+                Byte[] copy = new Byte[6];
                 // Hands out a copy so callers cannot change the stored address.
-                System.Buffer.BlockCopy(this.ethernetAddr, 0, all, 0, 6);
-                return all;
+                System.Buffer.BlockCopy(this.ethernetAddr, 0, copy, 0, 6);
+                return copy;
             }
         }
         public SmpProductCategory Category { get; set; }
@@ -189,9 +189,7 @@ namespace garlatix.SurveyAssistant.Data
             // UTC times are stored as local time. Local or unspecified times are kept as they are.
             if (scanDate != null && scanDate.Value.Kind == DateTimeKind.Utc)
             {
-                DateTime localDate = TimeZoneInfo.ConvertTimeFromUtc(scanDate.Value, TimeZoneInfo.Local);
-
-                this.LastModified = localDate;
+                this.LastModified = TimeZoneInfo.ConvertTimeFromUtc(scanDate.Value, TimeZoneInfo.Local);
                 return;
             }
             this.LastModified = scanDate;

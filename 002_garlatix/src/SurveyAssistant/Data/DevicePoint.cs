@@ -49,8 +49,8 @@ namespace garlatix.SurveyAssistant.Data {
             }
             set {
                 // Expects "x,y"; fewer than two parts throws.
-                var temp = value.Split(',');
-                Point = new Point { X = double.Parse(temp[0], CultureInfo.InvariantCulture), Y = double.Parse(temp[1], CultureInfo.InvariantCulture) };
+                var parts = value.Split(',');
+                Point = new Point { X = double.Parse(parts[0], CultureInfo.InvariantCulture), Y = double.Parse(parts[1], CultureInfo.InvariantCulture) };
             }
         }
 

@@ -8,8 +8,8 @@ namespace garlatix.SurveyAssistant.Data
     public delegate void ErrorOccurredEventHandler();
 
     /// <summary>イベントハンドラのデリゲートです。スキャン結果を格納したScanDataの情報を受け取る時に、使用します。デバイスの探索時にイベント処理を行います</summary>
-    /// <param name="bssid">スキャン結果</param>
-    public delegate void ScanDataUpdatedEventHandler(ScanData bssid);
+    /// <param name="scanData">スキャン結果</param>
+    public delegate void ScanDataUpdatedEventHandler(ScanData scanData);
 
     /// <summary>ビーコンがタイムアウトしたことを通知するイベントハンドラです。デバイスとの接続が切れた時にイベント処理を行います</summary>
     /// <param name="ethAddr">接続が切れた端末のMACアドレス</param>
