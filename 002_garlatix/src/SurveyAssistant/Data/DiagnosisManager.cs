@@ -13,7 +13,7 @@ namespace garlatix.SurveyAssistant.Data
         /// Created when the type is first used; the constructor is private so this is the only
         /// instance.
         /// </summary>
-        private static DiagnosisManager _singleton = _singleton = new DiagnosisManager();
+        private static DiagnosisManager _singleton = new DiagnosisManager();
 
         public static readonly Color OK_COLOR = Colors.SeaGreen;
         public static readonly Color WARNING_COLOR = Colors.Gold;

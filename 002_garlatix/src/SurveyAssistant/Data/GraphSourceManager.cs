@@ -67,7 +67,7 @@ namespace garlatix.SurveyAssistant.Data
 		public Boolean IsViewedSequentialData { get; set; }
 		public Boolean IsFirstUpdate { get; set; }
 
-        private static readonly GraphSourceManager _singleton = _singleton = new GraphSourceManager();
+        private static readonly GraphSourceManager _singleton = new GraphSourceManager();
         private ObservableCollection<RssiDataObtainedByMachine> _graphData;
         private ObservableCollection<SsidData> _ssidList24G;
         private ObservableCollection<SsidData> _ssidList5G;
