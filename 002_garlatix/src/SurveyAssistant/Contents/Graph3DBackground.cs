@@ -51,7 +51,7 @@ namespace garlatix.SurveyAssistant.Contents
             "YMargin",
             typeof(double),
             typeof(Graph3DBackground),
-            new PropertyMetadata(45.0, YMarginChanged)        );
+            new PropertyMetadata(DEFAULT_YMARGIN, YMarginChanged)        );
 
         public double YMargin
         {
@@ -113,9 +113,9 @@ namespace garlatix.SurveyAssistant.Contents
         /// <summary>chを4つしか表示していない際、さらにチャンネルがあることを示す記号を格納する配列です</summary>
         private TextBlock[] _moreDod = new TextBlock[2];
         /// <summary>2.4Ghzにおける各チャンネルのラベルを格納する配列です</summary>
-        private TextBlock[] _channel24Label = new TextBlock[14];
+        private TextBlock[] _channel24Label = new TextBlock[CHANNEL_24_COUNT];
         /// <summary>5.0Ghzにおける各チャンネルのlラベルを格納する配列です</summary>
-        private TextBlock[] _channel5Label = new TextBlock[24];
+        private TextBlock[] _channel5Label = new TextBlock[CHANNEL_5_COUNT];
 
         private ObjectAnimationUsingKeyFrames _visibilityAnimation = new ObjectAnimationUsingKeyFrames();
         private DiscreteObjectKeyFrame _visibilityKeyFrame = new DiscreteObjectKeyFrame();
@@ -292,17 +292,17 @@ namespace garlatix.SurveyAssistant.Contents
         /// <summary>Backgroundの再描画を行います</summary>
         private void ResetBackground()
         {
-            double XScaleMax = DisplayBand == BandMode.Band24G ? 960 : 960;
+            double XScaleMax = 960;
             // The 960 base cancels out, so XScaleMax is simply the width left after removing 150,
             // XEND and the left margin. For example, ActualWidth 1191 gives 960.
             XScaleMax *= (this.ActualWidth - 150 - XEND - X_LEFT_MARGIN) / 960;
             // This is a side padding that scales with width: 20 pixels per 960 pixels of usable
             // width.
-            double yMarginTmp = 20 * (this.ActualWidth - 150 - XEND - X_LEFT_MARGIN) / 960;
+            double sidePadding = 20 * (this.ActualWidth - 150 - XEND - X_LEFT_MARGIN) / 960;
 
             // The usable span is split into 18.4 columns for 2.4 GHz and 54 columns for 5 GHz.
             // With 960 usable pixels, 2.4 GHz gives (960 - 40) / 18.4 = 50 pixels per column.
-            _xScale = DisplayBand == BandMode.Band24G ? (XScaleMax - yMarginTmp * 2) / 18.4 : (XScaleMax - yMarginTmp * 2) / 54;
+            _xScale = DisplayBand == BandMode.Band24G ? (XScaleMax - sidePadding * 2) / 18.4 : (XScaleMax - sidePadding * 2) / 54;
 
             // ScrollPosition is a fraction of the full scale width. A value of 0.5 shifts every
             // label left by half of XScaleMax.
@@ -322,9 +322,9 @@ namespace garlatix.SurveyAssistant.Contents
                 {
                     int display = i + 1;
                     // Label n sits at column n + 1 in units of _xScale, shifted left by the scroll
-                    // offset. For example, channel 1 lands at XEND + yMarginTmp + 2 * _xScale -
+                    // offset. For example, channel 1 lands at XEND + sidePadding + 2 * _xScale -
                     // margin.
-                    double tmp = (XEND + yMarginTmp) + (display + 1) * _xScale - margin;
+                    double labelX = (XEND + sidePadding) + (display + 1) * _xScale - margin;
 
                     //デバイスが一つもない時にラベルが重なる現象を防いでいます
                     if (display == CHANNEL_24_COUNT)
@@ -332,12 +332,12 @@ namespace garlatix.SurveyAssistant.Contents
                         // Channel 14 is pushed a further 1.4 columns right. With no devices
                         // present it would otherwise sit too close to channel 13 and the two
                         // labels would overlap.
-                        tmp += 1.4 * _xScale;
+                        labelX += 1.4 * _xScale;
                     }
 
                     // A label is hidden once scrolling moves it left of XEND. All labels are also
                     // hidden while ItemCount is 0, so an empty graph shows no axis labels.
-                    if (tmp >= XEND && ItemCount != 0)
+                    if (labelX >= XEND && ItemCount != 0)
                     {
                         _channel24Label[i].Visibility = Visibility.Visible;
                     }
@@ -350,12 +350,12 @@ namespace garlatix.SurveyAssistant.Contents
                     if (display < 10)
                     {
                         //1桁のチャンネルの時
-                        _channel24Label[i].Margin = new Thickness(tmp - 4, _yEnd - 25, 0, 0);
+                        _channel24Label[i].Margin = new Thickness(labelX - 4, _yEnd - 25, 0, 0);
 
                     }
                     else
                     {
-                        _channel24Label[i].Margin = new Thickness(tmp - 7, _yEnd - 25, 0, 0);
+                        _channel24Label[i].Margin = new Thickness(labelX - 7, _yEnd - 25, 0, 0);
                     }
 
                 }
@@ -390,11 +390,11 @@ namespace garlatix.SurveyAssistant.Contents
 
                     // For example, i = 8 gives viewChannel 10, so the label lands at column 21 in
                     // units of _xScale.
-                    double tmp = (XEND + yMarginTmp) + (viewChannel * 2 + 1) * _xScale - margin;
+                    double labelX = (XEND + sidePadding) + (viewChannel * 2 + 1) * _xScale - margin;
 
                     // Unlike 2.4 GHz, a right-hand limit is also applied. This keeps 5 GHz labels
                     // from drawing into the 150-pixel right area once scrolled.
-                    if (tmp >= XEND && ItemCount != 0 && tmp < this.ActualWidth - 150 - X_LEFT_MARGIN)
+                    if (labelX >= XEND && ItemCount != 0 && labelX < this.ActualWidth - 150 - X_LEFT_MARGIN)
                     {
                         _channel5Label[i].Visibility = Visibility.Visible;
                     }
@@ -404,12 +404,12 @@ namespace garlatix.SurveyAssistant.Contents
                     }
 
                     //上記の値を基にマージンを決定しています。
-                    double xMargin = tmp - 7;
+                    double xMargin = labelX - 7;
                     // Labels from index 8 on are shifted further left by 2, so that the wider text
                     // stays centred on its column.
                     if (i >= 8)
                     {
-                        xMargin = tmp - 9;
+                        xMargin = labelX - 9;
                     }
 
                     double yMargin = _yEnd - 25;
