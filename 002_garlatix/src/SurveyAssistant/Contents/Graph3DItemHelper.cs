@@ -138,8 +138,6 @@ namespace garlatix.SurveyAssistant.Contents {
 		/// 先頭番号を変えて、アニメーションリストから削除する
 		/// </summary>
 		private static void UpdateStartIndex() {
-			var count = 0;
-
 			// フォワードかリバースかの判定
 			var isFarward = _animationList[0];
 			_animationList.RemoveAt( 0 );
@@ -148,7 +146,6 @@ namespace garlatix.SurveyAssistant.Contents {
 				_startIndex++;
 			else
 				_startIndex--;
-			count++;
 
 			StaticPropertyChanged( "StartIndex" );
 		}
@@ -182,8 +179,8 @@ namespace garlatix.SurveyAssistant.Contents {
 
 
             if(updateAll) {
-                foreach(var item2 in _itemList) {
-                    SetItemExpression(item2, true);
+                foreach(var listedItem in _itemList) {
+                    SetItemExpression(listedItem, true);
                 }
             }
 		}
@@ -254,10 +251,10 @@ namespace garlatix.SurveyAssistant.Contents {
 
             var ta = new ThicknessAnimation();
             var da = new DoubleAnimation();
-            var easings = new ObjectAnimationUsingKeyFrames();
-            easings.FillBehavior = FillBehavior.Stop;
+            var visibilityAnimation = new ObjectAnimationUsingKeyFrames();
+            visibilityAnimation.FillBehavior = FillBehavior.Stop;
             var objectKeyFrame = new DiscreteObjectKeyFrame();
-            easings.KeyFrames = new ObjectKeyFrameCollection() { objectKeyFrame };
+            visibilityAnimation.KeyFrames = new ObjectKeyFrameCollection() { objectKeyFrame };
 
             // ヒスヒスしたのでアニメーションをOFFにできるように(ついでにかっこいい直線的なアニメもやめた)
             ta.Duration = da.Duration = isAnimated ? TimeSpan.FromSeconds(_animationTime) : TimeSpan.FromSeconds(0);
@@ -269,8 +266,8 @@ namespace garlatix.SurveyAssistant.Contents {
             if (index >= _itemcount) return;
 
             // index  0       5      6  7  
-            // i      +1      +6      
-            var i = index - _startIndex + 1;
+            // slot   +1      +6      
+            var slot = index - _startIndex + 1;
 
             //ここで左右に隠れる数値を判別してる
             bool isAnimationSetting = true;
@@ -278,9 +275,9 @@ namespace garlatix.SurveyAssistant.Contents {
             da.To = 0;
 
             // 表示範囲内
-            if (i > 0 && i <= 6) {
-                Panel.SetZIndex(item, 6 - i);
-                da.To = _opacityList[i - 1];
+            if (slot > 0 && slot <= 6) {
+                Panel.SetZIndex(item, 6 - slot);
+                da.To = _opacityList[slot - 1];
                 item.Visibility = Visibility.Visible;
                 isAnimationSetting = false;
             } else {
@@ -289,7 +286,7 @@ namespace garlatix.SurveyAssistant.Contents {
                 objectKeyFrame.Value = Visibility.Collapsed;
                 objectKeyFrame.KeyTime = TimeSpan.FromSeconds(_animationTime);
                 // Items further out are hidden at once, with no Visibility animation.
-                if (i < -2 || i > 8) {
+                if (slot < -2 || slot > 8) {
                     //表示範囲の上下
                     isAnimationSetting = false;
                     item.Visibility = Visibility.Hidden;
@@ -299,13 +296,13 @@ namespace garlatix.SurveyAssistant.Contents {
 
             // Each slot moves 50 to the right, e.g. slot 1 is at 31 and slot 2 at 81. Top and
             // right margins shrink toward the back.
-            ta.To = new Thickness(31 + ((i - 1) * 50), (6 - i) * YMargin, (6 - i) * 10, 0);
+            ta.To = new Thickness(31 + ((slot - 1) * 50), (6 - slot) * YMargin, (6 - slot) * 10, 0);
             if (item.Margin.Equals(new Thickness(0))) {
                 //1アニメだとうまくいかなくなる場合がある
                 ta.From = new Thickness(-19.0, 6.0 * YMargin, 60, 0);
             }
             if (isAnimationSetting) {
-                item.BeginAnimation(UIElement.VisibilityProperty, easings);
+                item.BeginAnimation(UIElement.VisibilityProperty, visibilityAnimation);
             }
 
             item.BeginAnimation(ContentControl.MarginProperty, ta);
