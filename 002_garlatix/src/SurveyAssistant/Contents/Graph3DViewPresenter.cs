@@ -56,7 +56,7 @@ namespace garlatix.SurveyAssistant.Contents
             // タイトルを設定
             _statusMessage = Resources.StatusMessage_NoHistory;
             _viewModel = new Graph3DViewModel();
-            View = new Graph3DView((Graph3DViewModel)_viewModel);
+            View = new Graph3DView(_viewModel);
 
             // 機器選択時に実行
             ((Graph3DViewModel)_viewModel).SelectMachineChanged = new RelayCommand((o) => SelectMachineChanged(o));
@@ -81,7 +81,7 @@ namespace garlatix.SurveyAssistant.Contents
                     // Scrolling down stops at 0, so StartIndex never goes negative through this
                     // command.
                     Graph3DItemHelper.StartIndex = Graph3DItemHelper.StartIndex - 1;
-                    ((Graph3DViewModel)_viewModel).GraphBackgroundModel.StartIndex = Graph3DItemHelper.StartIndex; ;
+                    ((Graph3DViewModel)_viewModel).GraphBackgroundModel.StartIndex = Graph3DItemHelper.StartIndex;
                 },
                 (o) => { return Graph3DItemHelper.StartIndex > 0; });
 
@@ -154,7 +154,7 @@ namespace garlatix.SurveyAssistant.Contents
             Size newSize = sizeChangedInfo.NewSize;
             // Width left for the graph after the label, the left padding and the scroll bar.
             double viewWidth = this.View.ActualWidth - LABEL_WIDTH - GRAPH_LEFT_PADDING - SCROLLBAR_SIZE;
-            double maxWidth = this.DisplayBand == BandMode.Band24G ? DEFAULT_CANVAS_WIDTH_5G : DEFAULT_CANVAS_WIDTH_5G;
+            double maxWidth = DEFAULT_CANVAS_WIDTH_5G;
             // Both bands use 960, so maxWidth works out to viewWidth itself. When viewWidth is
             // zero, the ratios below are NaN.
             maxWidth = maxWidth * (viewWidth / DEFAULT_CANVAS_WIDTH_5G);
@@ -171,7 +171,7 @@ namespace garlatix.SurveyAssistant.Contents
             this._viewModel.ScrollBarModel.ViewportSize = viewWidth / maxWidth;
 
             //ビューの縦幅を取得
-            double viewHeight = Math.Max(newSize.Height, 751.7) - 50.0 - SCROLLBAR_SIZE;
+            double viewHeight = Math.Max(newSize.Height, GRAPH_MINHEIGHT + BaseView.TOOLBAR_HEIGHT) - BaseView.TOOLBAR_HEIGHT - SCROLLBAR_SIZE;
             ((Graph3DViewModel)_viewModel).GraphBackgroundModel.YMargin = (viewHeight - FIRST_GRAPH_HEIGHT) / 6.0;
         }
 
@@ -267,10 +267,10 @@ namespace garlatix.SurveyAssistant.Contents
                 ((Graph3DViewModel)_viewModel).ViewData = machine.SequentialGraphSource5G;
             }
 
-            Graph3DBackgroundModel model2 = ((Graph3DViewModel)_viewModel).GraphBackgroundModel;
-            int count2 = ((Graph3DViewModel)_viewModel).ViewData.Count;
-            Graph3DItemHelper.ItemCount = count2;
-            model2.ItemCount = count2;
+            Graph3DBackgroundModel backgroundModel = ((Graph3DViewModel)_viewModel).GraphBackgroundModel;
+            int itemCount = ((Graph3DViewModel)_viewModel).ViewData.Count;
+            Graph3DItemHelper.ItemCount = itemCount;
+            backgroundModel.ItemCount = itemCount;
 
 
             // SSID diagnosis colours are refreshed for the devices on view after the data switch.
@@ -375,7 +375,6 @@ namespace garlatix.SurveyAssistant.Contents
 
                             // 接続機器のデータを3Dグラフに格納できるように加工する
                             RssiGraphData connectedGraph = null;
-                            RssiGraphData connectedGraph5G = null;
                             RssiGraphData connectedGraphEx = null;
                             // The current record pairs with the 2.4 GHz list and the past record
                             // with the 5 GHz list. Both use a fixed RSSI of -100, not the record's
