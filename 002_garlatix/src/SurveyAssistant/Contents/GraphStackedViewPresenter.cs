@@ -57,7 +57,7 @@ namespace garlatix.SurveyAssistant.Contents
         {
             this._viewModel = new GraphStackedViewModel();
 
-            this.View = new GraphStackedView((GraphStackedViewModel)this._viewModel);
+            this.View = new GraphStackedView(this._viewModel);
 
             
             //// ビューのサイズ変更ボタンのバインド
@@ -70,7 +70,7 @@ namespace garlatix.SurveyAssistant.Contents
             // shared refresh request.
             this._viewModel.DeviceRefresh = new RelayCommand(o =>
             {
-                var listBox = ExpandedFunctions.FindChild<ListBox>((GraphStackedView)this.View, "GraphList");
+                var listBox = ExpandedFunctions.FindChild<ListBox>(this.View, "GraphList");
                 if (listBox != null)
                 {
                     // If the selected item is not a RssiDataObtainedByMachine, the list holds a
@@ -83,7 +83,7 @@ namespace garlatix.SurveyAssistant.Contents
             {
                 // The button is enabled only with a selection and while neither a data update nor
                 // monitoring is running.
-                var listBox = ExpandedFunctions.FindChild<ListBox>((GraphStackedView)this.View, "GraphList");
+                var listBox = ExpandedFunctions.FindChild<ListBox>(this.View, "GraphList");
                 if (listBox == null)
                 {
                     return false;
@@ -206,15 +206,15 @@ namespace garlatix.SurveyAssistant.Contents
         {
             // Any band other than the two handled here keeps an infinite width, which makes both
             // scroll values zero.
-            double dev_width = double.PositiveInfinity;
+            double canvasWidth = double.PositiveInfinity;
 
             if (this.DisplayBand == BandMode.Band24G)
             {
-                dev_width = DEFAULT_CANVAS_WIDTH;
+                canvasWidth = DEFAULT_CANVAS_WIDTH;
             }
             if (this.DisplayBand == BandMode.Band5G)
             {
-                dev_width = DEFAULT_CANVAS_WIDTH;
+                canvasWidth = DEFAULT_CANVAS_WIDTH;
             }
 
             // PADDING分と、スクロールバーを加味した「見かけ上の」グラフ領域を計算
@@ -223,8 +223,8 @@ namespace garlatix.SurveyAssistant.Contents
             // Minimum and ViewportSize use the same ratio. Example: ActualWidth 1000 gives about
             // (1000-6-SCROLLBAR_SIZE-71)/905, so the visible part is that fraction of the full
             // width.
-            this._viewModel.ScrollBarModel.Minimum = (actualWidth - AXIS_CANVAS_WIDTH)/ dev_width;
-            this._viewModel.ScrollBarModel.ViewportSize = (actualWidth - AXIS_CANVAS_WIDTH)/ dev_width;
+            this._viewModel.ScrollBarModel.Minimum = (actualWidth - AXIS_CANVAS_WIDTH)/ canvasWidth;
+            this._viewModel.ScrollBarModel.ViewportSize = (actualWidth - AXIS_CANVAS_WIDTH)/ canvasWidth;
         }
 
         /// <summary>
