@@ -81,11 +81,11 @@ namespace garlatix.SurveyAssistant.Contents {
         private static void SetIconAndMessage( MessagePanel instance, string message, Icon icon ) {
             // Controls come from the XAML and the pair is changed together, so the panel always
             // shows message and icon as one unit.
-            var icon_ = instance.Icon;
-            var message_ = instance.Message;
+            var iconImage = instance.Icon;
+            var messageLabel = instance.Message;
 
             // メッセージテキストを作成
-            message_.Content = message;
+            messageLabel.Content = message;
             // Visible is set before the image is built, so even if icon conversion throws, the
             // panel already shows the new message text.
             instance.Visibility = Visibility.Visible;
@@ -95,13 +95,13 @@ namespace garlatix.SurveyAssistant.Contents {
                 // Int32Rect.Empty takes the whole icon, and the empty size options keep its native
                 // size, so Height and Width below match the source pixels.
                 BitmapSource source = System.Windows.Interop.Imaging.CreateBitmapSourceFromHIcon( icon.Handle, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions() );
-                icon_.Source = source;
-                icon_.Height = bmp.Height;
-                icon_.Width = bmp.Width;
+                iconImage.Source = source;
+                iconImage.Height = bmp.Height;
+                iconImage.Width = bmp.Width;
                 // Nearest-neighbour scaling and aliased edges keep small system icons sharp
                 // instead of blurred when WPF lays them out at non-integer positions.
-                icon_.SetValue( WpfMedia.RenderOptions.BitmapScalingModeProperty, WpfMedia.BitmapScalingMode.NearestNeighbor );
-                icon_.SetValue( WpfMedia.RenderOptions.EdgeModeProperty, WpfMedia.EdgeMode.Aliased );
+                iconImage.SetValue( WpfMedia.RenderOptions.BitmapScalingModeProperty, WpfMedia.BitmapScalingMode.NearestNeighbor );
+                iconImage.SetValue( WpfMedia.RenderOptions.EdgeModeProperty, WpfMedia.EdgeMode.Aliased );
             }
         }
 
