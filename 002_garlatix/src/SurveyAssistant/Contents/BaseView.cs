@@ -92,7 +92,7 @@ namespace garlatix.SurveyAssistant.Contents
             this.RowDefinitions.Add(rwdef);
 
             InitializeBinding();
-            InintializeToolBar();
+            InitializeToolBar();
             InitializeGraph();
         }
 
@@ -122,7 +122,7 @@ namespace garlatix.SurveyAssistant.Contents
         { 
         }
 
-        protected virtual void InintializeToolBar()
+        protected virtual void InitializeToolBar()
         {
             Border bdr = new Border();
             bdr.Background = new SolidColorBrush( Colors.Transparent );
