@@ -27,8 +27,8 @@ namespace garlatix.SurveyAssistant.Contents
         /// <returns>変換された情報</returns>
         public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            double value = (double)values[0];
-            double baseWidth = (value - Graph3DViewPresenter.LABEL_WIDTH);
+            double width = (double)values[0];
+            double baseWidth = (width - Graph3DViewPresenter.LABEL_WIDTH);
             double scale = baseWidth / Graph3DViewPresenter.DEFAULT_CANVAS_WIDTH_5G;
             return new ScaleTransform(scale, 1);
         }
