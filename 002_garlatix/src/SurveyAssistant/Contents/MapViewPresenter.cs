@@ -71,7 +71,7 @@ namespace garlatix.SurveyAssistant.Contents
 			: base()
 		{
 			_viewModel = new MapViewModel();
-			View = new MapView(_viewModel as MapViewModel);
+			View = new MapView(_viewModel);
 
 			_viewModel.ViewSizeChanged = new RelayCommand(new Action<object>(o => ViewSizeChanged(o)));
 
@@ -260,7 +260,7 @@ namespace garlatix.SurveyAssistant.Contents
 			{
 				if ((_viewModel as MapViewModel).IsEditMode)
 				{
-					Canvas	canvas = ExpandedFunctions.FindChild<Canvas>(View, "Canvas");
+					Canvas	canvas = ExpandedFunctions.FindChild<Canvas>(View, MapView.CanvasName);
 					if (canvas != null)
 					{
 						_onDrag = false;
@@ -1304,20 +1304,19 @@ namespace garlatix.SurveyAssistant.Contents
 					model.ViewClicked = new RelayCommand(o => OnGraphViewClicked(o as MapViewGraphModel));
 					model.Scale = CurrentMap.GraphScale;
 					model.MapScale = viewModel.Scale;
-					MapViewGraphModel	graph = model;
 					if (viewModel.SelectedMode != null)
 					{
-						graph.SelectedMode = viewModel.SelectedMode.Mode;
+						model.SelectedMode = viewModel.SelectedMode.Mode;
 					}
-					if (graph.IpAddress == null)
+					if (model.IpAddress == null)
 					{
 						Device	device = instance.DeviceList.FirstOrDefault(dev => dev.EthernetAddress == point.DeviceAddress);
 						if (device != null)
 						{
-							graph.Device = device;
+							model.Device = device;
 						}
 					}
-					viewModel.Graphs.Add(graph);
+					viewModel.Graphs.Add(model);
 				}
 				(_viewModel as MapViewModel).SetBandMode(DisplayBand);
 				OnViewDevicesChanged(((_viewModel as MapViewModel).Graphs.Select(model => model.Presenter.RssiData)));
@@ -1366,8 +1365,8 @@ namespace garlatix.SurveyAssistant.Contents
 			{
 				foreach(RssiDataObtainedByMachine machine in e.NewItems)
 				{
-					string					ethenet = String.Join(":", machine.EthernetAddress.GetAddressBytes().Select(b => b.ToString("X2")));
-					DevicePoint				point = CurrentMap.DeviceList.Find(dev => dev.DeviceAddress == ethenet);
+					string					ethernetAddr = String.Join(":", machine.EthernetAddress.GetAddressBytes().Select(b => b.ToString("X2")));
+					DevicePoint				point = CurrentMap.DeviceList.Find(dev => dev.DeviceAddress == ethernetAddr);
 					if (point != null)
 					{
 						MapViewGraphModel	update;
@@ -1389,27 +1388,26 @@ namespace garlatix.SurveyAssistant.Contents
 						else
 						{
 							MapGraphPresenter	presenter = new MapGraphPresenter(point, machine);
-							BaseViewModel		viewModel2 = presenter.View.DataContext as BaseViewModel;
-							viewModel2.ScrollBarModel.PropertyChanged += new PropertyChangedEventHandler(GraphScrollBarMoved);
+							BaseViewModel		graphViewModel = presenter.View.DataContext as BaseViewModel;
+							graphViewModel.ScrollBarModel.PropertyChanged += new PropertyChangedEventHandler(GraphScrollBarMoved);
 							MapViewGraphModel	model = new MapViewGraphModel(presenter);
 							model.ViewClicked = new RelayCommand(o => OnGraphViewClicked(o as MapViewGraphModel));
 							model.Scale = CurrentMap.GraphScale;
 							model.MapScale = viewModel.Scale;
-							MapViewGraphModel	graph = model;
 							if (viewModel.SelectedMode != null)
 							{
-								graph.SelectedMode = viewModel.SelectedMode.Mode;
+								model.SelectedMode = viewModel.SelectedMode.Mode;
 							}
-							if (graph.IpAddress == null)
+							if (model.IpAddress == null)
 							{
 								Device	device = instance.DeviceList.FirstOrDefault(dev => dev.EthernetAddress == point.DeviceAddress);
 								if (device != null)
 								{
-									graph.Device = device;
+									model.Device = device;
 								}
 							}
 
-							viewModel.Graphs.Add(graph);
+							viewModel.Graphs.Add(model);
 						}
 					}
 				}
@@ -1421,8 +1419,8 @@ namespace garlatix.SurveyAssistant.Contents
 			{
 				foreach (RssiDataObtainedByMachine machine in e.OldItems)
 				{
-					string					ethenet = String.Join(":", machine.EthernetAddress.GetAddressBytes().Select(b => b.ToString("X2")));
-					DevicePoint				point = CurrentMap.DeviceList.Find(dev => dev.DeviceAddress == ethenet);
+					string					ethernetAddr = String.Join(":", machine.EthernetAddress.GetAddressBytes().Select(b => b.ToString("X2")));
+					DevicePoint				point = CurrentMap.DeviceList.Find(dev => dev.DeviceAddress == ethernetAddr);
 					if (point != null)
 					{
 						MapViewGraphModel	update;
