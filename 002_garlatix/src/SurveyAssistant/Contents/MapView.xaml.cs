@@ -111,15 +111,15 @@ namespace garlatix.SurveyAssistant.Contents
 
         private void ItemPreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            var grp = sender as Grid;
-            if(grp == null)
+            var grid = sender as Grid;
+            if(grid == null)
             {
                 return;
             }
 
             // The graph model comes from the Grid's Tag; the click is ignored if the Tag holds
             // some other type.
-            var model = grp.Tag as MapViewGraphModel;
+            var model = grid.Tag as MapViewGraphModel;
             if(model != null)
             {
                 if(model.ViewClicked != null
@@ -154,8 +154,8 @@ namespace garlatix.SurveyAssistant.Contents
         public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             // Converts a ratio to a whole percent with truncation, e.g. 0.756 gives "75 %".
-            double num = (double)value;
-            return string.Format("{0} %", (int)(num * 100));
+            double ratio = (double)value;
+            return string.Format("{0} %", (int)(ratio * 100));
         }
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -211,8 +211,7 @@ namespace garlatix.SurveyAssistant.Contents
             double others = 1 - dev;
 
             // Example: canvas_width 100 and scale 2 give (100*0.4+0.6)*2 = 81.2.
-            double real = ((canvas_width* others) + dev) * scale;
-            return real;
+            return ((canvas_width* others) + dev) * scale;
         }
         public object[] ConvertBack(object value, System.Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
         {

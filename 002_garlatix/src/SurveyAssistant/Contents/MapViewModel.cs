@@ -223,9 +223,9 @@ namespace garlatix.SurveyAssistant.Contents
 
         public void SetBandMode(BandMode mode)
         {
-            foreach(var dev in this._graphs)
+            foreach(var graph in this._graphs)
             {
-                dev.DisplayBand = mode;
+                graph.DisplayBand = mode;
             }
         }
     }
