@@ -35,8 +35,7 @@ namespace garlatix.SurveyAssistant.Contents.Map{
                     // A name the user already typed is kept, and only an empty one is filled from
                     // the file name.
                     if(string.IsNullOrEmpty(_viewModel.MapName)) {
-                        var name = Path.GetFileNameWithoutExtension(ofd.FileName);
-                        _viewModel.MapName = name;
+                        _viewModel.MapName = Path.GetFileNameWithoutExtension(ofd.FileName);
                     }
 
                     _viewModel.MapPath = ofd.FileName;
@@ -44,9 +43,9 @@ namespace garlatix.SurveyAssistant.Contents.Map{
             });
 
             _viewModel.AddButton = new RelayCommand(o => {
-                var di = DataManager.GetInstance();
+                var manager = DataManager.GetInstance();
 
-                if(di.MapList.ContainsKey(_viewModel.MapName)) {
+                if(manager.MapList.ContainsKey(_viewModel.MapName)) {
                     // A name that already exists is allowed only when it is the name of the map
                     // being edited.
                     if(_oldName == null || _oldName != _viewModel.MapName) {

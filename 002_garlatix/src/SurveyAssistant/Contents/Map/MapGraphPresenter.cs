@@ -94,7 +94,7 @@ namespace garlatix.SurveyAssistant.Contents.Map
 
             // The ratio of usable width (without the axis canvas) to the default 5 GHz canvas
             // width. At the minimum width of 960: (960 - 55) / 905 = 1.0.
-            _viewModel.ScrollBarModel.Minimum = ( View.ActualWidth - AXIS_CANVAS_WIDTH ) / DEFAULT_CANVAS_WIDTH_5G; ;
+            _viewModel.ScrollBarModel.Minimum = ( View.ActualWidth - AXIS_CANVAS_WIDTH ) / DEFAULT_CANVAS_WIDTH_5G;
             _viewModel.ScrollBarModel.ViewportSize = ( View.ActualWidth - AXIS_CANVAS_WIDTH ) / DEFAULT_CANVAS_WIDTH_5G;
         }
 
