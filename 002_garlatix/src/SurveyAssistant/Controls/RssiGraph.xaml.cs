@@ -257,26 +257,26 @@ namespace garlatix.SurveyAssistant.Controls
         /// </summary>
         protected static void ItemsSourceChanged(DependencyObject ChangeObject, DependencyPropertyChangedEventArgs e)
         {
-            RssiGraph obj = (RssiGraph)ChangeObject;
+            RssiGraph graph = (RssiGraph)ChangeObject;
 
             ObservableCollection<RssiGraphData> oldItems = e.OldValue as ObservableCollection<RssiGraphData>;
             if (oldItems != null)
             {
-                oldItems.CollectionChanged -= obj.ItemsChanged;
+                oldItems.CollectionChanged -= graph.ItemsChanged;
                 foreach (RssiGraphData data in oldItems)
                 {
                     // EraseItem indexes its dictionaries directly, so every item in the old
                     // collection must have been drawn already.
-                    obj.EraseItem(data);
+                    graph.EraseItem(data);
                 }
             }
 
-            if (obj.ItemsSource != null)
+            if (graph.ItemsSource != null)
             {
-                obj.ItemsSource.CollectionChanged += obj.ItemsChanged;
-                foreach (RssiGraphData data in obj.ItemsSource)
+                graph.ItemsSource.CollectionChanged += graph.ItemsChanged;
+                foreach (RssiGraphData data in graph.ItemsSource)
                 {
-                    obj.DrawItem(data);
+                    graph.DrawItem(data);
                 }
             }
         }
@@ -419,8 +419,8 @@ namespace garlatix.SurveyAssistant.Controls
             double x = ChannelToXPosition(OwnerSsidData.Channel + ((OwnerSsidData.ChannelWidth / 20) - 1) * 2);
             // The half-width is xScale * width / 20, so a 20 MHz network spans one xScale on each
             // side.
-            _ownerData.X1 = x - _xScale * OwnerSsidData.ChannelWidth / RssiGraph.GRAPH_EDGE_PADDING;
-            _ownerData.X2 = x + _xScale * OwnerSsidData.ChannelWidth / RssiGraph.GRAPH_EDGE_PADDING;
+            _ownerData.X1 = x - _xScale * OwnerSsidData.ChannelWidth / 20;
+            _ownerData.X2 = x + _xScale * OwnerSsidData.ChannelWidth / 20;
             if (this.DisplayMode == RssiDisplayMode.Plane)
             {
                 showLog = true;
@@ -724,21 +724,21 @@ namespace garlatix.SurveyAssistant.Controls
             // The height equals the signal above -100 dBm, so an RSSI below -100 gives a negative
             // radius and an empty path.
             double yRadius = _yScale * (100 + ItemData.Rssi) / 10;
-            double r1 = x - _xScale * ItemData.ChannelWidth / RssiGraph.GRAPH_EDGE_PADDING;
-            double r2 = x + _xScale * ItemData.ChannelWidth / RssiGraph.GRAPH_EDGE_PADDING;
+            double r1 = x - _xScale * ItemData.ChannelWidth / 20;
+            double r2 = x + _xScale * ItemData.ChannelWidth / 20;
             // Because w is 0, the first and last arcs collapse to zero size. The shape becomes two
             // quarter-ellipse shoulders joined by a flat top.
             int w = 0;
 
-            string Abs = "";
+            string pathData = "";
             if (yRadius < 0)
             {
-                return Geometry.Parse(Abs);
+                return Geometry.Parse(pathData);
             }
 
             // The numbers are written in the invariant culture, which Geometry.Parse reads, so a
             // decimal comma in the current culture cannot split a coordinate.
-            Abs += string.Format(CultureInfo.InvariantCulture,
+            pathData += string.Format(CultureInfo.InvariantCulture,
                 "M {0}, {1}" +
                 "A {2}, {3} 90 0 0 {4}, {5}" +
                 "A {6}, {7} 90 0 1 {8}, {9}" +
@@ -752,7 +752,7 @@ namespace garlatix.SurveyAssistant.Controls
                 yRadius - yRadius * w, xRadius, r2, y - yRadius * w,
                 yRadius * w, xRadius * w, r2 + xRadius * w, y);
 
-            return Geometry.Parse(Abs);
+            return Geometry.Parse(pathData);
         }
 
         protected Size CalculateTextSize(TextBlock text)
