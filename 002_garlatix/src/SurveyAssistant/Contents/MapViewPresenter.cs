@@ -99,7 +99,7 @@ namespace garlatix.SurveyAssistant.Contents
 
 			Array						mapGraphModeList = Enum.GetValues(typeof(MapGraphMode.GraphDispMode));
 
-			List<MapGraphMode>			graphModel = new List<MapGraphMode>();
+			List<MapGraphMode>			modeList = new List<MapGraphMode>();
 			foreach (MapGraphMode.GraphDispMode mapGraphMode in mapGraphModeList)
 			{
 				string		modeItemString = null;
@@ -112,10 +112,10 @@ namespace garlatix.SurveyAssistant.Contents
 				}
 
 				MapGraphMode	modeItem = new MapGraphMode(modeItemString, mapGraphMode);
-				graphModel.Add(modeItem);
+				modeList.Add(modeItem);
 			}
-			(_viewModel as MapViewModel).ModeList = graphModel;
-			(_viewModel as MapViewModel).SelectedMode = graphModel[0];
+			(_viewModel as MapViewModel).ModeList = modeList;
+			(_viewModel as MapViewModel).SelectedMode = modeList[0];
 
 			_movingDialogModel = null;
 
@@ -1293,8 +1293,8 @@ namespace garlatix.SurveyAssistant.Contents
 							ethaddr[i] = Convert.ToByte(eth[i], 16);
 						});
 
-						ObservableCollection<RssiGraphData>		nullCollection = new ObservableCollection<RssiGraphData>();
-						machine = new RssiDataObtainedByMachine(point.DeviceName, point.DeviceType, new System.Net.IPAddress(0), new PhysicalAddress(ethaddr), null, null, null, nullCollection, nullCollection);
+						ObservableCollection<RssiGraphData>		emptyData = new ObservableCollection<RssiGraphData>();
+						machine = new RssiDataObtainedByMachine(point.DeviceName, point.DeviceType, new System.Net.IPAddress(0), new PhysicalAddress(ethaddr), null, null, null, emptyData, emptyData);
 						machine.Status = point.Device == null ? Device.DeviceStatus.Default : point.Device.Status;
 					}
 					MapGraphPresenter	presenter = new MapGraphPresenter(point, machine);
@@ -1442,10 +1442,10 @@ namespace garlatix.SurveyAssistant.Contents
 								ethaddr[i] = Convert.ToByte(eth[i], 16);
 							});
 
-							ObservableCollection<RssiGraphData>		nullCollection = new ObservableCollection<RssiGraphData>();
-							RssiDataObtainedByMachine					nullMachine = new RssiDataObtainedByMachine(point.DeviceName, point.DeviceType, new System.Net.IPAddress(0), new PhysicalAddress(ethaddr), DateTime.Now, null, null, nullCollection, nullCollection);
-							nullMachine.Status = Device.DeviceStatus.NetworkError;
-							update.Presenter.RssiData = nullMachine;
+							ObservableCollection<RssiGraphData>		emptyData = new ObservableCollection<RssiGraphData>();
+							RssiDataObtainedByMachine					emptyMachine = new RssiDataObtainedByMachine(point.DeviceName, point.DeviceType, new System.Net.IPAddress(0), new PhysicalAddress(ethaddr), DateTime.Now, null, null, emptyData, emptyData);
+							emptyMachine.Status = Device.DeviceStatus.NetworkError;
+							update.Presenter.RssiData = emptyMachine;
 						}
 					}
 				}
