@@ -67,20 +67,20 @@ namespace garlatix.SurveyAssistant.Controls {
         /// one first).
         /// </summary>
         protected override double ChannelToXPosition(int channel) {
-            int ch = 0;
+            int slot = 0;
             if (channel <= 64) {
-                ch = channel / 2 - 18;
+                slot = channel / 2 - 18;
             } else if (channel <= 144) {
-                ch = channel / 2 - 30;
+                slot = channel / 2 - 30;
             } else {
-                ch = (channel - 1) / 2 - 30 + 1;
+                slot = (channel - 1) / 2 - 30 + 1;
             }
             double position = 0;
             if (DisplayMode == RssiDisplayMode.Solid) {
                 // Solid mode shifts every channel three slots right.
-                position = 1 + (ch + 3) * _xScale + _xScale;
+                position = 1 + (slot + 3) * _xScale + _xScale;
             } else {
-                position = 1 + ch * _xScale + _xScale;
+                position = 1 + slot * _xScale + _xScale;
             }
             return position + 20 /*最低レートラベルの幅+ 半分(20)*/;
         }
